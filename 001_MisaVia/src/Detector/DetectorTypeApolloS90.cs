@@ -1,0 +1,22 @@
+namespace MisaVia.Detector
+{
+	/// <summary>
+	/// S90 subset. These values equal the DETECTOR_*_S90 members of DetectorTypeV3.
+	/// </summary>
+	enum DetectorTypeApolloS90
+	{
+		SHOP_UNIT_MONITOR_USER_DEFINED_1=0x0000,
+		USER_DEFINED_2=0x0100,
+		USER_DEFINED_4=0x300,
+		
+		SOUNDER_CIRC_CONTROLLERUNIT_LOOP_SOUNDERS_BEACONS=0x400,
+		
+		IONIC=0xc00,
+		
+		ZONE_MONITOR_UNIT_CONTROL_UNIT_MONITOR=0x1000,
+		OPTICAL=0x1400,
+		HEAT=0x1800,
+		
+		MANUAL_CALL_POINT_MINI_SWITCH_MONITOR_INTERRUPT=0x1f00
+	}
+}

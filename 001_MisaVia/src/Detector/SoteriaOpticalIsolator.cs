@@ -1,0 +1,60 @@
+using System;
+using System.Windows.Forms;
+using System.Threading;
+using MisaVia.Detector.County;
+using MisaVia.Detector.NVM;
+using MisaVia.Detector.Sensor;
+using MisaVia.Protocol;
+
+namespace MisaVia.Detector
+{
+    /// <summary>
+    /// Code 0x7401 is odd, so Isolator is true. Protocol 3 gives scanning 4.
+    /// </summary>
+    [Serializable]
+    public class SoteriaOpticalIsolator : DetectorType
+    {
+        #region Overrides DetectorType
+        /// <summary>
+        /// Code type du detecteur
+        /// </summary>
+        public override int TypeCode
+        {
+            get { return 0x7401; }
+        }
+        /// <summary>
+        /// Image du detecteur
+        /// </summary>
+        public override DetectorTypeIcon Image
+        {
+            get { return DetectorTypeIcon.DETECTOR; }
+        }
+        /// <summary>
+        /// Nom interne
+        /// </summary>
+        protected override string NameIntern
+        {
+            get
+            {
+                switch (Thread.CurrentThread.CurrentCulture.LCID)
+                {
+                    case 1036: return "Optique isolateur";  // Fr
+                    case 1033: return "Optical isolator"; // Gb
+                    case 1043: return "Optisch isolator"; // NL
+                }
+                return "Optical isolator";
+            }
+        }
+        #endregion
+        #region Methods
+        public SoteriaOpticalIsolator()
+        {
+            this.NVM = new DeviceNVM();
+            this.NVM.LiveSensor = new LiveSensorOptical();
+            // CustomerCodeCheck is set only for this optical isolator. The quad and Flush
+            // isolators leave it false.
+            this.CustomerCodeCheck = true;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace MisaVia
+{
+    public class PortNotOpenException : Exception
+    {
+        public PortNotOpenException() : base("Poort niet geopend") { }
+    }
+}

@@ -1,0 +1,25 @@
+using MD2400v3.Data.Parameters;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace MD2400v3.Gui.UserControls
+{
+    /// <summary>
+    /// Logique d'interaction pour UserControlControlLineRelayX.xaml
+    /// </summary>
+    public partial class UserControlControlLineRelayX : UserControl
+    {
+        /// <summary>
+        /// Builds relays 1..total in order; a total of zero or less yields an empty panel.
+        /// </summary>
+        public UserControlControlLineRelayX(int total, Parameters parameter, ControlLine controlLine, bool readOnly)
+        {
+            InitializeComponent();
+
+            for (int i = 1; i <= total; i++)
+            {
+                this.pnlRelay.Children.Add(new UserControlControlLineRelay(parameter, controlLine, i, readOnly));
+            }
+        }
+    }
+}

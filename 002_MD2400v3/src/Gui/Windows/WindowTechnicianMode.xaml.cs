@@ -1,0 +1,57 @@
+using MisaVia;
+using MisaVia.Protocol;
+using MD2400v3.Data.Gui;
+using System.Collections.Generic;
+using System.Windows;
+
+namespace MD2400v3.Gui.Windows
+{
+    /// <summary>
+    /// Logica di interazione per WindowTechnicianMode.xaml
+    /// </summary>
+    public partial class WindowTechnicianMode : WindowBase
+    {
+        public WindowTechnicianMode()
+            : base(false, false, false)
+        {
+            InitializeComponent();
+
+            List<NameValue<TechnicianModeV3>> elements = new List<NameValue<TechnicianModeV3>>();
+
+            elements.Add(new NameValue<TechnicianModeV3>(TechnicianModeV3.OUT_OF_SERVICE_MODE, "out", true, true));
+            elements.Add(new NameValue<TechnicianModeV3>(TechnicianModeV3.LOCAL_SERVICE_MODE, "local", true, true));
+            elements.Add(new NameValue<TechnicianModeV3>(TechnicianModeV3.SPRINKLER_RESET_SERVICE_MODE, "sprinkler", true, true));
+            elements.Add(new NameValue<TechnicianModeV3>(TechnicianModeV3.GLOBAL_SERVICE_MODE, "global", true, true));
+
+            cbTechnician.DisplayMemberPath = "Name";
+            cbTechnician.ItemsSource = elements;
+            // Preselects the panel's current mode. If it matches none of the four entries, nothing
+            // is selected and Apply would fail on the null cast.
+            cbTechnician.SelectedItem = elements.Find(tm => tm.Value == Singleton<PcConfig>.Instance.TechnicianMode);
+        }
+
+        protected override void CentralConnected(object sender, bool e)
+        {
+            btnApply.IsEnabled = e;
+        }
+
+        protected override void LanguageChanged(object sender)
+        {
+            Title = Singleton<PcConfig>.Instance.GetString("technician_mode");
+
+            lblTechnician.Content = Singleton<PcConfig>.Instance.GetString("technician_mode");
+
+            btnApply.Content = Singleton<PcConfig>.Instance.GetString("apply");
+        }
+
+        private void btnApply_Click(object sender, RoutedEventArgs e)
+        {
+            // The mode is sent first, then the panel ID is requested so the stored state
+            // refreshes. The window closes without waiting for either reply.
+            Singleton<PcConfig>.Instance.Serial.Send(PcConfigV3.SetTechnicianMode(Singleton<PcConfig>.Instance.CentralSelected, (cbTechnician.SelectedItem as NameValue<TechnicianModeV3>).Value));
+            Singleton<PcConfig>.Instance.Serial.Send(PcConfigV3.AskCentralId(Singleton<PcConfig>.Instance.CentralSelected, 0x03, 0x03));
+
+            Close();
+        }
+    }
+}
