@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using MisaVia.Detector.County;
 using MisaVia.Protocol;
 using MisaVia.Detector.NVM;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Threading;
-using MisaVia.Detector.County;
 using MisaVia.Detector.NVM;
 using MisaVia.Protocol;
 
@@ -57,8 +56,8 @@ namespace MisaVia.Detector
             this.Module = true;
             this.Led = false;
             this.Wireless = false;
-            this.ControlModules.Add(ControlModule.IoUnit);
-            this.ControlModulesV3.Add(ControlModuleV3.IoUnit);
+            this.ControlModules.Add(ControlModule.IO_UNIT);
+            this.ControlModulesV3.Add(ControlModuleV3.CONTROL_MODULE_IO);
         }
         #endregion
     }

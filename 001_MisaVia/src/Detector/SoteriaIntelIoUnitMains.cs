@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Threading;
-using MisaVia.Detector.County;
 using MisaVia.Detector.NVM;
 using MisaVia.Protocol;
 
@@ -59,8 +58,8 @@ namespace MisaVia.Detector
             this.Wireless = false;
 
             // The same IoUnit entry goes in both control module lists.
-            this.ControlModules.Add(ControlModule.IoUnit);
-            this.ControlModulesV3.Add(ControlModuleV3.IoUnit);
+            this.ControlModules.Add(ControlModule.IO_UNIT);
+            this.ControlModulesV3.Add(ControlModuleV3.CONTROL_MODULE_IO);
         }
         #endregion
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Threading;
-using MisaVia.Detector.County;
 using MisaVia.Detector.NVM;
 using MisaVia.Detector.Sensor;
 using MisaVia.Protocol;

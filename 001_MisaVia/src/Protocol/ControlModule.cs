@@ -20,6 +20,14 @@ namespace MisaVia.Protocol
         IO_UNIT_4_CHANNEL       =          0x07,
         LP_BEACON               =          0x08,
         SIRENE_FLASH            =          0x09,
-        SIRENE_GROUP            =          0x0A
+        SIRENE_GROUP            =          0x0A,
+        SNDR_MW                 =          0x0B,
+        SNDR_R                  =          0x0C,
+        SNDR_C                  =          0x0D,
+        Intern1                 =          0x0E,
+        Intern2                 =          0x0F,
+        CDI_DIO                 =          0x10,
+        CDO_3Z                  =          0x11,
+        CDO_DIO                 =          0x12
     };
 }

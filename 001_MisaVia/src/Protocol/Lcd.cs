@@ -10,14 +10,14 @@ namespace MisaVia.Protocol
             List<byte> data = new List<byte>();
             data.Add(code);
             // Empty reply list: the ack is sent once and not retried.
-            return new SendValue(Packets.CreateIoPacket((byte)Addresses.EamMotherboard, destination, source, (byte)IoEam.IOACK, 0, data), new List<byte>());
+            return new SendValue(Packets.CreateIoPacket((byte)ProtocolGroup.GROUP_LCD_PANEL, destination, source, (byte)LcdCodes.CODE_LCD_ACKN, 0, data), new List<byte>());
         }
 
         public static SendValue Key(byte destination, byte source, LcdKey key)
         {
             List<byte> data = new List<byte>();
             data.Add(Convert.ToByte(key));
-            return new SendValue(Packets.CreateIoPacket((byte)Addresses.EamMotherboard, destination, source, (byte)IoEam.IOKEYPRESSED, 0, data), new List<byte>() { (byte)IoEam.IOACK });
+            return new SendValue(Packets.CreateIoPacket((byte)ProtocolGroup.GROUP_LCD_PANEL, destination, source, (byte)LcdCodes.CODE_LCD_KEY, 0, data), new List<byte>() { (byte)LcdCodes.CODE_LCD_ACKN });
         }
         
         public static SendValue SetState(byte destination, byte source, LcdSetState state, bool service_test, bool in_out, int zoneGroup, int detector)
@@ -30,7 +30,7 @@ namespace MisaVia.Protocol
             // 16383 are truncated.
             data.AddRange(Utils.SplitValue(zoneGroup));
             data.AddRange(Utils.SplitValue(detector));
-            return new SendValue(Packets.CreateIoPacket((byte)Addresses.EamMotherboard, destination, source, (byte)IoEam.IOSETSTATE, 0, data), new List<byte>() { (byte)IoEam.IOACK });
+            return new SendValue(Packets.CreateIoPacket((byte)ProtocolGroup.GROUP_LCD_PANEL, destination, source, (byte)LcdCodes.CODE_LCD_SET_STATE, 0, data), new List<byte>() { (byte)LcdCodes.CODE_LCD_ACKN });
         }
     }
 }

@@ -10,26 +10,26 @@ namespace MisaVia.Protocol
             List<byte> data = new List<byte>();
             data.Add(code);
             // Sent once with no expected reply.
-            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Commands.PacketType_Ack, data), new List<byte>());
+            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Code.CODE_ACK, data), new List<byte>());
         }
 
         public static SendValue StartBatteryTest()
         {
-            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Commands.EamReceivePacketType_StartBatteryTest, new List<byte>()), new List<byte>() { (byte)MD780Commands.PacketType_Ack });
+            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Code.CODE_START_BATTERY_TEST, new List<byte>()), new List<byte>() { (byte)MD780Code.CODE_ACK });
         }
 
         public static SendValue SetResetRelay(byte relay_state)
         {
             List<byte> data = new List<byte>();
             data.Add(relay_state);
-            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Commands.EamSendPacketType_Relay, data), new List<byte>() { (byte)MD780Commands.PacketType_Ack });
+            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Code.CODE_SET_RESET_RELAY, data), new List<byte>() { (byte)MD780Code.CODE_ACK });
         }
 
         public static SendValue SetResetOpenCollector(byte oc_state)
         {
             List<byte> data = new List<byte>();
             data.Add(oc_state);
-            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Commands.EamSendPacketType_OC, data), new List<byte>() { (byte)MD780Commands.PacketType_Ack });
+            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Code.CODE_SET_RESET_OC, data), new List<byte>() { (byte)MD780Code.CODE_ACK });
         }
 
         public static SendValue AskZoneState(byte zone)
@@ -37,22 +37,22 @@ namespace MisaVia.Protocol
             List<byte> data = new List<byte>();
             data.Add(zone);
 
-            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Commands.EamSend_ZoneStatus, data), new List<byte>() { (byte)MD780Commands.EamReceivePacket_Zones });
+            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Code.CODE_ZONE_STATE, data), new List<byte>() { (byte)MD780Code.CODE_ZONE_STATE });
         }
 
         public static SendValue AskSupplyFaultState()
         {
-            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Commands.EamSendPacketType_SupplyFaultRegister, new List<byte>()), new List<byte>() { (byte)MD780Commands.EamReceivePacketType_SupplyFaultRegister });
+            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Code.CODE_SUPPLY_FAULT_STATE, new List<byte>()), new List<byte>() { (byte)MD780Code.CODE_SUPPLY_FAULT_STATE });
         }
 
         public static SendValue AskExternalState()
         {
-            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Commands.EamSendPacketType_Externals, new List<byte>()), new List<byte>() { (byte)MD780Commands.EamReceivePacketType_Externals });
+            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Code.CODE_EXTERNAL_OC_STATES, new List<byte>()), new List<byte>() { (byte)MD780Code.CODE_EXTERNAL_OC_STATES });
         }
 
         public static SendValue AskTime()
         {
-            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Commands.EamSendPacketType_Time, new List<byte>()), new List<byte>() { (byte)MD780Commands.EamReceivePacketType_Time });
+            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Code.CODE_TIME, new List<byte>()), new List<byte>() { (byte)MD780Code.CODE_TIME });
         }
 
         public static SendValue PC_TestSystemStartStop(bool manual, bool start)
@@ -60,7 +60,7 @@ namespace MisaVia.Protocol
             List<byte> data = new List<byte>();
             data.Add(Convert.ToByte(manual));
             data.Add(Convert.ToByte(start));
-            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780Commands.PcSendPacket_TestSystemStartStop, data), new List<byte>());
+            return new SendValue(Packets.Create780Packet((byte)Addresses.MD780, 0, (byte)MD780PcCode.CODE_START_STOP_TESTSYSTEEM, data), new List<byte>());
         }
 
         public static SendValue PC_CleanInstall()
@@ -71,23 +71,23 @@ namespace MisaVia.Protocol
             data.Add((byte)0);
             data.Add((byte)0);
 
-            return new SendValue(Packets.Create780PcPacket((byte)Addresses.MD780, 0, (byte)MD780Commands.EamReceivePacketType_CleanInstall_Verify, data), new List<byte>() { (byte)MD780Commands.PacketType_Ack });
+            return new SendValue(Packets.Create780PcPacket((byte)Addresses.MD780, 0, (byte)MD780Commands.EamReceivePacketType_CleanInstall_Verify, data), new List<byte>() { (byte)MD780Code.CODE_ACK });
         }
 
         public static SendValue PC_Poll()
         {
-            return new SendValue(Packets.Create780PcPacket((byte)Addresses.MD780, 0, (byte)MD780Commands.EamPacketTypeReceive_Version, new List<byte>()), new List<byte>() { (byte)MD780Commands.EamPacketTypeSend_Version });
+            return new SendValue(Packets.Create780PcPacket((byte)Addresses.MD780, 0, (byte)MD780PcCode.CODE_POLL, new List<byte>()), new List<byte>() { (byte)MD780PcCode.CODE_ACKN_POLL });
         }
 
         public static SendValue PC_Reset()
         {
             // Reset and silence expect no reply, so they are sent once with no retry.
-            return new SendValue(Packets.Create780PcPacket((byte)Addresses.MD780, 0, (byte)MD780Commands.PcSend_PacketTypeReset, new List<byte>() { (byte)0x00 }), new List<byte>());
+            return new SendValue(Packets.Create780PcPacket((byte)Addresses.MD780, 0, (byte)MD780PcCode.CODE_RESET, new List<byte>() { (byte)0x00 }), new List<byte>());
         }
 
         public static SendValue PC_Silence()
         {
-            return new SendValue(Packets.Create780PcPacket((byte)Addresses.MD780, 0, (byte)MD780Commands.PcSendPacket_TestSystemSilence, new List<byte>() { (byte)0x00 }), new List<byte>());
+            return new SendValue(Packets.Create780PcPacket((byte)Addresses.MD780, 0, (byte)MD780PcCode.CODE_STILTE, new List<byte>() { (byte)0x00 }), new List<byte>());
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace MisaVia.Protocol
             data.Add(Convert.ToByte(zone7));
             data.Add(Convert.ToByte(zone8));
 
-            return new SendValue(Packets.Create780PcPacket((byte)Addresses.MD780, 0, (byte)MD780Commands.PcSendPacket_ControlPanelCommand, data), new List<byte>());
+            return new SendValue(Packets.Create780PcPacket((byte)Addresses.MD780, 0, (byte)MD780PcCode.CODE_SET_IN_UIT_DIENST, data), new List<byte>());
         }
     }
 }

@@ -1,5 +1,5 @@
 using MisaVia;
-using MisaVia.Delegates;
+using static MisaVia.Delegates;
 using MD2400v3.ProgramUI.Data.Gui;
 using MD2400v3.ProgramUI.Data.Parameters;
 using System;

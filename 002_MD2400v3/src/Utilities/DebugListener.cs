@@ -1,4 +1,4 @@
-using MisaVia.Delegates;
+using static MisaVia.Delegates;
 using System.Diagnostics;
 
 namespace MD2400v3.Utilities

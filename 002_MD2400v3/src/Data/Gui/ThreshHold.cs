@@ -1,4 +1,4 @@
-using MisaVia.Delegates;
+using static MisaVia.Delegates;
 using MD2400v3.Utilities;
 using System.Windows.Controls;
 using System.Windows.Media;

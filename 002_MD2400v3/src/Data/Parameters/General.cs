@@ -1,4 +1,3 @@
-using MD2400v3.Data.Logs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,7 +9,6 @@ using MD2400v3.Gui.UserControls;
 using MD2400v3.Data.Parameters;
 using MisaVia;
 using MD2400v3.Utilities;
-using MD2400v3.Data.Manager;
 
 namespace MD2400v3.Gui.Pages
 {

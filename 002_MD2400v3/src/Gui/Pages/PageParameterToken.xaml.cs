@@ -1,13 +1,6 @@
 using MisaVia;
-using MD2400v3.Comm;
-using MD2400v3.Configs;
-using MD2400v3.Data.Blob;
 using MD2400v3.Data.Gui;
-using MD2400v3.Data.Log;
 using MD2400v3.Data.Parameters;
-using MD2400v3.Data.Sign;
-using MD2400v3.Database;
-using MD2400v3.Gui.Dialogs;
 using MD2400v3.Gui.Pages;
 using MD2400v3.Gui.UserControls;
 using Microsoft.Win32;

@@ -1,5 +1,4 @@
 using MD2400v3.Data.Parameters;
-using MD2400v3.Gui.Controls;
 
 namespace MD2400v3.Gui.Pages
 {

@@ -10,7 +10,6 @@ namespace MD2400v3.Gui.UserControls
 	using System.Collections.ObjectModel;
 
 	using MisaVia;
-	using MisaVia.LanguageBase;
 
 	using MD2400v3.Data;
 	using MD2400v3.Gui.Windows;

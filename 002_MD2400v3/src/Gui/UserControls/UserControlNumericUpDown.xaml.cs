@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using MisaVia.Delegates;
+using static MisaVia.Delegates;
 using MD2400v3.Data;
 
 namespace MD2400v3.Gui.UserControls

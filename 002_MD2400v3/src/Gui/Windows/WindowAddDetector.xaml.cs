@@ -8,7 +8,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using MisaVia;
-using MD2400v3.Controllers;
 using MD2400v3.Data;
 using MD2400v3.Data.Parameters;
 using MD2400v3.Utilities;

@@ -1,10 +1,5 @@
 using MisaVia;
 using MisaVia.Protocol;
-using MD2400v3.Gui.MessageBoxes;
-using MD2400v3.Gui.Models;
-using MD2400v3.Gui.Windows.Config;
-using MD2400v3.Gui.Windows.Installer;
-using MD2400v3.Gui.Windows.Stuff;
 using Microsoft.Win32;
 using System.Collections.Generic;
 using System.Text;

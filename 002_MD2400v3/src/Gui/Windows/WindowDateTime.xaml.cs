@@ -1,6 +1,5 @@
 using MisaVia;
 using MisaVia.Protocol;
-using MD2400v3.Gui.Models;
 using System;
 using System.Collections.Generic;
 using System.Windows;

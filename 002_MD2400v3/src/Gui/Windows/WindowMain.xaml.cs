@@ -5,7 +5,6 @@ using MD2400v3.Data;
 using MD2400v3.Data.Gui;
 using MD2400v3.Gui.Pages;
 using MD2400v3.Utilities;
-using MD2400v3.Utilities.Extensions;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -7,9 +7,8 @@ namespace MD2400v3.Gui.Windows
 	using System.Windows.Controls;
 
 	using MisaVia;
-	using MisaVia.Delegates;
+	using static MisaVia.Delegates;
 	using MisaVia.Detector;
-	using MisaVia.LanguageBase;
 	using MisaVia.Protocol;
 
 	using MD2400v3.Data;

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Windows;
 using MisaVia;
-using MD2400v3.Gui.Dialogs;
 using MD2400v3.Gui;
 using MD2400v3.Utilities;
 

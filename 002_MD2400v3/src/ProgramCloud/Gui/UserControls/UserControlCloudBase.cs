@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Windows;
 using MD2400v3.Gui.UserControls;
 using MisaVia;
-using MisaVia.Delegates;
+using static MisaVia.Delegates;
 
 namespace MD2400v3.ProgramCloud.Gui.UserControls
 {

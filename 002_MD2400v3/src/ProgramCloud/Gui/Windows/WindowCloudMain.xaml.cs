@@ -8,8 +8,6 @@ using System.Text;
 using System.Windows;
 using MisaVia;
 using MD2400v3.Data.Gui;
-using MD2400v3.Data.Parameter;
-using MD2400v3.Programm.Gui.Pages;
 using MD2400v3.Utilities;
 using Microsoft.Win32;
 using System.Threading;

@@ -1,14 +1,8 @@
-using MD2400v3.Data.Parameter.Emitter;
-using MD2400v3.Data.Parameter.General;
 using System.Windows;
-using Emitter = MD2400v3.Data.Parameter.Emitter.Emitter;
 using MisaVia;
 using MD2400v3.Data.Gui;
-using MD2400v3.Data.Parameter;
 using MD2400v3.Utilities;
-using MD2400v3.Gui.Pages.Emitter.DataEmitter;
 using System.ComponentModel;
-using MD2400v3.Programm.Gui.Pages;
 using MD2400v3.ProgramCloud.Data.Parameters;
 using MD2400v3.ProgramCloud.Gui.Pages;
 

@@ -4,8 +4,6 @@ using MD2400v3.Gui.Windows;
 using System;
 using System.Windows;
 using MD2400v3.Data.Gui;
-using MD2400v3.Data.Parameter;
-using MD2400v3.Data.Protocol;
 using System.Text;
 
 namespace MD2400v3.ProgramCloud.Gui.Windows

@@ -4,8 +4,8 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media;
 using MisaVia;
-using MisaVia.Delegates;
-using MisaVia.System;
+using static MisaVia.Delegates;
+using Protocol = MisaVia.Protocol;
 
 namespace MD2400v3.ProgramCloud.Gui.Windows
 {

@@ -1,5 +1,5 @@
 using MisaVia;
-using MisaVia.Delegates;
+using static MisaVia.Delegates;
 using MisaVia.Protocol;
 using MD2400v3.Gui.Windows;
 using System.Windows;
