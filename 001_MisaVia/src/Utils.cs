@@ -44,7 +44,7 @@ namespace MisaVia
             {24,10}
         };
 
-        public static bool CheckBit(int value, int place)
+        public static bool CheckBit(this int value, int place)
         {
             return (value & (1 << place)) != 0;
         }
@@ -83,7 +83,7 @@ namespace MisaVia
             return 0 | ls_byte | ((ms_byte << 7));
         }
 
-        public static int SetBit(int value, int place, bool active)
+        public static int SetBit(this int value, int place, bool active)
         {
             if (active)
             {
@@ -230,7 +230,7 @@ namespace MisaVia
         /// Deep copy through BinaryFormatter; the type must be serializable, and any failure
         /// returns default(T) without an error.
         /// </summary>
-        public static T CloneObject<T>(T o)
+        public static T CloneObject<T>(this T o)
         {
             T result = default(T);
 

@@ -17,6 +17,11 @@ namespace MisaVia.Protocol
         CONTROL_RELAY_TIMER_MIN_ON                  =               0x04,
         CONTROL_RELAY_TIMER_MIN_OFF                 =               0x05,
         CONTROL_RELAY_TIMER_SEC_ON                  =               0x06,
-        CONTROL_RELAY_TIMER_SEC_OFF                 =               0x07
+        CONTROL_RELAY_TIMER_SEC_OFF                 =               0x07,
+        Single                                      =               0x08,
+        DoubleOn                                    =               0x09,
+        NO                                          =               0x0A,
+        NC                                          =               0x0B,
+        ROTATE                                      =               0x0C
     };
 }

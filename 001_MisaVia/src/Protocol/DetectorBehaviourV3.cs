@@ -26,6 +26,26 @@ namespace MisaVia.Protocol
         /// TRANSMISSION at 0x10 has no counterpart in DetectorBehaviour, which uses 0x10 for
         /// another entry.
         /// </summary>
-        DETECTOR_BEHAVIOUR_TRANSMISSION                            =        0x10
+        DETECTOR_BEHAVIOUR_TRANSMISSION                            =        0x10,
+        ALARMUNIT                                                  =        0x11,
+        SILENTALARMUNIT                                            =        0x12,
+        ACKNOWLEDGEBUTTON                                          =        0x13,
+        SIRENEONOFF                                                =        0x14,
+        SILENCERESET                                               =        0x15,
+        STROBEONOFF                                                =        0x16,
+        RETEST                                                     =        0x17,
+        MANUALALARMBUTTON                                          =        0x18,
+        MANUALFIREBUTTON                                           =        0x19,
+        MANUALEVACBUTTONALARM                                      =        0x1A,
+        MANUALEVACBUTTONFIRE                                       =        0x1B,
+        BatteryPlug                                                =        0x1C,
+        Battery                                                    =        0x1D,
+        BatteryHood                                                =        0x1E,
+        OutMulti                                                   =        0x1F,
+        Socket                                                     =        0x20,
+        IsafeRelay                                                 =        0x21,
+        IRemote                                                    =        0x22,
+        ManualControl                                              =        0x23,
+        Sounder                                                    =        0x24
     };
 }

@@ -7,6 +7,10 @@ namespace MisaVia.Protocol
     {
         PC_ASK_PERIPHERY_PRESENT = 0,
         PC_ASK_PERIPHERY_NO_ANSWER = 1,
-        PC_ASK_PERIPHERY_NOT_PROGRAMMED = 2
+        PC_ASK_PERIPHERY_NOT_PROGRAMMED = 2,
+        /// <summary>
+        /// Not asked yet, or no reply yet.
+        /// </summary>
+        NONE = 0xFF
     }
 }

@@ -23,6 +23,7 @@ namespace MisaVia.Protocol
         DETECTOR_NVM = 15,
         CLEAR = 16,
         BLOB = 17,
-        PARTIAL = 18
+        PARTIAL = 18,
+        TRANSFER = 19
     }
 }

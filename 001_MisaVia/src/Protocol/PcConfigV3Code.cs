@@ -73,6 +73,8 @@ namespace MisaVia.Protocol
         CODE_ASK_ZONE_STATUS = 83,
         CODE_ZONE_STATUS = 84,
         CODE_ASK_SERIAL_NUMBER = 85,
-        CODE_SERIAL_NUMBER = 86
+        CODE_SERIAL_NUMBER = 86,
+        CODE_DET_TEST_MESSAGE = 87,
+        CODE_ALL_DET_TEST_RESULTS = 88
     }
 }

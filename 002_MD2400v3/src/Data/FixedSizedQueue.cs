@@ -28,7 +28,7 @@ namespace MD2400v3.Data
 
         public void Clear()
         {
-            mQueue.Clear();
+            while (mQueue.TryDequeue(out _)) { }
         }
 
         /// <summary>

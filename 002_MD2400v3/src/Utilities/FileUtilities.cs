@@ -1,3 +1,6 @@
+using MD2400v3.Data;
+using MD2400v3.Data.Gui;
+using MD2400v3.Data.Parameters;
 using MisaVia;
 using System;
 using System.Collections.Generic;
@@ -7,6 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
+using System.Text.Json;
 
 namespace MD2400v3.Utilities
 {
@@ -131,6 +135,163 @@ namespace MD2400v3.Utilities
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Reads the CSV name file (rows "marker;...;name", see Constants.CSV_*) and renames what
+        /// each row names in the parameters. Unreadable rows are added to errors as errors, rows
+        /// naming nothing in the project as warnings. False when the file cannot be read.
+        /// </summary>
+        public static bool ImportCsvFile(string path, Parameters parameters, List<CsvErrorWarning> errors)
+        {
+            try
+            {
+                foreach (string line in File.ReadAllLines(path))
+                {
+                    if (string.IsNullOrWhiteSpace(line))
+                    {
+                        continue;
+                    }
+                    CsvRecord record = GetCsvRecord(line.Split(';').Select(v => v.Trim()).ToArray(), errors);
+                    if (record != null && !ApplyCsvRecord(parameters, record))
+                    {
+                        errors.Add(new CsvErrorWarning(line, false));
+                    }
+                }
+            }
+            catch (Exception exception)
+            {
+                Trace.WriteLine(exception.Message);
+                Trace.WriteLine(exception.StackTrace);
+
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// One row as its record: C;name, P;name, DP;number;name, Z;number;name, G;number;name,
+        /// D;address;zone;group;name. Relay rows are known but have nothing to rename (warning).
+        /// </summary>
+        private static CsvRecord GetCsvRecord(string[] values, List<CsvErrorWarning> errors)
+        {
+            int count;
+            switch (values[0])
+            {
+                case Constants.CSV_CENTRAL_NAME:
+                case Constants.CSV_PROJECT_NAME:
+                    count = 2;
+                    break;
+                case Constants.CSV_LEVEL_NAME:
+                case Constants.CSV_ZONE_NAME:
+                case Constants.CSV_GROUP_NAME:
+                    count = 3;
+                    break;
+                case Constants.CSV_DETECTOR_NAME:
+                    count = 5;
+                    break;
+                case Constants.CSV_RELAY_NAME:
+                    errors.Add(new CsvErrorWarning(values[0], false));
+                    return null;
+                default:
+                    errors.Add(new CsvErrorWarning(values[0]));
+                    return null;
+            }
+            if (values.Length != count)
+            {
+                errors.Add(new CsvErrorWarning(values.Length.ToString()));
+                return null;
+            }
+            List<int> numbers = new List<int>();
+            for (int i = 1; i < count - 1; i++)
+            {
+                if (!int.TryParse(values[i], NumberStyles.Integer, CultureInfo.InvariantCulture, out int number))
+                {
+                    errors.Add(new CsvErrorWarning(values[i]));
+                    return null;
+                }
+                numbers.Add(number);
+            }
+            string name = GeneralUtilities.ReplaceInvalidChars(values[count - 1]);
+            switch (values[0])
+            {
+                case Constants.CSV_ZONE_NAME:
+                    return new CsvZoneRecord(numbers[0], name);
+                case Constants.CSV_GROUP_NAME:
+                    return new CsvGroupRecord(numbers[0], name);
+                case Constants.CSV_DETECTOR_NAME:
+                    return new CsvDetectorRecord(numbers[0], numbers[1], numbers[2], name);
+                default:
+                    return new CsvNameRecord(values[0], numbers.Count > 0 ? numbers[0] : 0, name);
+            }
+        }
+
+        /// <summary>
+        /// Renames what the record names; false when the project has no such item. A detector is
+        /// found by zone and address.
+        /// </summary>
+        private static bool ApplyCsvRecord(Parameters parameters, CsvRecord record)
+        {
+            switch (record)
+            {
+                case CsvDetectorRecord d:
+                    Detector detector = parameters.Detectors.FirstOrDefault(x => x.Zone == d.Zone && x.Address == d.Address);
+                    if (detector == null) return false;
+                    detector.Name = d.Name;
+                    return true;
+                case CsvGroupRecord g:
+                    Group group = parameters.Groups.FirstOrDefault(x => x.Number == g.Number);
+                    if (group == null) return false;
+                    group.Name = g.Name;
+                    return true;
+                case CsvZoneRecord z:
+                    Zone zone = parameters.Zones.FirstOrDefault(x => x.Address == z.Number);
+                    if (zone == null) return false;
+                    zone.Name = z.Name;
+                    return true;
+                case CsvNameRecord n when n.Marker == Constants.CSV_LEVEL_NAME:
+                    DetectorLevel level = parameters.Levels.FirstOrDefault(x => x.Number == n.Number);
+                    if (level == null) return false;
+                    level.Name = n.Name;
+                    return true;
+                case CsvNameRecord n when n.Marker == Constants.CSV_CENTRAL_NAME:
+                    parameters.General.CentralName = n.Name;
+                    return true;
+                case CsvNameRecord n:
+                    parameters.General.ProjectName = n.Name;
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Writes the sections as their Json() gives them to a .json file beside the project file.
+        /// </summary>
+        public static bool ExportJson(string path, Parameters parameters)
+        {
+            try
+            {
+                Dictionary<string, object> sections = new Dictionary<string, object>
+                {
+                    { "general", parameters.General.Json() },
+                    { "token", parameters.Token.Json() },
+                    { "zones", parameters.Zones.Select(z => z.Json()) },
+                    { "levels", parameters.Levels.Select(l => l.Json()) },
+                    { "detectors", parameters.Detectors.Select(d => d.Json()) },
+                    { "docu", parameters.Blob.Json() }
+                };
+                File.WriteAllText(Path.ChangeExtension(path, "json"), JsonSerializer.Serialize(sections));
+            }
+            catch (Exception exception)
+            {
+                Trace.WriteLine(exception.Message);
+                Trace.WriteLine(exception.StackTrace);
+
+                return false;
+            }
+
+            return true;
         }
     }
 }

@@ -42,7 +42,7 @@ namespace MD2400v3.Utilities
         /// <summary>
         /// Get the CIDR value with the netmask
         /// </summary>
-        public static int GetCidrFromNetmask(string netmask)
+        public static int GetCidrFromNetmask(this string netmask)
         {
             bool cont = true;
             int result = 0;
@@ -194,10 +194,18 @@ namespace MD2400v3.Utilities
 		/// <summary>
 		/// Split string by chunk size
 		/// </summary>
-		public static string Split(string str, int chunkSize)
+		public static string Split(this string str, int chunkSize)
 		{
-			return string.Join(Environment.NewLine, Enumerable.Range(0, str.Length / chunkSize)
-				.Select(i => str.Substring(i * chunkSize, chunkSize)));
+			return string.Join(Environment.NewLine, Enumerable.Range(0, (str.Length + chunkSize - 1) / chunkSize)
+				.Select(i => str.Substring(i * chunkSize, Math.Min(chunkSize, str.Length - i * chunkSize))));
+		}
+
+		/// <summary>
+		/// Split string by a separator string (the overload net48 lacks)
+		/// </summary>
+		public static string[] Split(this string str, string separator)
+		{
+			return str.Split(new[] { separator }, StringSplitOptions.None);
 		}
 
 		public static List<byte> SplitShortSingleByteToNibbles(int value)

@@ -71,11 +71,11 @@ namespace MD2400v3.Data.Gui
                     mExecuteLine = value;
 
                     Singleton<PcConfig>.Instance.Serial.Send(PcConfigV3.TestControlLine(
-                        Singleton<PcConfig>.Instance.CentralSelected, value, Line.Packet(), 0));
+                        Singleton<PcConfig>.Instance.CentralSelected, value, Line.Packet(0), 0));
 
                     // Relays whose value is NotUsed keep their flag as it was.
                     for (var count = 0; count < mRelayExecute.Count; count++)
-                        if (Line.Values[count] != ControlRelayValueV3.NotUsed)
+                        if (Line.Values[count] != ControlRelayValueV3.CONTROL_RELAY_NOT_SET)
                         {
                             // A relay started on its own gets a single-relay stop before the line
                             // start takes it over.

@@ -31,7 +31,7 @@ namespace MD2400v3.Data.Gui
             }
         }
 
-        public FilterValue(string key, Func<List<NameValue<V>>> fillValues, Func<V, O, bool> checkValue, Func<O, bool> checkIgnore)
+        public FilterValue(string key, Func<List<NameValue<V>>> fillValues, Func<V, O, bool> checkValue, Func<O, bool> checkIgnore = null)
         {
             mKey = key;
             mFillValues = fillValues;

@@ -71,7 +71,7 @@ namespace MD2400v3.Data.Gui
         /// <param name="name">name</param>
         /// <param name="languagekey">determines if languagekey</param>
         /// <param name="nameOnly">determines if we only want names, or combination names and values</param>
-        public NameValue(T value, string name, bool languagekey, bool nameOnly)
+        public NameValue(T value, string name, bool languagekey = true, bool nameOnly = true)
         {
             mNameOnly = nameOnly;
             mName = name;

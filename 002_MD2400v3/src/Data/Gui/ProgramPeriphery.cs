@@ -131,7 +131,7 @@ namespace MD2400v3.Data.Gui
         /// <summary>
         /// Status starts at 0, so a new entry shows the version_ok image until it is set.
         /// </summary>
-        public ProgramPeriphery(int type, int address, int subType)
+        public ProgramPeriphery(int type, int address, int subType = 0)
         {
             Address = address;
             Type = type;

@@ -191,10 +191,10 @@ namespace MD2400v3.Data.Parameters
             {
                 // UniversalExtender and Sounder count as relay modules here, but GetModuleName has
                 // no label for them, and GetFullModule falls back to "zone.address" for them.
-                case ControlModuleV3.RelayCard:
-                case ControlModuleV3.RelayCard_Old:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_16:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_10:
                 case ControlModuleV3.UniversalExtender:
-                case ControlModuleV3.Sounder:
+                case ControlModuleV3.Intern1:
                     ret = true;
                     break;
             }
@@ -215,20 +215,20 @@ namespace MD2400v3.Data.Parameters
             var ret = string.Empty;
             switch (this.Module)
             {
-                case ControlModuleV3.RelayCard:
-                case ControlModuleV3.RelayCard_Old:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_16:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_10:
                     ret = string.Format("{0}", Singleton<PcConfig>.Instance.GetString("relay_card"));
                     break;
-                case ControlModuleV3.InputExtender888:
+                case ControlModuleV3.CONTROL_MODULE_IO:
                     ret = string.Format("{0}", Singleton<PcConfig>.Instance.GetString("io_unit"));
                     break;
-                case ControlModuleV3.SirenGroup:
+                case ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP:
                     ret = string.Format("{0}", Singleton<PcConfig>.Instance.GetString("sirene_group"));
                     break;
-                case ControlModuleV3.OutputExtender888:
+                case ControlModuleV3.CONTROL_MODULE_OUTPUT:
                     ret = string.Format("{0}", Singleton<PcConfig>.Instance.GetString("output_unit"));
                     break;
-                case ControlModuleV3.Siren:
+                case ControlModuleV3.CONTROL_MODULE_SIRENE_FLASH:
                     ret = string.Format("{0}", Singleton<PcConfig>.Instance.GetString("sirene"));
                     break;
             }
@@ -247,8 +247,8 @@ namespace MD2400v3.Data.Parameters
             var ret = string.Empty;
             switch (this.Module)
             {
-                case ControlModuleV3.RelayCard:
-                case ControlModuleV3.RelayCard_Old:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_16:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_10:
                     // Relay cards are labelled by address and relay number. Zone is left out, for
                     // example "<relay_card> 3 <relay> 2".
                     ret = string.Format(
@@ -258,21 +258,21 @@ namespace MD2400v3.Data.Parameters
                         Singleton<PcConfig>.Instance.GetString("relay"),
                         this.Relay);
                     break;
-                case ControlModuleV3.InputExtender888:
+                case ControlModuleV3.CONTROL_MODULE_IO:
                     ret = string.Format(
                         "{0} {1}.{2}",
                         Singleton<PcConfig>.Instance.GetString("io_unit"),
                         this.Zone,
                         this.Address);
                     break;
-                case ControlModuleV3.SirenGroup:
+                case ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP:
                     ret = string.Format(
                         "{0} {1}.{2}",
                         Singleton<PcConfig>.Instance.GetString("sirene_group"),
                         this.Zone,
                         this.Address);
                     break;
-                case ControlModuleV3.OutputExtender888:
+                case ControlModuleV3.CONTROL_MODULE_OUTPUT:
                     // Output units and sirens put the zone and address before the label, for
                     // example "1.4 <output_unit>". The other units put the label first.
                     ret = string.Format(
@@ -281,7 +281,7 @@ namespace MD2400v3.Data.Parameters
                         this.Zone,
                         this.Address);
                     break;
-                case ControlModuleV3.Siren:
+                case ControlModuleV3.CONTROL_MODULE_SIRENE_FLASH:
                     ret = string.Format(
                         "{1}.{2} {0}",
                         Singleton<PcConfig>.Instance.GetString("sirene"),
@@ -312,21 +312,21 @@ namespace MD2400v3.Data.Parameters
             var ret = string.Empty;
             switch (this.Module)
             {
-                case ControlModuleV3.RelayCard:
-                case ControlModuleV3.RelayCard_Old:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_16:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_10:
                     // NO and NC are not exclusive, so both tags can appear. The voltage text
                     // already starts with a space, for example "Door NO 24V".
                     ret = string.Format("{0}{1}{2}{3}", this.Name, this.NO ? " NO" : string.Empty, this.NC ? " NC" : string.Empty, this.GetVoltageString());
                     break;
                 case ControlModuleV3.UniversalExtender:
-                case ControlModuleV3.Sounder:
+                case ControlModuleV3.Intern1:
                     ret = string.Format("{0}{1}{2}{3}", this.Name, this.NO ? " NO" : string.Empty, this.NC ? " NC" : string.Empty, this.GetVoltageString());
                     break;
-                case ControlModuleV3.OutputExtender888:
-                case ControlModuleV3.InputExtender888:
+                case ControlModuleV3.CONTROL_MODULE_OUTPUT:
+                case ControlModuleV3.CONTROL_MODULE_IO:
                 case ControlModuleV3.SoftwareSiren:
-                case ControlModuleV3.Siren:
-                case ControlModuleV3.SirenGroup:
+                case ControlModuleV3.CONTROL_MODULE_SIRENE_FLASH:
+                case ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP:
                     // For these modules the name is shown alone, without the contact or voltage
                     // tags.
                     ret = string.Format("{0}", this.Name);
@@ -380,8 +380,8 @@ namespace MD2400v3.Data.Parameters
             obj.Add("Name", this.Name);
             switch (this.Module)
             {
-                case ControlModuleV3.RelayCard:
-                case ControlModuleV3.RelayCard_Old:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_16:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_10:
                     obj.Add("relay", this.Relay);
                     obj.Add("nc", this.NC);
                     obj.Add("no", this.NO);

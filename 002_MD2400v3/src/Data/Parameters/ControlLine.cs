@@ -81,7 +81,7 @@ namespace MD2400v3.Data.Parameters
             Values = new List<ControlRelayValueV3>();
             for (var a = 0; a < 16; a++)
             {
-                Values.Add(ControlRelayValueV3.Off);
+                Values.Add(ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU);
                 TimerValues.Add(0);
             }
         }
@@ -98,7 +98,7 @@ namespace MD2400v3.Data.Parameters
             Zone = 0;
             for (var a = 0; a < 16; a++)
             {
-                Values.Add(ControlRelayValueV3.Off);
+                Values.Add(ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU);
                 TimerValues.Add(0);
             }
         }
@@ -158,7 +158,7 @@ namespace MD2400v3.Data.Parameters
                     switch (flag)
                     {
                         case 22:
-                            if (value == ControlRelayValueV3.Off || value == ControlRelayValueV3.Single || value == ControlRelayValueV3.On)
+                            if (value == ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU || value == ControlRelayValueV3.Single || value == ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE)
                             {
                                 show = true;
                             }
@@ -194,7 +194,7 @@ namespace MD2400v3.Data.Parameters
                         // This assumes both lines have at least 16 values.
                         for (var x = 0; x < 16; x++)
                         {
-                            if (Values[x] != ControlRelayValueV3.Off && other.Values[x] != ControlRelayValueV3.Off)
+                            if (Values[x] != ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU && other.Values[x] != ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU)
                             {
                                 result = true;
                                 break;
@@ -230,12 +230,12 @@ namespace MD2400v3.Data.Parameters
                 switch (Module)
                 {
                     case ControlModuleV3.SilentAlarm:
-                        if (Values.GetRange(0, 8).Exists(v => v != ControlRelayValueV3.Off))
+                        if (Values.GetRange(0, 8).Exists(v => v != ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU))
                         {
                             count++;
                         }
 
-                        if (Values.GetRange(8, 8).Exists(v => v != ControlRelayValueV3.Off))
+                        if (Values.GetRange(8, 8).Exists(v => v != ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU))
                         {
                             count++;
                         }
@@ -347,7 +347,7 @@ namespace MD2400v3.Data.Parameters
             {
                 for (var x = 0; x < 16; x++)
                 {
-                    Values[x] = ControlRelayValueV3.Off;
+                    Values[x] = ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU;
                     TimerValues[x] = 0;
                 }
 

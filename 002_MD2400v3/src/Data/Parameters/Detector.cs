@@ -176,7 +176,7 @@ namespace MD2400v3.Data.Parameters
             Name = GeneralUtilities.ReplaceInvalidChars($"{Singleton<PcConfig>.Instance.GetString("detector")} {address}");
             Scans = 2;
             Type = new XpOptical();
-            Behaviour = DetectorBehaviourV3.Standard;
+            Behaviour = DetectorBehaviourV3.DETECTOR_BEHAVIOUR_STANDARD;
             Group = init ? zone : 0;
             Control = 0;
             Level = 1;

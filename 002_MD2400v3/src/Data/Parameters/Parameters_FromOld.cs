@@ -277,19 +277,19 @@ namespace MD2400v3.Data.Parameters
                         groupCM = Chunks[ControlsIndex][i + 3];
                         switch (Chunks[ControlsIndex][i]) //type
                         {
-                            case 3: typeCM = ControlModuleV3.NET4OX; break;
-                            case 4: typeCM = ControlModuleV3.NET4OM; break;
+                            case 3: typeCM = ControlModuleV3.CONTROL_MODULE_OUTPUT; break;
+                            case 4: typeCM = ControlModuleV3.CONTROL_MODULE_IO; break;
                             case 5: Warnings.Add(string.Format("{0} : {1}", PcConfig.Instance.GetString("control_module_not_supported"), PcConfig.Instance.GetString("3_channel_io_unit"))); typeCM = ControlModuleV3.NONE; break;
-                            case 6: typeCM = ControlModuleV3.HRCC; break;
-                            case 7: typeCM = ControlModuleV3.SOUNDERBEACONCONTROL; break;
-                            case 8: typeCM = ControlModuleV3.IOMUDULECONTROL; break;
+                            case 6: typeCM = ControlModuleV3.CONTROL_MODULE_LOOP_POWERED_BEACON; break;
+                            case 7: typeCM = ControlModuleV3.CONTROL_MODULE_SIRENE_FLASH; break;
+                            case 8: typeCM = ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP; break;
                             case 9: Warnings.Add(string.Format("{0} : {1}", PcConfig.Instance.GetString("control_module_not_supported"), PcConfig.Instance.GetString("4_channel_io_unit"))); typeCM = ControlModuleV3.NONE; break;
                             // The types 30, 31 and 32 are the high-current module. Their output
                             // byte is really a group, so it is moved into groupCM and the output
                             // is reset to 0.
-                            case 30: typeCM = ControlModuleV3.HIGHCURRENT; groupCM = outputCM; outputCM = 0; break;
-                            case 31: typeCM = ControlModuleV3.HIGHCURRENT; groupCM = outputCM; outputCM = 0; break;
-                            case 32: typeCM = ControlModuleV3.HIGHCURRENT; groupCM = outputCM; outputCM = 0; break;
+                            case 30: typeCM = ControlModuleV3.CONTROL_MODULE_RELAIS_16; groupCM = outputCM; outputCM = 0; break;
+                            case 31: typeCM = ControlModuleV3.CONTROL_MODULE_RELAIS_16; groupCM = outputCM; outputCM = 0; break;
+                            case 32: typeCM = ControlModuleV3.CONTROL_MODULE_RELAIS_16; groupCM = outputCM; outputCM = 0; break;
                             default: typeCM = ControlModuleV3.NONE; break;
                         }
                         // Slots with an unknown or unsupported type are skipped, but i still
@@ -382,10 +382,10 @@ namespace MD2400v3.Data.Parameters
                                 }
                                 else
                                 {
-                                    valuesCM.Add(ControlRelayValueV3.OFF);
+                                    valuesCM.Add(ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU);
                                 }
 
-                                if (typeCM == ControlModuleV3.SOUNDERBEACONCONTROL || typeCM == ControlModuleV3.IOMUDULECONTROL)
+                                if (typeCM == ControlModuleV3.CONTROL_MODULE_SIRENE_FLASH || typeCM == ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP)
                                 {
                                     // Sounder and IO control modules keep a single mode value.
                                     // Byte +4 holds it directly, and 0 is treated as NO. It
@@ -393,7 +393,7 @@ namespace MD2400v3.Data.Parameters
                                     valuesCM[0] = Chunks[ControlsIndex][i + 4] == 0 ? ControlRelayValueV3.NO : (ControlRelayValueV3)(Chunks[ControlsIndex][i + 4]);
                                 }
 
-                                if (Version >= 2.0 && valuesCM[valuesCM.Count - 1] == ControlRelayValueV3.NO && typeCM == ControlModuleV3.HIGHCURRENT)
+                                if (Version >= 2.0 && valuesCM[valuesCM.Count - 1] == ControlRelayValueV3.NO && typeCM == ControlModuleV3.CONTROL_MODULE_RELAIS_16)
                                 {
                                     // High-current outputs in version 2.0 files store a delay in
                                     // minutes at +6+k. It is kept in seconds, so 2 becomes 120,
@@ -401,7 +401,7 @@ namespace MD2400v3.Data.Parameters
                                     add = Chunks[ControlsIndex][i + 6 + k] * 60;
                                     if (add != 0)
                                     {
-                                        valuesCM[valuesCM.Count - 1] = ControlRelayValueV3.TIMED;
+                                        valuesCM[valuesCM.Count - 1] = ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_ON;
                                     }
                                 }
                                 delayCM.Add(add);
@@ -413,7 +413,7 @@ namespace MD2400v3.Data.Parameters
                                 // below 31 get the padding after their own outputs, at index 8.
                                 // Types 31 and 32 get it before, at index 0, so their outputs land
                                 // in positions 8 to 15.
-                                valuesCM.Insert(Chunks[ControlsIndex][i] < 31 ? 8 : 0, ControlRelayValueV3.OFF);
+                                valuesCM.Insert(Chunks[ControlsIndex][i] < 31 ? 8 : 0, ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU);
                                 delayCM.Insert(Chunks[ControlsIndex][i] < 31 ? 8 : 0, 0);
                             }
 
@@ -606,28 +606,28 @@ namespace MD2400v3.Data.Parameters
                     }
                     switch (Chunks[DetectorsIndex][i + 2]) //detector.detectorfunction
                     {
-                        case 0: detectorbehaviour = DetectorBehaviourV3.NORMAL; break;
+                        case 0: detectorbehaviour = DetectorBehaviourV3.DETECTOR_BEHAVIOUR_STANDARD; break;
                         // Alarm units and type 9 fold the dependent control into the detector's
                         // own control. Type 9 then clears the dependency, while alarm units keep
                         // it.
                         case 1: Control = MergeControlsV2(mcinrees, Control, DetectorDependant, Warnings); detectorbehaviour = DetectorBehaviourV3.ALARMUNIT; break;
                         case 2: detectorbehaviour = DetectorBehaviourV3.SILENTALARMUNIT; break;
-                        case 3: detectorbehaviour = DetectorBehaviourV3.NORMAL; InfoReedSwitch = true; break;
-                        case 4: detectorbehaviour = DetectorBehaviourV3.EVACUATIONBUTTON; break;
+                        case 3: detectorbehaviour = DetectorBehaviourV3.DETECTOR_BEHAVIOUR_STANDARD; InfoReedSwitch = true; break;
+                        case 4: detectorbehaviour = DetectorBehaviourV3.DETECTOR_BEHAVIOUR_EVACUATION; break;
                         case 5: detectorbehaviour = DetectorBehaviourV3.ACKNOWLEDGEBUTTON; break;
                         case 6: detectorbehaviour = DetectorBehaviourV3.SIRENEONOFF; break;
                         case 7: detectorbehaviour = DetectorBehaviourV3.SILENCERESET; break;
                         case 8: detectorbehaviour = DetectorBehaviourV3.STROBEONOFF; break;
-                        case 9: Control = MergeControlsV2(mcinrees, Control, DetectorDependant, Warnings); DetectorDependant = 0; detectorbehaviour = DetectorBehaviourV3.NORMAL; break;
+                        case 9: Control = MergeControlsV2(mcinrees, Control, DetectorDependant, Warnings); DetectorDependant = 0; detectorbehaviour = DetectorBehaviourV3.DETECTOR_BEHAVIOUR_STANDARD; break;
                         case 10: detectorbehaviour = DetectorBehaviourV3.RETEST; break;
                         case 11: detectorbehaviour = DetectorBehaviourV3.MANUALALARMBUTTON; break;
                         case 12: detectorbehaviour = DetectorBehaviourV3.MANUALFIREBUTTON; break;
                         // This offset is a 16-bit big-endian value taken from +14 and +15. It is
                         // converted further down.
-                        case 13: detectorbehaviour = DetectorBehaviourV3.OUTOFSERVICERRELAYRESET; temperatureoutserviceoffset = (Chunks[DetectorsIndex][i + 14] << 8) | Chunks[DetectorsIndex][i + 15]; break;
+                        case 13: detectorbehaviour = DetectorBehaviourV3.DETECTOR_BEHAVIOUR_ALARM_GROUP_TEMP_OUT_SERVICE; temperatureoutserviceoffset = (Chunks[DetectorsIndex][i + 14] << 8) | Chunks[DetectorsIndex][i + 15]; break;
                         case 14: detectorbehaviour = DetectorBehaviourV3.MANUALEVACBUTTONALARM; break;
                         case 15: detectorbehaviour = DetectorBehaviourV3.MANUALEVACBUTTONFIRE; break;
-                        default: detectorbehaviour = DetectorBehaviourV3.NORMAL; break;
+                        default: detectorbehaviour = DetectorBehaviourV3.DETECTOR_BEHAVIOUR_STANDARD; break;
                     }
                     // The location text is length-prefixed and its length sets the record size.
                     // The prefix is at +16 in version 2.0 files and at +14 in older ones, so
@@ -676,7 +676,7 @@ namespace MD2400v3.Data.Parameters
                     }
                     else if (!DetectorError)
                     {
-                        if (detectorbehaviour == DetectorBehaviourV3.OUTOFSERVICERRELAYRESET)
+                        if (detectorbehaviour == DetectorBehaviourV3.DETECTOR_BEHAVIOUR_ALARM_GROUP_TEMP_OUT_SERVICE)
                         {
                             // The offset is stored in steps of 5, rounded up. For example, 12
                             // becomes 3, with a warning, and 15 becomes 3 with no warning.
@@ -852,7 +852,7 @@ namespace MD2400v3.Data.Parameters
                                     // 8 to 15. This matches the padding of the control lines
                                     // above.
                                     int offset = (type == 30 ? 0 : 8);
-                                    module = Blob.GetActionValue(ControlModuleV3.HIGHCURRENT, Token.CentralNumber, InfoLocation /* address */, 0, NO + offset, description, true);
+                                    module = Blob.GetActionValue(ControlModuleV3.CONTROL_MODULE_RELAIS_16, Token.CentralNumber, InfoLocation /* address */, 0, NO + offset, description, true);
                                     // The NC byte is a bit field. Bits 0 to 2 select the voltage,
                                     // and bits 3 and 4 are the NO and NC contact flags. The values
                                     // 6 and 7 leave the voltage unchanged.
@@ -874,9 +874,9 @@ namespace MD2400v3.Data.Parameters
                                 {
                                     // A description is set on a module output only when a detector
                                     // of a matching kind exists at that location and address.
-                                    if (Detectors.Exists(d => d.Zone == InfoLocation && d.Address == InfoAddress && d.Type.ControlModulesV3.Contains(ControlModuleV3.NET4OM)))
+                                    if (Detectors.Exists(d => d.Zone == InfoLocation && d.Address == InfoAddress && d.Type.ControlModulesV3.Contains(ControlModuleV3.CONTROL_MODULE_IO)))
                                     {
-                                        Blob.GetActionValue(ControlModuleV3.NET4OM, Token.CentralNumber, InfoAddress, InfoLocation, 0, description, true);
+                                        Blob.GetActionValue(ControlModuleV3.CONTROL_MODULE_IO, Token.CentralNumber, InfoAddress, InfoLocation, 0, description, true);
                                     }
                                     break;
                                 }
@@ -885,7 +885,7 @@ namespace MD2400v3.Data.Parameters
                                 {
                                     if (Detectors.Exists(d => d.Zone == InfoLocation && d.SireneGroup == InfoAddress))
                                     {
-                                        Blob.GetActionValue(ControlModuleV3.IOMUDULECONTROL, Token.CentralNumber, InfoAddress, InfoLocation, 0, description, true);
+                                        Blob.GetActionValue(ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP, Token.CentralNumber, InfoAddress, InfoLocation, 0, description, true);
                                     }
                                     break;
                                 }

@@ -31,12 +31,12 @@ namespace MD2400v3.Gui.ContextMenus {
             local.Header = Singleton<PcConfig>.Instance.GetString("local");
             local.Template = FindResource("MenuItemTemplate") as ControlTemplate;
             // Types with no matching module add nothing, so "local" can end up with no children.
-            ModuleExists(ControlModuleV3.RELAY_CARD, "relay_card", local, modules);
-            ModuleExists(ControlModuleV3.OUTPUT_UNIT, "output_unit", local, modules);
-            ModuleExists(ControlModuleV3.IO_UNIT, "io_unit", local, modules);
-            ModuleExists(ControlModuleV3.LP_BEACON, "lp_beacon", local, modules);
-            ModuleExists(ControlModuleV3.SIRENE_FLASH, "sirene_flash", local, modules);
-            ModuleExists(ControlModuleV3.SIRENE_GROUP, "sirene_group", local, modules);
+            ModuleExists(ControlModuleV3.CONTROL_MODULE_RELAIS_16, "relay_card", local, modules);
+            ModuleExists(ControlModuleV3.CONTROL_MODULE_OUTPUT, "output_unit", local, modules);
+            ModuleExists(ControlModuleV3.CONTROL_MODULE_IO, "io_unit", local, modules);
+            ModuleExists(ControlModuleV3.CONTROL_MODULE_LOOP_POWERED_BEACON, "lp_beacon", local, modules);
+            ModuleExists(ControlModuleV3.CONTROL_MODULE_SIRENE_FLASH, "sirene_flash", local, modules);
+            ModuleExists(ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP, "sirene_group", local, modules);
 
             MenuItem token = new MenuItem();
             token.Header = Singleton<PcConfig>.Instance.GetString("token");
@@ -82,17 +82,17 @@ namespace MD2400v3.Gui.ContextMenus {
             var centrals = new List<int>(Enumerable.Range(0, 32));
             centrals.Remove(mParameters.Token.CentralNumber);
             List<NameValue<ControlModuleV3>> t = new List<NameValue<ControlModuleV3>>();
-            t.Add(new NameValue<ControlModuleV3>(ControlModuleV3.RELAY_CARD, "relay_card", true, true));
-            t.Add(new NameValue<ControlModuleV3>(ControlModuleV3.OUTPUT_UNIT, "output_unit", true, true));
-            t.Add(new NameValue<ControlModuleV3>(ControlModuleV3.IO_UNIT, "io_unit", true, true));
-            t.Add(new NameValue<ControlModuleV3>(ControlModuleV3.LP_BEACON, "lp_beacon", true, true));
-            t.Add(new NameValue<ControlModuleV3>(ControlModuleV3.SIRENE_FLASH, "sirene_flash", true, true));
-            t.Add(new NameValue<ControlModuleV3>(ControlModuleV3.SIRENE_GROUP, "sirene_group", true, true));
+            t.Add(new NameValue<ControlModuleV3>(ControlModuleV3.CONTROL_MODULE_RELAIS_16, "relay_card", true, true));
+            t.Add(new NameValue<ControlModuleV3>(ControlModuleV3.CONTROL_MODULE_OUTPUT, "output_unit", true, true));
+            t.Add(new NameValue<ControlModuleV3>(ControlModuleV3.CONTROL_MODULE_IO, "io_unit", true, true));
+            t.Add(new NameValue<ControlModuleV3>(ControlModuleV3.CONTROL_MODULE_LOOP_POWERED_BEACON, "lp_beacon", true, true));
+            t.Add(new NameValue<ControlModuleV3>(ControlModuleV3.CONTROL_MODULE_SIRENE_FLASH, "sirene_flash", true, true));
+            t.Add(new NameValue<ControlModuleV3>(ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP, "sirene_group", true, true));
 
             MenuItem mi = new MenuItem();
             // Starting value that the combo handlers copy and replace field by field. Until a
             // selection event overwrites them, central, zone and address stay 0.
-            mi.Tag = new ModuleGui(ControlModuleV3.RELAY_CARD, 0, 0, 0);
+            mi.Tag = new ModuleGui(ControlModuleV3.CONTROL_MODULE_RELAIS_16, 0, 0, 0);
             mi.Template = FindResource("MenuItemTemplate") as ControlTemplate;
             mi.Click += item_Click;
 
@@ -159,7 +159,7 @@ namespace MD2400v3.Gui.ContextMenus {
             switch (value.Value) {
                 // Relay cards show no zone combo, so the Zone from the previous type stays in
                 // mi.Tag.
-                case ControlModuleV3.RELAY_CARD:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_16:
                     var cards = new List<int>(Enumerable.Range(1, 15));
 
                     Label lAddress2 = new Label();
@@ -180,7 +180,7 @@ namespace MD2400v3.Gui.ContextMenus {
                 default:
                     var zones = new List<int>(Enumerable.Range(1, 16));
                     var addresses = new List<int>(Enumerable.Range(1, 126));
-                    if (value.Value == ControlModuleV3.SIRENE_GROUP) {
+                    if (value.Value == ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP) {
                         // Sirene groups may only use addresses from 112 to 126, so the first one
                         // offered is 112.
                         addresses.RemoveAll(d => d < 112);

@@ -23,35 +23,35 @@ namespace MD2400v3.Gui.ContextMenus {
             notSet.Template = FindResource("MenuItemTemplateImage") as ControlTemplate;
             // Parent items carry a tuple with 0 so that UpdateValues can read the state from every
             // top-level entry, including the timer headers.
-            notSet.Tag = Tuple.Create(ControlRelayValueV3.NotSet, 0);
+            notSet.Tag = Tuple.Create(ControlRelayValueV3.CONTROL_RELAY_NOT_SET, 0);
             notSet.Click += item_Click;
 
             MenuItem setOn = new MenuItem();
             setOn.Header = Singleton<PcConfig>.Instance.GetString("on");
             setOn.Icon = Singleton<PcConfig>.Instance.GetIcon("relay_on.ico");
             setOn.Template = FindResource("MenuItemTemplateImage") as ControlTemplate;
-            setOn.Tag = Tuple.Create(ControlRelayValueV3.On, 0);
+            setOn.Tag = Tuple.Create(ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE, 0);
             setOn.Click += item_Click;
 
             MenuItem setOff = new MenuItem();
             setOff.Header = Singleton<PcConfig>.Instance.GetString("off");
             setOff.Icon = Singleton<PcConfig>.Instance.GetIcon("relay_off.ico");
             setOff.Template = FindResource("MenuItemTemplateImage") as ControlTemplate;
-            setOff.Tag = Tuple.Create(ControlRelayValueV3.Off, 0);
+            setOff.Tag = Tuple.Create(ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU, 0);
             setOff.Click += item_Click;
 
             MenuItem setPulse = new MenuItem();
             setPulse.Header = Singleton<PcConfig>.Instance.GetString("pulse");
             setPulse.Icon = Singleton<PcConfig>.Instance.GetIcon("pulse.ico");
             setPulse.Template = FindResource("MenuItemTemplateImage") as ControlTemplate;
-            setPulse.Tag = Tuple.Create(ControlRelayValueV3.Pulse, 0);
+            setPulse.Tag = Tuple.Create(ControlRelayValueV3.CONTROL_RELAY_PULSE, 0);
             setPulse.Click += item_Click;
 
             MenuItem setTimerOn = new MenuItem();
             // This parent has no Click handler. Only its per-duration children send a value.
             setTimerOn.Header = $"{Singleton<PcConfig>.Instance.GetString("timer_on")} : {Singleton<PcConfig>.Instance.GetString("minutes").ToLower()}";
             setTimerOn.Icon = Singleton<PcConfig>.Instance.GetIcon("timer_on.ico");
-            setTimerOn.Tag = Tuple.Create(ControlRelayValueV3.TimerOnM, 0);
+            setTimerOn.Tag = Tuple.Create(ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_ON, 0);
             setTimerOn.Template = FindResource("MenuItemTemplateImage") as ControlTemplate;
             for (int i = 1; i <= 30; i++) {
                 MenuItem mi = new MenuItem();
@@ -59,7 +59,7 @@ namespace MD2400v3.Gui.ContextMenus {
                 mi.Template = FindResource("MenuItemTemplateImage") as ControlTemplate;
                 // Minutes are converted to seconds: 1..30 minutes give 60..1800. TimerOnS children
                 // instead pass their value directly in seconds.
-                mi.Tag = Tuple.Create(ControlRelayValueV3.TimerOnM, (i * 60));
+                mi.Tag = Tuple.Create(ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_ON, (i * 60));
                 mi.Click += item_Click;
                 setTimerOn.Items.Add(mi);
             }
@@ -67,7 +67,7 @@ namespace MD2400v3.Gui.ContextMenus {
             MenuItem setTimerOnS = new MenuItem();
             setTimerOnS.Header = $"{Singleton<PcConfig>.Instance.GetString("timer_on")} : {Singleton<PcConfig>.Instance.GetString("seconds").ToLower()}";
             setTimerOnS.Icon = Singleton<PcConfig>.Instance.GetIcon("timer_on.ico");
-            setTimerOnS.Tag = Tuple.Create(ControlRelayValueV3.TimerOnS, 0);
+            setTimerOnS.Tag = Tuple.Create(ControlRelayValueV3.CONTROL_RELAY_TIMER_SEC_ON, 0);
             setTimerOnS.Template = FindResource("MenuItemTemplateImage") as ControlTemplate;
             // Steps of 5 seconds from 5 to 55, giving 11 entries. The loop never reaches i == 1,
             // so the singular label is never chosen.
@@ -75,7 +75,7 @@ namespace MD2400v3.Gui.ContextMenus {
                 MenuItem mi = new MenuItem();
                 mi.Header = $"{i} {Singleton<PcConfig>.Instance.GetString(i == 1 ? "second" : "seconds")}";
                 mi.Template = FindResource("MenuItemTemplateImage") as ControlTemplate;
-                mi.Tag = Tuple.Create(ControlRelayValueV3.TimerOnS, i);
+                mi.Tag = Tuple.Create(ControlRelayValueV3.CONTROL_RELAY_TIMER_SEC_ON, i);
                 mi.Click += item_Click;
                 setTimerOnS.Items.Add(mi);
             }
@@ -83,13 +83,13 @@ namespace MD2400v3.Gui.ContextMenus {
             MenuItem setTimerOff = new MenuItem();
             setTimerOff.Header = $"{Singleton<PcConfig>.Instance.GetString("timer_off")} : {Singleton<PcConfig>.Instance.GetString("minutes").ToLower()}";
             setTimerOff.Icon = Singleton<PcConfig>.Instance.GetIcon("timer_off.ico");
-            setTimerOff.Tag = Tuple.Create(ControlRelayValueV3.TimerOffM, 0);
+            setTimerOff.Tag = Tuple.Create(ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_OFF, 0);
             setTimerOff.Template = FindResource("MenuItemTemplateImage") as ControlTemplate;
             for (int i = 1; i <= 30; i++) {
                 MenuItem mi = new MenuItem();
                 mi.Header = $"{i} {Singleton<PcConfig>.Instance.GetString(i == 1 ? "minute" : "minutes")}";
                 mi.Template = FindResource("MenuItemTemplateImage") as ControlTemplate;
-                mi.Tag = Tuple.Create(ControlRelayValueV3.TimerOffM, (i * 60));
+                mi.Tag = Tuple.Create(ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_OFF, (i * 60));
                 mi.Click += item_Click;
                 setTimerOff.Items.Add(mi);
             }
@@ -97,13 +97,13 @@ namespace MD2400v3.Gui.ContextMenus {
             MenuItem setTimerOffS = new MenuItem();
             setTimerOffS.Header = $"{Singleton<PcConfig>.Instance.GetString("timer_off")} : {Singleton<PcConfig>.Instance.GetString("seconds").ToLower()}";
             setTimerOffS.Icon = Singleton<PcConfig>.Instance.GetIcon("timer_off.ico");
-            setTimerOffS.Tag = Tuple.Create(ControlRelayValueV3.TimerOffS, 0);
+            setTimerOffS.Tag = Tuple.Create(ControlRelayValueV3.CONTROL_RELAY_TIMER_SEC_OFF, 0);
             setTimerOffS.Template = FindResource("MenuItemTemplateImage") as ControlTemplate;
             for (int i = 5; i < 60; i += 5) {
                 MenuItem mi = new MenuItem();
                 mi.Header = $"{i} {Singleton<PcConfig>.Instance.GetString(i == 1 ? "second" : "seconds")}";
                 mi.Template = FindResource("MenuItemTemplate") as ControlTemplate;
-                mi.Tag = Tuple.Create(ControlRelayValueV3.TimerOffS, i);
+                mi.Tag = Tuple.Create(ControlRelayValueV3.CONTROL_RELAY_TIMER_SEC_OFF, i);
                 mi.Click += item_Click;
                 setTimerOffS.Items.Add(mi);
             }

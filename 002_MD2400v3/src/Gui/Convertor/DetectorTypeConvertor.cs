@@ -44,7 +44,7 @@ namespace MD2400v3.Gui.Convertor
                 case DetectorTypeIcon.SOUNDER:
                     i = Singleton<PcConfig>.Instance.GetIcon("sounder.ico");
                     break;
-                case DetectorTypeIcon.UNKNOWN:
+                case DetectorTypeIcon.OTHER:
                     i = Singleton<PcConfig>.Instance.GetIcon("help.ico");
                     break;
             }

@@ -27,13 +27,13 @@ namespace MD2400v3.Gui.Convertor
                 // A state outside these cases returns a null brush.
                 switch (item2)
                 {
-                    case PcAskPeripheryStateV3.ABS:
+                    case PcAskPeripheryStateV3.PC_ASK_PERIPHERY_NO_ANSWER:
                         colorbrush = new SolidColorBrush(Colors.LightGray);
                         break;
-                    case PcAskPeripheryStateV3.KO:
+                    case PcAskPeripheryStateV3.PC_ASK_PERIPHERY_NOT_PROGRAMMED:
                         colorbrush = new SolidColorBrush(Colors.Tomato);
                         break;
-                    case PcAskPeripheryStateV3.OK:
+                    case PcAskPeripheryStateV3.PC_ASK_PERIPHERY_PRESENT:
                         // A shared brush from Constants, whereas the other cases build a new brush
                         // each call.
                         colorbrush = Constants.StandardLightGreenBrush;

@@ -1,5 +1,6 @@
 using MisaVia;
 using MD2400v3.Data.Parameters;
+using MD2400v3.Gui.UserControls;
 using System.Windows;
 using System.Windows.Controls;
 

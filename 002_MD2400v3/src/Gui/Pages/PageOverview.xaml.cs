@@ -379,7 +379,7 @@ namespace MD2400v3.Gui.Pages
 
                         switch (cLine.Module)
                         {
-                            case ControlModuleV3.RelayModule:
+                            case ControlModuleV3.CONTROL_MODULE_RELAIS_16:
 
                                 //alle relais
                                 for(int i=1;i<=cLine.Values.Count;i++)
@@ -422,19 +422,19 @@ namespace MD2400v3.Gui.Pages
 
                                     switch (cLine.Values[i-1])
                                     {
-                                        case ControlRelayValueV3.Off:
+                                        case ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU:
                                             img.Source = Singleton<PcConfig>.Instance.GetIcon("relay_off.ico");
                                             blnValueSelected = true;
                                             break;
-                                        case ControlRelayValueV3.On:
+                                        case ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE:
                                             img.Source = Singleton<PcConfig>.Instance.GetIcon("relay_on.ico");
                                             blnValueSelected = true;
                                             break;
-                                        case ControlRelayValueV3.Pulse:
+                                        case ControlRelayValueV3.CONTROL_RELAY_PULSE:
                                             img.Source = Singleton<PcConfig>.Instance.GetIcon("pulse.ico");
                                             blnValueSelected = true;
                                             break;
-                                        case ControlRelayValueV3.OffTimerMinutes:
+                                        case ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_OFF:
                                             img.Source = Singleton<PcConfig>.Instance.GetIcon("timer_off.ico");
                                             // TimerValues are held in seconds. The minute variants
                                             // show whole minutes by integer division, so 150
@@ -442,19 +442,19 @@ namespace MD2400v3.Gui.Pages
                                             txtExtra.Text = String.Format("{0}m",cLine.TimerValues[i - 1] / 60);
                                             blnValueSelected = true;
                                             break;
-                                        case ControlRelayValueV3.OffTimerSeconds:
+                                        case ControlRelayValueV3.CONTROL_RELAY_TIMER_SEC_OFF:
                                             img.Source = Singleton<PcConfig>.Instance.GetIcon("timer_off.ico");
                                             // The second variants show the stored value unchanged,
                                             // so 45 becomes "45s".
                                             txtExtra.Text = String.Format("{0}s", cLine.TimerValues[i - 1]);
                                             blnValueSelected = true;
                                             break;
-                                        case ControlRelayValueV3.OnTimerMinutes:
+                                        case ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_ON:
                                             img.Source = Singleton<PcConfig>.Instance.GetIcon("timer_on.ico");
                                             txtExtra.Text = String.Format("{0}m", cLine.TimerValues[i - 1] / 60);
                                             blnValueSelected = true;
                                             break;
-                                        case ControlRelayValueV3.OnTimerSeconds:
+                                        case ControlRelayValueV3.CONTROL_RELAY_TIMER_SEC_ON:
                                             img.Source = Singleton<PcConfig>.Instance.GetIcon("timer_on.ico");
                                             txtExtra.Text = String.Format("{0}s", cLine.TimerValues[i - 1]);
                                             blnValueSelected = true;
@@ -470,8 +470,8 @@ namespace MD2400v3.Gui.Pages
                                 }
 
                                 break;
-                            case ControlModuleV3.SounderModule:
-                            case ControlModuleV3.OldSounderModule:
+                            case ControlModuleV3.Intern1:
+                            case ControlModuleV3.Intern2:
 
                                 Image imgSounder = new Image();
                                 imgSounder.Width = 15;
@@ -489,11 +489,11 @@ namespace MD2400v3.Gui.Pages
                                 // both are still added.
                                 switch (cLine.Values[0])
                                 {
-                                    case ControlRelayValueV3.Off:
+                                    case ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU:
                                         imgSounder.Source = Singleton<PcConfig>.Instance.GetIcon("sounder_on.ico");
                                         txtSounderValue.Text = Singleton<PcConfig>.Instance.GetString("continuous");
                                         break;
-                                    case ControlRelayValueV3.On:
+                                    case ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE:
                                         imgSounder.Source = Singleton<PcConfig>.Instance.GetIcon("sounder_pulse.ico");
                                         txtSounderValue.Text = Singleton<PcConfig>.Instance.GetString("pulse");
                                         break;
@@ -678,7 +678,7 @@ namespace MD2400v3.Gui.Pages
             // section.
             if (
                 Singleton<PcConfig>.Instance.Parameters.Blob.ActionValues.Count > 0
-                || Singleton<PcConfig>.Instance.Parameters.Detectors.Exists(d => d.Type.ControlModulesV3.Contains(ControlModuleV3.Sounder) || d.Type.ControlModulesV3.Contains(ControlModuleV3.SounderOld))
+                || Singleton<PcConfig>.Instance.Parameters.Detectors.Exists(d => d.Type.ControlModulesV3.Contains(ControlModuleV3.Intern1) || d.Type.ControlModulesV3.Contains(ControlModuleV3.Intern2))
                 )
             {
                 #region alle outputs voor eigen centrale
@@ -697,7 +697,7 @@ namespace MD2400v3.Gui.Pages
                 // address and then by relay number.
                 List<ActionValue> lstActCentralOutput = Singleton<PcConfig>.Instance.Parameters.Blob.ActionValues.FindAll(av =>
                              av.Central == Singleton<PcConfig>.Instance.Parameters.Token.CentralNumber
-                             && av.Module == ControlModuleV3.RelayModule);
+                             && av.Module == ControlModuleV3.CONTROL_MODULE_RELAIS_16);
 
                 lstActCentralOutput.Sort((x, y) =>
                 {
@@ -728,19 +728,19 @@ namespace MD2400v3.Gui.Pages
                 // Sounder detectors do not have stored action values, so an entry is built for
                 // each of them with this central's number. A detector whose type has both sounder
                 // modules appears twice, once per module.
-                foreach (Detector pnlCentralDetSounder in Singleton<PcConfig>.Instance.Parameters.Detectors.FindAll(d => d.Type.ControlModulesV3.Contains(ControlModuleV3.Sounder)))
+                foreach (Detector pnlCentralDetSounder in Singleton<PcConfig>.Instance.Parameters.Detectors.FindAll(d => d.Type.ControlModulesV3.Contains(ControlModuleV3.Intern1)))
                 {
-                    lstActOtherCentralOutput.Add(new ActionValue(Singleton<PcConfig>.Instance.Parameters.Token.CentralNumber, pnlCentralDetSounder.Zone, pnlCentralDetSounder.Address, ControlModuleV3.Sounder, 0, 0, pnlCentralDetSounder.Name));
+                    lstActOtherCentralOutput.Add(new ActionValue(Singleton<PcConfig>.Instance.Parameters.Token.CentralNumber, pnlCentralDetSounder.Zone, pnlCentralDetSounder.Address, ControlModuleV3.Intern1, 0, 0, pnlCentralDetSounder.Name));
                 }
-                foreach (Detector pnlCentralDetOldSounder in Singleton<PcConfig>.Instance.Parameters.Detectors.FindAll(d => d.Type.ControlModulesV3.Contains(ControlModuleV3.SounderOld)))
+                foreach (Detector pnlCentralDetOldSounder in Singleton<PcConfig>.Instance.Parameters.Detectors.FindAll(d => d.Type.ControlModulesV3.Contains(ControlModuleV3.Intern2)))
                 {
-                    lstActOtherCentralOutput.Add(new ActionValue(Singleton<PcConfig>.Instance.Parameters.Token.CentralNumber, pnlCentralDetOldSounder.Zone, pnlCentralDetOldSounder.Address, ControlModuleV3.SounderOld, 0, 0, pnlCentralDetOldSounder.Name));
+                    lstActOtherCentralOutput.Add(new ActionValue(Singleton<PcConfig>.Instance.Parameters.Token.CentralNumber, pnlCentralDetOldSounder.Zone, pnlCentralDetOldSounder.Address, ControlModuleV3.Intern2, 0, 0, pnlCentralDetOldSounder.Name));
                 }
                 // The stored non-relay actions of this central are merged with the built ones, and
                 // the combined list is ordered by zone and then by address.
                 lstActOtherCentralOutput.AddRange(Singleton<PcConfig>.Instance.Parameters.Blob.ActionValues.FindAll(av =>
                             av.Central == Singleton<PcConfig>.Instance.Parameters.Token.CentralNumber
-                            && av.Module != ControlModuleV3.RelayModule));
+                            && av.Module != ControlModuleV3.CONTROL_MODULE_RELAIS_16));
 
                 lstActOtherCentralOutput.Sort((x, y) =>
                 {

@@ -79,7 +79,7 @@ namespace MD2400v3.Gui.Pages
                 // also gone for every other user of that list. lbDetectors_SelectionChanged looks
                 // behaviours up in the same list, so a detector already set to ALARM_2 shows no
                 // behaviour.
-                behaviours.RemoveAll(v => v.Value == DetectorBehaviourV3.ALARM_2);
+                behaviours.RemoveAll(v => v.Value == DetectorBehaviourV3.DETECTOR_BEHAVIOUR_BUTTON_RESET);
             }
             this.cbBehaviour.ItemsSource = behaviours;
             // Index i stands for i * 5 minutes, so 0..120 covers 0 to 600 minutes. For example, i
@@ -93,7 +93,7 @@ namespace MD2400v3.Gui.Pages
             // Sirene group choices are 112 to 126 inclusive (15 values), plus 0 for "none".
             for (int i = 112; i < 127; i++)
             {
-                this.cbSireneGroup.Items.Add(new NameValue<int>(i, i.ToString()));
+                this.cbSireneGroup.Items.Add(new NameValue<int>(i, i.ToString(), false));
             }
             //GroupDependant init
             this.cbGroupDependant.Items.Add(new NameValue<int>(0, "none", true, true));
@@ -101,13 +101,13 @@ namespace MD2400v3.Gui.Pages
             // will not appear here until the page is created again.
             foreach (Group group in this.mParameter.Groups)
             {
-                this.cbGroupDependant.Items.Add(new NameValue<int>(group.Number, group.FullName));
+                this.cbGroupDependant.Items.Add(new NameValue<int>(group.Number, group.FullName, false));
             }
             this.cbGroup.ItemsSource = this.mParameter.Groups;
             this.cbLevel.ItemsSource = this.mParameter.Levels;
             this.cbControl.ItemsSource = this.mControlValues;
             // Only ALARM messages numbered above 1 are offered.
-            this.cbEspaNumber.ItemsSource = this.mParameter.GetEspaMessages(m => m.Type == EspaMessageType.ALARM && m.Number > 1, true);
+            this.cbEspaNumber.ItemsSource = this.mParameter.GetEspaMessages(m => m.Type == MD2400v3.Data.EspaMessageType.ALARM && m.Number > 1, true);
             for (int i = 1; i < 10; i++)
             {
                 this.cbEvacIntervention.Items.Add(i);
@@ -265,7 +265,7 @@ namespace MD2400v3.Gui.Pages
                                         // status is left unchanged.
                                         if (mParameter.ChangeDetectorType(detector, type[0], false))
                                         {
-                                            detector.Scanned = type.Count > 1 ? ScannedStatus.MULTI : ScannedStatus.REPLACED;
+                                            detector.Scanned = type.Count > 1 ? ScannedStatus.MULTI : ScannedStatus.OK;
                                         }
                                     }
                                 }
@@ -568,7 +568,7 @@ namespace MD2400v3.Gui.Pages
             }
             else
             {
-                this.cbActive.Status = selectedDetectors.Exists(d => !d.Active) ? UserControlCustomCheckBox.ThreeStateStatus.NONE : UserControlCustomCheckBox.ThreeStateStatus.ON;
+                this.cbActive.Status = selectedDetectors.Exists(d => !d.Active) ? UserControlCustomCheckBox.ThreeStateStatus.THREE : UserControlCustomCheckBox.ThreeStateStatus.ON;
             }
 
             //LED Pulsing
@@ -581,7 +581,7 @@ namespace MD2400v3.Gui.Pages
             }
             else
             {
-                this.cbLedPulsing.Status = selectedDetectors.Exists(d => d.Type.NVM is object && !d.Type.NVM.FlashingLED) ? UserControlCustomCheckBox.ThreeStateStatus.NONE : UserControlCustomCheckBox.ThreeStateStatus.ON;
+                this.cbLedPulsing.Status = selectedDetectors.Exists(d => d.Type.NVM is object && !d.Type.NVM.FlashingLED) ? UserControlCustomCheckBox.ThreeStateStatus.THREE : UserControlCustomCheckBox.ThreeStateStatus.ON;
             }
 
             //LED Activation
@@ -594,7 +594,7 @@ namespace MD2400v3.Gui.Pages
             }
             else
             {
-                this.cbLedActivation.Status = selectedDetectors.Exists(d => !d.Led) ? UserControlCustomCheckBox.ThreeStateStatus.NONE : UserControlCustomCheckBox.ThreeStateStatus.ON;
+                this.cbLedActivation.Status = selectedDetectors.Exists(d => !d.Led) ? UserControlCustomCheckBox.ThreeStateStatus.THREE : UserControlCustomCheckBox.ThreeStateStatus.ON;
             }
 
             //Wireless
@@ -605,7 +605,7 @@ namespace MD2400v3.Gui.Pages
             }
             else
             {
-                this.cbWireless.Status = selectedDetectors.Exists(d => !d.Wireless) ? UserControlCustomCheckBox.ThreeStateStatus.NONE : UserControlCustomCheckBox.ThreeStateStatus.ON;
+                this.cbWireless.Status = selectedDetectors.Exists(d => !d.Wireless) ? UserControlCustomCheckBox.ThreeStateStatus.THREE : UserControlCustomCheckBox.ThreeStateStatus.ON;
             }
 
             //Tamper
@@ -616,7 +616,7 @@ namespace MD2400v3.Gui.Pages
             }
             else
             {
-                this.cbTamper.Status = selectedDetectors.Exists(d => d.Type.NVM is object && !d.Type.NVM.Tamper) ? UserControlCustomCheckBox.ThreeStateStatus.NONE : UserControlCustomCheckBox.ThreeStateStatus.ON;
+                this.cbTamper.Status = selectedDetectors.Exists(d => d.Type.NVM is object && !d.Type.NVM.Tamper) ? UserControlCustomCheckBox.ThreeStateStatus.THREE : UserControlCustomCheckBox.ThreeStateStatus.ON;
             }
 
             //Customer code
@@ -627,7 +627,7 @@ namespace MD2400v3.Gui.Pages
             }
             else
             {
-                this.cbCustomerCodeDetection.Status = selectedDetectors.Exists(d => !d.CustomerCodeCheck) ? UserControlCustomCheckBox.ThreeStateStatus.NONE : UserControlCustomCheckBox.ThreeStateStatus.ON;
+                this.cbCustomerCodeDetection.Status = selectedDetectors.Exists(d => !d.CustomerCodeCheck) ? UserControlCustomCheckBox.ThreeStateStatus.THREE : UserControlCustomCheckBox.ThreeStateStatus.ON;
             }
 
             //No general alarm
@@ -638,7 +638,7 @@ namespace MD2400v3.Gui.Pages
             }
             else
             {
-                this.cbNoGeneralAlarm.Status = selectedDetectors.Exists(d => !d.NoGeneralAlarm) ? UserControlCustomCheckBox.ThreeStateStatus.NONE : UserControlCustomCheckBox.ThreeStateStatus.ON;
+                this.cbNoGeneralAlarm.Status = selectedDetectors.Exists(d => !d.NoGeneralAlarm) ? UserControlCustomCheckBox.ThreeStateStatus.THREE : UserControlCustomCheckBox.ThreeStateStatus.ON;
             }
 
             //Intrinsically Safe (IS)
@@ -649,7 +649,7 @@ namespace MD2400v3.Gui.Pages
             }
             else
             {
-                this.cbIS.Status = selectedDetectors.Exists(d => !d.IS) ? UserControlCustomCheckBox.ThreeStateStatus.NONE : UserControlCustomCheckBox.ThreeStateStatus.ON;
+                this.cbIS.Status = selectedDetectors.Exists(d => !d.IS) ? UserControlCustomCheckBox.ThreeStateStatus.THREE : UserControlCustomCheckBox.ThreeStateStatus.ON;
             }
 
             //Read when acknouledge (RWA)
@@ -660,11 +660,11 @@ namespace MD2400v3.Gui.Pages
             }
             else
             {
-                this.cbRWA.Status = selectedDetectors.Exists(d => !d.RWA) ? UserControlCustomCheckBox.ThreeStateStatus.NONE : UserControlCustomCheckBox.ThreeStateStatus.ON;
+                this.cbRWA.Status = selectedDetectors.Exists(d => !d.RWA) ? UserControlCustomCheckBox.ThreeStateStatus.THREE : UserControlCustomCheckBox.ThreeStateStatus.ON;
             }
 
             //Alarm 2 (standard behaviour)
-            this.cbAlarm2.IsEnabled = selectedDetectors.Count > 0 && selectedDetectors.Exists(d => d.Behaviour == DetectorBehaviourV3.STANDARD && mParameter.CanHaveNonStandardBehaviour(d.Type));
+            this.cbAlarm2.IsEnabled = selectedDetectors.Count > 0 && selectedDetectors.Exists(d => d.Behaviour == DetectorBehaviourV3.DETECTOR_BEHAVIOUR_STANDARD && mParameter.CanHaveNonStandardBehaviour(d.Type));
             // Alarm 2 is only offered for STANDARD detectors whose type allows non-standard
             // behaviour. Otherwise it is shown OFF whatever the stored flag is.
             if (this.cbAlarm2.IsEnabled)
@@ -675,7 +675,7 @@ namespace MD2400v3.Gui.Pages
                 }
                 else
                 {
-                    this.cbAlarm2.Status = selectedDetectors.Exists(d => !d.Alarm2) ? UserControlCustomCheckBox.ThreeStateStatus.NONE : UserControlCustomCheckBox.ThreeStateStatus.ON;
+                    this.cbAlarm2.Status = selectedDetectors.Exists(d => !d.Alarm2) ? UserControlCustomCheckBox.ThreeStateStatus.THREE : UserControlCustomCheckBox.ThreeStateStatus.ON;
                 }
             }
             else
@@ -683,7 +683,7 @@ namespace MD2400v3.Gui.Pages
                 this.cbAlarm2.Status = UserControlCustomCheckBox.ThreeStateStatus.OFF;
             }
             //behaviour 12 (Silence In Control)
-            this.cbSilenceInControl.IsEnabled = selectedDetectors.Count > 0 && selectedDetectors.Exists(d => d.Behaviour == DetectorBehaviourV3.SILENCE_IN_CONTROL && mParameter.CanHaveNonStandardBehaviour(d.Type));
+            this.cbSilenceInControl.IsEnabled = selectedDetectors.Count > 0 && selectedDetectors.Exists(d => d.Behaviour == DetectorBehaviourV3.DETECTOR_BEHAVIOUR_BUTTON_SILENCE && mParameter.CanHaveNonStandardBehaviour(d.Type));
             // The silence-in-control checkbox is stored in the same Alarm2 flag, but it is only
             // enabled for detectors with SILENCE_IN_CONTROL behaviour.
             if (this.cbSilenceInControl.IsEnabled)
@@ -694,7 +694,7 @@ namespace MD2400v3.Gui.Pages
                 }
                 else
                 {
-                    this.cbSilenceInControl.Status = selectedDetectors.Exists(d => !d.Alarm2) ? UserControlCustomCheckBox.ThreeStateStatus.NONE : UserControlCustomCheckBox.ThreeStateStatus.ON;
+                    this.cbSilenceInControl.Status = selectedDetectors.Exists(d => !d.Alarm2) ? UserControlCustomCheckBox.ThreeStateStatus.THREE : UserControlCustomCheckBox.ThreeStateStatus.ON;
                 }
             }
             else
@@ -749,7 +749,7 @@ namespace MD2400v3.Gui.Pages
             };
             foreach (Detector detector in this.mParameter.Detectors.FindAll(d => !selectedDetectors.Contains(d)))
             {
-                dd_Items.Add(new NameValue<Detector>(detector, detector.ZoneNumberName));
+                dd_Items.Add(new NameValue<Detector>(detector, detector.ZoneNumberName, false));
             }
             this.cbDetectorDependant.ItemsSource = dd_Items;
             this.cbDetectorDependant.IsEnabled = selectedDetectors.Count > 0 && selectedDetectors.Exists(d => mParameter.CanHaveNonStandardBehaviour(d.Type) && mParameter.CanHaveDetectorDependancy(d.Behaviour));
@@ -758,7 +758,7 @@ namespace MD2400v3.Gui.Pages
             this.cbDetectorDependant.SelectedIndex = selectedDetectors.Any(d => d.DetectordependantZone != selectedDetectors[0].DetectordependantZone || (d.DetectordependantDetector != selectedDetectors[0].DetectordependantDetector)) || selectedDetectors.Count == 0 ? -1 : selectedDetectors[0].DetectordependantZone == 0 ? 0 : dd_Items.FindIndex(d => d.Value.Zone == selectedDetectors[0].DetectordependantZone && d.Value.Address == selectedDetectors[0].DetectordependantDetector);
 
             //TimeOutService
-            this.cbTimeOutService.IsEnabled = selectedDetectors.Count > 0 && selectedDetectors.Exists(d => d.Behaviour == DetectorBehaviourV3.TIME_OUT_SERVICE);
+            this.cbTimeOutService.IsEnabled = selectedDetectors.Count > 0 && selectedDetectors.Exists(d => d.Behaviour == DetectorBehaviourV3.DETECTOR_BEHAVIOUR_ALARM_GROUP_TEMP_OUT_SERVICE);
             // Index lookup by a value-only NameValue relies on NameValue comparing by Value. The
             // index equals the stored 5-minute count.
             this.cbTimeOutService.SelectedIndex = selectedDetectors.Any(d => d.TemporaryOutOfService != selectedDetectors[0].TemporaryOutOfService) || selectedDetectors.Count == 0 ? -1 : this.cbTimeOutService.Items.IndexOf(new NameValue<int>(selectedDetectors[0].TemporaryOutOfService));
@@ -774,7 +774,7 @@ namespace MD2400v3.Gui.Pages
                 bool diffScans = selectedDetectors.Any(d => d.Type.DefaultScanning != selectedDetectors[0].Type.DefaultScanning);
                 for (int i = 1; i <= 9; i++)
                 {
-                    this.cbScans.Items.Add(new NameValue<int>(i, string.Format("{0}{1}", i, diffScans ? string.Empty : i == selectedDetectors[0].Type.DefaultScanning ? string.Format(" [{0}]", Singleton<PcConfig>.Instance.GetString("default")) : string.Empty)));
+                    this.cbScans.Items.Add(new NameValue<int>(i, string.Format("{0}{1}", i, diffScans ? string.Empty : i == selectedDetectors[0].Type.DefaultScanning ? string.Format(" [{0}]", Singleton<PcConfig>.Instance.GetString("default")) : string.Empty), false));
                 }
                 this.cbScans.SelectedIndex = selectedDetectors.Any(d => d.Scans != selectedDetectors[0].Scans) || selectedDetectors.Count == 0 ? -1 : this.cbScans.Items.IndexOf(new NameValue<int>(selectedDetectors[0].Scans));
             }
@@ -800,7 +800,7 @@ namespace MD2400v3.Gui.Pages
             {
                 foreach (SoteriaMode soteriaMode in coreDetectors[0].Type.SoteriaModes)
                 {
-                    this.cbMode.Items.Add(new NameValue<int>(soteriaMode.Value, string.Format("{0}{1}", soteriaMode.Value, soteriaMode.Value == coreDetectors[0].Type.NVM.ModeDefault ? string.Format(" <{0}>", Singleton<PcConfig>.Instance.GetString("default")) : string.Empty)));
+                    this.cbMode.Items.Add(new NameValue<int>(soteriaMode.Value, string.Format("{0}{1}", soteriaMode.Value, soteriaMode.Value == coreDetectors[0].Type.NVM.ModeDefault ? string.Format(" <{0}>", Singleton<PcConfig>.Instance.GetString("default")) : string.Empty), false));
                 }
                 this.cbMode.SelectedIndex = coreDetectors.Any(d => d.Type.NVM.Mode != coreDetectors[0].Type.NVM.Mode) ? -1 : this.cbMode.Items.IndexOf(new NameValue<int>(coreDetectors[0].Type.NVM.Mode));
             }
@@ -963,7 +963,7 @@ namespace MD2400v3.Gui.Pages
                 {
                     // Silence in control is stored in Alarm2, and only for SILENCE_IN_CONTROL
                     // detectors.
-                    if (detector.Behaviour == DetectorBehaviourV3.SILENCE_IN_CONTROL)
+                    if (detector.Behaviour == DetectorBehaviourV3.DETECTOR_BEHAVIOUR_BUTTON_SILENCE)
                         detector.Alarm2 = cbSilenceInControl.IsChecked;
                 }
                 this.mParameter.Dirty = true;
@@ -1145,7 +1145,7 @@ namespace MD2400v3.Gui.Pages
                     foreach (Detector detector in modDetectors)
                     {
                         //change temp out of service
-                        if (newBehaviour != DetectorBehaviourV3.TIME_OUT_SERVICE)
+                        if (newBehaviour != DetectorBehaviourV3.DETECTOR_BEHAVIOUR_ALARM_GROUP_TEMP_OUT_SERVICE)
                         {
                             detector.TemporaryOutOfService = 0;
                             this.mParameter.Dirty = true;
@@ -1157,7 +1157,7 @@ namespace MD2400v3.Gui.Pages
                             this.mParameter.Dirty = true;
                         }
                         //change behaviour
-                        if (mParameter.CanHaveNonStandardBehaviour(detector.Type) || newBehaviour == DetectorBehaviourV3.STANDARD)
+                        if (mParameter.CanHaveNonStandardBehaviour(detector.Type) || newBehaviour == DetectorBehaviourV3.DETECTOR_BEHAVIOUR_STANDARD)
                         {
                             detector.Behaviour = newBehaviour;
                             this.mParameter.Dirty = true;
@@ -1304,7 +1304,7 @@ namespace MD2400v3.Gui.Pages
                     }
                     //Cheks all the detectors selection that is not selected and older value, if the group is being used it do not validate
                     if (!mParameter.Detectors.Exists(d => currentSireneGroups.Exists(sg => sg.Item1 == d.Zone && sg.Item2 == d.SireneGroup) && !modDetectors.Contains(d)) &&
-                        mParameter.ControlLines.Exists(cl => cl.Central == mParameter.Token.CentralNumber && cl.Module == ControlModuleV3.SIRENE_GROUP && currentSireneGroups.Exists(sg => sg.Item1 == cl.Zone && sg.Item2 == cl.Address)))
+                        mParameter.ControlLines.Exists(cl => cl.Central == mParameter.Token.CentralNumber && cl.Module == ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP && currentSireneGroups.Exists(sg => sg.Item1 == cl.Zone && sg.Item2 == cl.Address)))
                     {
                         controlModule = true;
                         valid = true;
@@ -1320,7 +1320,7 @@ namespace MD2400v3.Gui.Pages
                         // deleted and the change goes ahead. If the user declines, the change is
                         // refused.
                         valid = false;
-                        mParameter.ControlLines.RemoveAll(cl => cl.Central == mParameter.Token.CentralNumber && cl.Module == ControlModuleV3.SIRENE_GROUP && currentSireneGroups.Exists(sg => sg.Item1 == cl.Zone && sg.Item2 == cl.Address));
+                        mParameter.ControlLines.RemoveAll(cl => cl.Central == mParameter.Token.CentralNumber && cl.Module == ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP && currentSireneGroups.Exists(sg => sg.Item1 == cl.Zone && sg.Item2 == cl.Address));
                     }
                     if (valid)
                     {

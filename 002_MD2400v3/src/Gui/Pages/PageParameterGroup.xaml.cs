@@ -254,7 +254,7 @@ namespace MD2400v3.Gui.Pages
             }
             else
             {
-                this.cbEvacDelayed.Status = mSelection.Exists(g => !g.EvacDelayed) ? UserControlCustomCheckBox.ThreeStateStatus.ON_PARTLY : UserControlCustomCheckBox.ThreeStateStatus.ON;
+                this.cbEvacDelayed.Status = mSelection.Exists(g => !g.EvacDelayed) ? UserControlCustomCheckBox.ThreeStateStatus.THREE : UserControlCustomCheckBox.ThreeStateStatus.ON;
             }
 
             // Suppressed periphery can only be edited for a single group. Its list is bound

@@ -276,7 +276,7 @@ namespace MD2400v3.Gui.Pages
 
             // The check only guards removal. Adding a relay never fails here.
             if (!on)
-                if (mParameter.ControlLines.Exists(dl => { return dl.Module == MisaVia.Protocol.ControlModuleV3.Relay && dl.Address == number && dl.Central == mParameter.Token.CentralNumber; }))
+                if (mParameter.ControlLines.Exists(dl => { return dl.Module == MisaVia.Protocol.ControlModuleV3.CONTROL_MODULE_RELAIS_16 && dl.Address == number && dl.Central == mParameter.Token.CentralNumber; }))
                 {
                     MessageBox.Show(string.Format(Singleton<PcConfig>.Instance.GetString("error_remove_relay_x"), number), Singleton<PcConfig>.Instance.GetString("error"), MessageBoxButton.OK, MessageBoxImage.Error);
                     // The control already shows "off", so Selected is put back to true and the

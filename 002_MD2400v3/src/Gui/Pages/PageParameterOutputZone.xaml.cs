@@ -40,22 +40,22 @@ namespace MD2400v3.Gui.Pages
             // Detectors of this zone with a sounder module are added first, then those with an
             // LED, then RM18P modules; a detector with several of these modules appears once per
             // module.
-            List<Detector> detector = mParameter.Detectors.FindAll(d => d.Zone == zone.Address && d.Type.ControlModulesV3.Contains(ControlModuleV3.DetectorSounder));
+            List<Detector> detector = mParameter.Detectors.FindAll(d => d.Zone == zone.Address && d.Type.ControlModulesV3.Contains(ControlModuleV3.Intern1));
             foreach (Detector det in detector)
                 controls.Add(new OutputValue(det, false, det.Name, det.Name));
             detector = mParameter.Detectors.FindAll(d => d.Zone == zone.Address && d.Type.ControlModulesV3.Contains(ControlModuleV3.DetectorLed));
             foreach (Detector det in detector)
                 controls.Add(new OutputValue(det, false, det.Name, det.Name));
-            detector = mParameter.Detectors.FindAll(d => d.Zone == zone.Address && d.Type.ControlModulesV3.Contains(ControlModuleV3.HighPowerCurrentModuleRM18P));
+            detector = mParameter.Detectors.FindAll(d => d.Zone == zone.Address && d.Type.ControlModulesV3.Contains(ControlModuleV3.CONTROL_MODULE_RELAIS_16));
             foreach (Detector det in detector)
             {
                 string name = string.Empty;
                 // The final false argument is passed on lookup; a missing entry leaves the name
                 // empty instead of failing.
-                ActionValue av = mParameter.Blob.GetActionValue(ControlModuleV3.HighPowerCurrentModuleRM18P, mParameter.Token.CentralNumber, det.Address, det.Zone, 0, string.Empty, false);
+                ActionValue av = mParameter.Blob.GetActionValue(ControlModuleV3.CONTROL_MODULE_RELAIS_16, mParameter.Token.CentralNumber, det.Address, det.Zone, 0, string.Empty, false);
                 if (av != null)
                     name = av.Name;
-                controls.Add(new OutputValue(det, true, det.Name, name, ControlModuleV3.HighPowerCurrentModuleRM18P));
+                controls.Add(new OutputValue(det, true, det.Name, name, ControlModuleV3.CONTROL_MODULE_RELAIS_16));
             }
             // Each sounder group number other than zero appears once, however many detectors of
             // the zone share it.
@@ -63,12 +63,12 @@ namespace MD2400v3.Gui.Pages
             foreach (int sirene in sirenes)
             {
                 string name = string.Empty;
-                ActionValue av = mParameter.Blob.GetActionValue(ControlModuleV3.Xp95DbSounder, mParameter.Token.CentralNumber, sirene, zone.Address, 0, string.Empty, false);
+                ActionValue av = mParameter.Blob.GetActionValue(ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP, mParameter.Token.CentralNumber, sirene, zone.Address, 0, string.Empty, false);
                 if (av != null)
                     name = av.Name;
                 // A new detector is built for display only, carrying the group number as its
                 // address so sorting and name lookup use the group.
-                controls.Add(new OutputValue(new Detector(mZone.Address, sirene, true) { Type = new MisaVia.Detector.Xp100DbSounder() }, true, $"{Singleton<PcConfig>.Instance.GetString("sirene_group")} {sirene}", name, ControlModuleV3.Xp95DbSounder));
+                controls.Add(new OutputValue(new Detector(mZone.Address, sirene, true) { Type = new MisaVia.Detector.Xp100DbSounder() }, true, $"{Singleton<PcConfig>.Instance.GetString("sirene_group")} {sirene}", name, ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP));
             }
             // Sorting by address mixes the four kinds; the group numbers of sounder entries sort
             // among detector addresses.

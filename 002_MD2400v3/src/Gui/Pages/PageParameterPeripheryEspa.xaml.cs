@@ -459,7 +459,7 @@ namespace MD2400v3.Gui.Pages
             // Three-state summary of the selection: ON when every selected message is enabled,
             // INDETERMINATE when enabled and disabled ones are mixed, and OFF when none is enabled
             // or nothing is selected.
-            cbActiveProperty.Status = messages.Exists(d => d.Enabled) ? messages.Exists(d => !d.Enabled) ? UserControlCustomCheckBox.ThreeStateStatus.INDETERMINATE : UserControlCustomCheckBox.ThreeStateStatus.ON : UserControlCustomCheckBox.ThreeStateStatus.OFF;
+            cbActiveProperty.Status = messages.Exists(d => d.Enabled) ? messages.Exists(d => !d.Enabled) ? UserControlCustomCheckBox.ThreeStateStatus.THREE : UserControlCustomCheckBox.ThreeStateStatus.ON : UserControlCustomCheckBox.ThreeStateStatus.OFF;
             tbAnnounceProperty.IsEnabled = messages.Count > 0;
             // A field is shown only when all selected messages share the same value; otherwise it
             // stays blank. On an empty selection Any never runs its lambda, so messages[0] is not

@@ -230,11 +230,11 @@ namespace MD2400v3.Gui.Pages
             // user is warned.
             for (int i = 1; i <= 16; i++)
             {
-                if (mParameter.Detectors.Exists(d => d.Type.Image == DetectorTypeIcon.SoundingInternal && d.Zone == i && d.Type.SireneGroup))
+                if (mParameter.Detectors.Exists(d => d.Type.Image == DetectorTypeIcon.SOUNDER && d.Zone == i && d.Type.SireneGroup))
                 {
                     if (!mParameter.Detectors.Exists(d => d.Address == 126 && d.Zone == i))
                     {
-                        List<Detector> sirene = mParameter.Detectors.FindAll(d => d.Type.Image == DetectorTypeIcon.SoundingInternal && d.Type.SireneGroup && d.Zone == i);
+                        List<Detector> sirene = mParameter.Detectors.FindAll(d => d.Type.Image == DetectorTypeIcon.SOUNDER && d.Type.SireneGroup && d.Zone == i);
                         foreach (Detector s in sirene)
                         {
                             s.SireneGroup = 126;
@@ -323,7 +323,7 @@ namespace MD2400v3.Gui.Pages
             if (detectors.Count > 0)
             {
                 mParameter.Blob.ActionValues.RemoveAll(av => av.Central == mParameter.Token.CentralNumber
-                    && av.Module == ControlModuleV3.MD961
+                    && av.Module == ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP
                     && av.Zone == zone
                     && av.Address == detector);
             }

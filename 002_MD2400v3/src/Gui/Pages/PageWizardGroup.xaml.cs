@@ -222,7 +222,7 @@ namespace MD2400v3.Gui.Pages
             }
             else
             {
-                this.cbEvacDelayed.Status = this.mSelection.Exists(g => !g.EvacDelayed) ? UserControlCustomCheckBox.ThreeStateStatus.INDETERMINATE : UserControlCustomCheckBox.ThreeStateStatus.ON;
+                this.cbEvacDelayed.Status = this.mSelection.Exists(g => !g.EvacDelayed) ? UserControlCustomCheckBox.ThreeStateStatus.THREE : UserControlCustomCheckBox.ThreeStateStatus.ON;
             }
 
             this.lbDetectorsGroup.Items.Clear();

@@ -183,20 +183,20 @@ namespace MD2400v3.Gui.UserControls
             {
                 // The number passed is the output count for that module, e.g. 10 relays here and
                 // 16 for the lock module. Modules not listed get no output panel.
-                case ControlModuleV3.GeneralControlModule:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_10:
                     pnlValues.Children.Add(new UserControlControlLineRelayX(10, Data.Parameters, Data.ControlLine, Data.ReadOnly));
                     break;
-                case ControlModuleV3.LockControlModule:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_16:
                     pnlValues.Children.Add(new UserControlControlLineRelayX(16, Data.Parameters, Data.ControlLine, Data.ReadOnly));
                     break;
-                case ControlModuleV3.AlarmIoModuleX3:
+                case ControlModuleV3.CONTROL_MODULE_TRIPLE_CHANNEL_IO:
                     pnlValues.Children.Add(new UserControlControlLineRelayXIO(3, Data.Parameters, Data.ControlLine, Data.ReadOnly));
                     break;
-                case ControlModuleV3.AlarmIoModuleX6:
+                case ControlModuleV3.CONTROL_MODULE_QUAD_CHANNEL_IO:
                     pnlValues.Children.Add(new UserControlControlLineRelayXIO(4, Data.Parameters, Data.ControlLine, Data.ReadOnly));
                     break;
-                case ControlModuleV3.AlarmWegModuleX2:
-                case ControlModuleV3.AlarmWegModuleX4:
+                case ControlModuleV3.CONTROL_MODULE_SIRENE_FLASH:
+                case ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP:
                     pnlValues.Children.Add(new UserControlControlLineSirene(Data.Parameters, Data.ControlLine, Data.ReadOnly));
                     break;
             }

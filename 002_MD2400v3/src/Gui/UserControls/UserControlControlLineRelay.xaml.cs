@@ -73,38 +73,38 @@ namespace MD2400v3.Gui.UserControls
             // Relay numbers start at 1, while Values and TimerValues are indexed from 0.
             switch (mDriver.Values[mRelay - 1])
             {
-                case ControlRelayValueV3.None:
+                case ControlRelayValueV3.CONTROL_RELAY_NOT_SET:
                     imgIcon.Source = null;
                     lblInfo.Text = string.Empty;
                     break;
-                case ControlRelayValueV3.Off:
+                case ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU:
                     imgIcon.Source = Singleton<PcConfig>.Instance.GetIcon(@"relay_off.ico");
                     lblInfo.Text = string.Empty;
                     break;
-                case ControlRelayValueV3.On:
+                case ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE:
                     imgIcon.Source = Singleton<PcConfig>.Instance.GetIcon(@"relay_on.ico");
                     lblInfo.Text = string.Empty;
                     break;
-                case ControlRelayValueV3.TimerOffSeconds:
+                case ControlRelayValueV3.CONTROL_RELAY_TIMER_SEC_OFF:
                     imgIcon.Source = Singleton<PcConfig>.Instance.GetIcon(@"timer_off.ico");
                     // TimerValues are stored in seconds. The minute modes divide by 60, e.g. 300
                     // is shown as "5m", with integer division dropping any remainder.
                     lblInfo.Text = $"{mDriver.TimerValues[mRelay - 1]}s";
                     break;
-                case ControlRelayValueV3.TimerOffMinutes:
+                case ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_OFF:
                     imgIcon.Source = Singleton<PcConfig>.Instance.GetIcon(@"timer_off.ico");
                     lblInfo.Text = $"{mDriver.TimerValues[mRelay - 1] / 60}m";
                     break;
-                case ControlRelayValueV3.TimerOnSeconds:
+                case ControlRelayValueV3.CONTROL_RELAY_TIMER_SEC_ON:
                     imgIcon.Source = Singleton<PcConfig>.Instance.GetIcon(@"timer_on.ico");
                     lblInfo.Text = $"{mDriver.TimerValues[mRelay - 1]}s";
                     break;
-                case ControlRelayValueV3.TimerOnMinutes:
+                case ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_ON:
                     imgIcon.Source = Singleton<PcConfig>.Instance.GetIcon(@"timer_on.ico");
                     lblInfo.Text = $"{mDriver.TimerValues[mRelay - 1] / 60}m";
                     break;
                 // Any value not listed here leaves the icon and text unchanged.
-                case ControlRelayValueV3.Pulse:
+                case ControlRelayValueV3.CONTROL_RELAY_PULSE:
                     imgIcon.Source = Singleton<PcConfig>.Instance.GetIcon(@"pulse.ico");
                     lblInfo.Text = string.Empty;
                     break;
@@ -130,22 +130,22 @@ namespace MD2400v3.Gui.UserControls
             {
                 if (e.LeftButton == MouseButtonState.Pressed)
                 {
-                    if (mDriver.Values[mRelay - 1] == ControlRelayValueV3.None)
+                    if (mDriver.Values[mRelay - 1] == ControlRelayValueV3.CONTROL_RELAY_NOT_SET)
                     {
                         // A left click toggles between None and a default state. Flag bit 22
                         // selects Off as that default instead of On.
                         if (Utils.CheckBit(mDriver.Flags, 22))
                         {
-                            UpdateRelayValue(ControlRelayValueV3.Off, 0);
+                            UpdateRelayValue(ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU, 0);
                         }
                         else
                         {
-                            UpdateRelayValue(ControlRelayValueV3.On, 0);
+                            UpdateRelayValue(ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE, 0);
                         }
                     }
                     else
                     {
-                        UpdateRelayValue(ControlRelayValueV3.None, 0);
+                        UpdateRelayValue(ControlRelayValueV3.CONTROL_RELAY_NOT_SET, 0);
                     }
                 }
 

@@ -52,10 +52,10 @@ namespace MD2400v3.Gui.UserControls
             // The IO outputs only show None and On. Any other value leaves the icon unchanged.
             switch (mDriver.Values[mRelay - 1])
             {
-                case ControlRelayValueV3.None:
+                case ControlRelayValueV3.CONTROL_RELAY_NOT_SET:
                     imgIcon.Source = null;
                     break;
-                case ControlRelayValueV3.On:
+                case ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE:
                     imgIcon.Source = Singleton<PcConfig>.Instance.GetIcon(@"relay_on.ico");
                     break;
             }
@@ -77,13 +77,13 @@ namespace MD2400v3.Gui.UserControls
                 // Opened and Closed handlers are never attached in this control.
                 if (e.LeftButton == MouseButtonState.Pressed)
                 {
-                    if (mDriver.Values[mRelay - 1] == ControlRelayValueV3.None)
+                    if (mDriver.Values[mRelay - 1] == ControlRelayValueV3.CONTROL_RELAY_NOT_SET)
                     {
-                        UpdateRelayValue(ControlRelayValueV3.On);
+                        UpdateRelayValue(ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE);
                     }
                     else
                     {
-                        UpdateRelayValue(ControlRelayValueV3.None);
+                        UpdateRelayValue(ControlRelayValueV3.CONTROL_RELAY_NOT_SET);
                     }
                 }
             }

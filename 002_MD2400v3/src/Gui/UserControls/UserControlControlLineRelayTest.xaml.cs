@@ -59,37 +59,37 @@ namespace MD2400v3.Gui.UserControls
             // Any value not listed leaves the icon and info text at their XAML defaults.
             switch (data.Line.Values[relay - 1])
             {
-                case ControlRelayValueV3.Inactive:
+                case ControlRelayValueV3.CONTROL_RELAY_NOT_SET:
                     imgRelay.Source = null;
                     tbInfo.Text = string.Empty;
                     break;
-                case ControlRelayValueV3.OFF:
+                case ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU:
                     imgRelay.Source = Singleton<PcConfig>.Instance.GetIcon("relay_off.ico");
                     tbInfo.Text = string.Empty;
                     break;
-                case ControlRelayValueV3.ON:
+                case ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE:
                     imgRelay.Source = Singleton<PcConfig>.Instance.GetIcon("relay_on.ico");
                     tbInfo.Text = string.Empty;
                     break;
-                case ControlRelayValueV3.Pulse:
+                case ControlRelayValueV3.CONTROL_RELAY_PULSE:
                     imgRelay.Source = Singleton<PcConfig>.Instance.GetIcon("pulse.ico");
                     tbInfo.Text = string.Empty;
                     break;
-                case ControlRelayValueV3.TimerOffMinute:
+                case ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_OFF:
                     imgRelay.Source = Singleton<PcConfig>.Instance.GetIcon("timer_off.ico");
                     // Minute timers are stored in seconds and shown in whole minutes with integer
                     // division, e.g. 150 shows "2m".
                     tbInfo.Text = string.Format("{0}m", data.Line.TimerValues[relay - 1] / 60);
                     break;
-                case ControlRelayValueV3.TimerOffSecond:
+                case ControlRelayValueV3.CONTROL_RELAY_TIMER_SEC_OFF:
                     imgRelay.Source = Singleton<PcConfig>.Instance.GetIcon("timer_off.ico");
                     tbInfo.Text = string.Format("{0}s", data.Line.TimerValues[relay - 1]);
                     break;
-                case ControlRelayValueV3.TimerOnMinute:
+                case ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_ON:
                     imgRelay.Source = Singleton<PcConfig>.Instance.GetIcon("timer_on.ico");
                     tbInfo.Text = string.Format("{0}m", data.Line.TimerValues[relay - 1] / 60);
                     break;
-                case ControlRelayValueV3.TimerOnSecond:
+                case ControlRelayValueV3.CONTROL_RELAY_TIMER_SEC_ON:
                     imgRelay.Source = Singleton<PcConfig>.Instance.GetIcon("timer_on.ico");
                     tbInfo.Text = string.Format("{0}s", data.Line.TimerValues[relay - 1]);
                     break;

@@ -44,14 +44,14 @@ namespace MD2400v3.Gui.UserControls
         {
             switch (this.mDriver.Values[0])
             {
-                case ControlRelayValueV3.OFF:// ici OFF = continu
+                case ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU:// ici OFF = continu
                     borderContinu.Background = Constants.StandardLightGreenBrush;
                     borderPulse.Background = new SolidColorBrush(Colors.White);
 
                     lblContinu.Foreground = new SolidColorBrush(Colors.Black);
                     lblPulse.Foreground = new SolidColorBrush(Colors.Gray);
                     break;
-                case ControlRelayValueV3.ON:// ici ON = pulse
+                case ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE:// ici ON = pulse
                     borderContinu.Background = new SolidColorBrush(Colors.White);
                     borderPulse.Background = Constants.StandardLightGreenBrush;
 
@@ -65,9 +65,9 @@ namespace MD2400v3.Gui.UserControls
         {
             // Clicking the mode already chosen does nothing, and a read-only screen never writes
             // to the driver.
-            if (!this.mReadOnly && this.mDriver.Values[0] == ControlRelayValueV3.OFF)// si ce n'est pas déjà selectionné
+            if (!this.mReadOnly && this.mDriver.Values[0] == ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU)// si ce n'est pas déjà selectionné
             {
-                this.mDriver.Values[0] = ControlRelayValueV3.ON;
+                this.mDriver.Values[0] = ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE;
                 this.SetSireneValue();
             }
         }
@@ -75,9 +75,9 @@ namespace MD2400v3.Gui.UserControls
         private void borderContinu_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             // Switches back to continuous (stored as OFF) only from pulse (stored as ON).
-            if (!this.mReadOnly && this.mDriver.Values[0] == ControlRelayValueV3.ON)
+            if (!this.mReadOnly && this.mDriver.Values[0] == ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE)
             {
-                this.mDriver.Values[0] = ControlRelayValueV3.OFF;
+                this.mDriver.Values[0] = ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU;
                 this.SetSireneValue();
             }
         }

@@ -67,23 +67,23 @@ namespace MD2400v3.Gui.UserControls
 
             switch (Data.Line.Module)
             {
-                case ControlModuleV3.Relay:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_16:
                     // Relay modules always have 16 slots; inactive relays get no tile and are
                     // never registered for repaint.
                     for (int i = 1; i <= 16; i++)
                     {
-                        if (Data.Line.Values[i - 1] != ControlRelayValueV3.Inactive)
+                        if (Data.Line.Values[i - 1] != ControlRelayValueV3.CONTROL_RELAY_NOT_SET)
                             pnlValues.Children.Add(new UserControlControlLineRelayTest(Data, i, SetRelay, mRelayValues));
                     }
                     break;
                 case ControlModuleV3.Aux:
-                case ControlModuleV3.IO:
+                case ControlModuleV3.CONTROL_MODULE_IO:
                     // Aux and IO lines show only the siren mode, using the same mapping as the
                     // siren screen: OFF means continuous, anything else pulse.
                     pnlValues.Children.Add(new TextBlock()
                     {
                         Text = Singleton<PcConfig>.Instance.GetString(
-                            this.Data.Line.Values[0] == ControlRelayValueV3.OFF ? "continuous"
+                            this.Data.Line.Values[0] == ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU ? "continuous"
                                 : "pulse"),
                         TextAlignment = TextAlignment.Center,
                         VerticalAlignment = VerticalAlignment.Center

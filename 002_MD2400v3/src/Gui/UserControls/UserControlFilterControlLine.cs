@@ -66,12 +66,12 @@ namespace MD2400v3.Gui.UserControls
 		{
 			List<NameValue<ControlModuleV3>> values = new List<NameValue<ControlModuleV3>>();
 
-			values.Add(new NameValue<ControlModuleV3>(ControlModuleV3.RELAY_CARD_V3, "relay_card", true, true));
-			values.Add(new NameValue<ControlModuleV3>(ControlModuleV3.OUTPUT_UNIT, "output_unit", true, true));
-			values.Add(new NameValue<ControlModuleV3>(ControlModuleV3.IO_UNIT, "io_unit", true, true));
-			values.Add(new NameValue<ControlModuleV3>(ControlModuleV3.LP_BEACON, "lp_beacon", true, true));
-			values.Add(new NameValue<ControlModuleV3>(ControlModuleV3.SIRENE_FLASH, "sirene_flash", true, true));
-			values.Add(new NameValue<ControlModuleV3>(ControlModuleV3.SIRENE_GROUP, "sirene_group", true, true));
+			values.Add(new NameValue<ControlModuleV3>(ControlModuleV3.CONTROL_MODULE_RELAIS_16, "relay_card", true, true));
+			values.Add(new NameValue<ControlModuleV3>(ControlModuleV3.CONTROL_MODULE_OUTPUT, "output_unit", true, true));
+			values.Add(new NameValue<ControlModuleV3>(ControlModuleV3.CONTROL_MODULE_IO, "io_unit", true, true));
+			values.Add(new NameValue<ControlModuleV3>(ControlModuleV3.CONTROL_MODULE_LOOP_POWERED_BEACON, "lp_beacon", true, true));
+			values.Add(new NameValue<ControlModuleV3>(ControlModuleV3.CONTROL_MODULE_SIRENE_FLASH, "sirene_flash", true, true));
+			values.Add(new NameValue<ControlModuleV3>(ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP, "sirene_group", true, true));
 			return values;
 		}
 
@@ -86,15 +86,15 @@ namespace MD2400v3.Gui.UserControls
 
 			// Output units and sirene flash detectors are added as outputs with relay 0, so they
 			// match CheckName on module, central, zone and address alone.
-			foreach (Detector detector in Parameters.Detectors.FindAll(d => d.Type.ControlModulesV3.Contains(ControlModuleV3.OUTPUT_UNIT)))
+			foreach (Detector detector in Parameters.Detectors.FindAll(d => d.Type.ControlModulesV3.Contains(ControlModuleV3.CONTROL_MODULE_OUTPUT)))
 			{
-				ActionValue actionValue = new ActionValue(Parameters.Token.CentralNumber, detector.Zone, detector.Address, ControlModuleV3.OUTPUT_UNIT, 0, 0, detector.Name);
+				ActionValue actionValue = new ActionValue(Parameters.Token.CentralNumber, detector.Zone, detector.Address, ControlModuleV3.CONTROL_MODULE_OUTPUT, 0, 0, detector.Name);
 				values.Add(new NameValue<ActionValue>(actionValue, actionValue.Name, false, true));
 			}
 
-			foreach (Detector detector in Parameters.Detectors.FindAll(d => d.Type.ControlModulesV3.Contains(ControlModuleV3.SIRENE_FLASH)))
+			foreach (Detector detector in Parameters.Detectors.FindAll(d => d.Type.ControlModulesV3.Contains(ControlModuleV3.CONTROL_MODULE_SIRENE_FLASH)))
 			{
-				ActionValue actionValue = new ActionValue(Parameters.Token.CentralNumber, detector.Zone, detector.Address, ControlModuleV3.SIRENE_FLASH, 0, 0, detector.Name);
+				ActionValue actionValue = new ActionValue(Parameters.Token.CentralNumber, detector.Zone, detector.Address, ControlModuleV3.CONTROL_MODULE_SIRENE_FLASH, 0, 0, detector.Name);
 				values.Add(new NameValue<ActionValue>(actionValue, actionValue.Name, false, true));
 			}
 			return values;
@@ -127,7 +127,7 @@ namespace MD2400v3.Gui.UserControls
 			{
 				// Only relay cards test a single relay: Relay is one-based, so relay 1 reads
 				// Values[0], and the line matches only when that entry is non-zero.
-				case ControlModuleV3.RELAY_CARD_V3:
+				case ControlModuleV3.CONTROL_MODULE_RELAIS_16:
 					valid = line.Module == name.Module && line.Central == name.Central && line.Zone == name.Zone &&
 						line.Address == name.Address && line.Values[name.Relay - 1] != 0;
 					break;

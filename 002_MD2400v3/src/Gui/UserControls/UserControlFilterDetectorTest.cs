@@ -72,11 +72,11 @@ namespace MD2400v3.Gui.UserControls
         {
             var lValues = new List<NameValue<AnalogLevelV3?>>();
             lValues.Add(new NameValue<AnalogLevelV3?>(null, "---", false, false));
-            lValues.Add(new NameValue<AnalogLevelV3?>(AnalogLevelV3.Open, "open"));
-            lValues.Add(new NameValue<AnalogLevelV3?>(AnalogLevelV3.Rest, "rest"));
-            lValues.Add(new NameValue<AnalogLevelV3?>(AnalogLevelV3.Prealarm, "prealarm"));
-            lValues.Add(new NameValue<AnalogLevelV3?>(AnalogLevelV3.Alarm, "alarm"));
-            lValues.Add(new NameValue<AnalogLevelV3?>(AnalogLevelV3.Shortcircuit, "shortcircuit"));
+            lValues.Add(new NameValue<AnalogLevelV3?>(AnalogLevelV3.OPEN, "open"));
+            lValues.Add(new NameValue<AnalogLevelV3?>(AnalogLevelV3.REST, "rest"));
+            lValues.Add(new NameValue<AnalogLevelV3?>(AnalogLevelV3.PREALARM, "prealarm"));
+            lValues.Add(new NameValue<AnalogLevelV3?>(AnalogLevelV3.ALARM1, "alarm"));
+            lValues.Add(new NameValue<AnalogLevelV3?>(AnalogLevelV3.SHORT, "shortcircuit"));
             return lValues;
         }
 
@@ -125,9 +125,9 @@ namespace MD2400v3.Gui.UserControls
         {
             var levels = new List<AnalogLevelV3?>();
             levels.Add(level);
-            if (level.HasValue && level.Value == AnalogLevelV3.Alarm)
+            if (level.HasValue && level.Value == AnalogLevelV3.ALARM1)
             {
-                levels.Add(AnalogLevelV3.DoubleAlarm);
+                levels.Add(AnalogLevelV3.ALARM2);
             }
             return levels.Contains(detector.Level);
         }

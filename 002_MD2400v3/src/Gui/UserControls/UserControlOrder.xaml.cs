@@ -95,6 +95,16 @@ namespace MD2400v3.Gui.UserControls
                 mOrder.Add(item.Value);
         }
 
+        /// <summary>
+        /// Walks up the visual tree from child to the first parent of type T, or null.
+        /// </summary>
+        private T FindVisualParent<T>(DependencyObject child) where T : DependencyObject
+        {
+            while (child != null && !(child is T))
+                child = System.Windows.Media.VisualTreeHelper.GetParent(child);
+            return child as T;
+        }
+
         #endregion
 
 

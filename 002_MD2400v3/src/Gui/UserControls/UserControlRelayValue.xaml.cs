@@ -72,7 +72,7 @@ namespace MD2400v3.Gui.UserControls
         {
             // The entry key is the central number, relay address and relay number; the other
             // arguments are fixed.
-            return mParameter.Blob.GetActionValue(_Protocol.ControlModuleV3.DI, mParameter.Token.CentralNumber, mRelay.Address, 0, mRelayNumber, "", create);
+            return mParameter.Blob.GetActionValue(_Protocol.ControlModuleV3.CONTROL_MODULE_RELAIS_16, mParameter.Token.CentralNumber, mRelay.Address, 0, mRelayNumber, "", create);
         }
         #endregion
 

@@ -35,7 +35,7 @@ namespace MD2400v3.Gui.Windows
             mLineSirene = new(1, 0);
             // The siren value starts as On, so an added siren line switches on unless the user
             // changes it.
-            mLineSirene.Values[0] = ControlRelayValueV3.On;
+            mLineSirene.Values[0] = ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE;
             mAddValues = new();
             mFlags = new();
             foreach (ControlFlagGui flag in flags)
@@ -190,22 +190,22 @@ namespace MD2400v3.Gui.Windows
                 // siren value; other module types keep the defaults of a new line.
                 switch (addLine.Module)
                 {
-                    case ControlModuleV3.RelayX16:
+                    case ControlModuleV3.CONTROL_MODULE_RELAIS_16:
                         for (int j = 0; j < 16; j++)
                         {
                             addLine.Values[j] = mLineFlags.Values[j];
                             addLine.TimerValues[j] = mLineFlags.TimerValues[j];
                         }
                         break;
-                    case ControlModuleV3.Sirene:
-                    case ControlModuleV3.SireneGroup:
+                    case ControlModuleV3.CONTROL_MODULE_SIRENE_FLASH:
+                    case ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP:
                         addLine.Values[0] = mLineSirene.Values[0];
                         break;
                 }
 
                 // Lines that break the silence-button rule are dropped, while the rest are still
                 // returned.
-                if (addLine.Flags.CheckBit((int)ControlFlagV3.ButtonSilence) && addLine.Values.Exists(v => !addLine.CheckValueToShow((int)ControlFlagV3.ButtonSilence, v)))
+                if (addLine.Flags.CheckBit((int)ControlFlagValueV3.FLAG_SILENCE) && addLine.Values.Exists(v => !addLine.CheckValueToShow((int)ControlFlagValueV3.FLAG_SILENCE, v)))
                 {
                     error = true;
                 }

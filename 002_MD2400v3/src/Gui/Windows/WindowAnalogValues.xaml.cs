@@ -252,7 +252,7 @@ namespace MD2400v3.Gui.Windows
                 bool skip = false;
                 // While mPointer is -1 the left side is true, so mValues[-1] is never read on the
                 // first pass.
-                while (!skip || mValues[mPointer].Active == ActiveValue.UNKNOWN)
+                while (!skip || mValues[mPointer].Active == ActiveValue.NONE)
                 {
                     mPointer++;
                     if (mPointer == mValues.Count) mPointer = 0;

@@ -231,7 +231,7 @@ namespace MD2400v3.Gui.Windows
                                         mValue.Drift = Utils.CheckBit(packet.Body[7 + (index * 3)], 1);
                                         mValue.LED = Utils.CheckBit(packet.Body[7 + (index * 3)], 2);
                                         mValue.InAlarm = Utils.CheckBit(packet.Body[7 + (index * 3)], 3);
-                                        mValue.Active = Utils.CheckBit(packet.Body[7 + (index * 3)], 4) ? Data.ActiveValue.Active : Data.ActiveValue.NonActive;
+                                        mValue.Active = Utils.CheckBit(packet.Body[7 + (index * 3)], 4) ? Data.ActiveValue.YES : Data.ActiveValue.NO;
                                         mValue.OutService = Utils.CheckBit(packet.Body[7 + (index * 3)], 5);
                                         mValue.InTest = Utils.CheckBit(packet.Body[7 + (index * 3)], 6);
                                         // The toggle buttons are relabelled from the flags just
@@ -356,14 +356,14 @@ namespace MD2400v3.Gui.Windows
             // The service flag passed is the current OutService value, so a detector that is out
             // of service is asked to come back into service and the other way round. The test
             // toggle below sends !InTest because its flag has the opposite meaning.
-            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SelectDetectorOnZone, true, mValue.OutService, mValue.Zone, mValue.Detector), TimeOutCallBack);
+            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SET_STATE_DETECTOR, true, mValue.OutService, mValue.Zone, mValue.Detector), TimeOutCallBack);
             AskValue();
         }
 
         private void btnTest_Click(object sender, RoutedEventArgs e)
         {
             this.btnTest.IsEnabled = false;
-            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SelectDetectorOnZone, false, !mValue.InTest, mValue.Zone, mValue.Detector), TimeOutCallBack);
+            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SET_STATE_DETECTOR, false, !mValue.InTest, mValue.Zone, mValue.Detector), TimeOutCallBack);
             AskValue();
         }
 
@@ -413,28 +413,28 @@ namespace MD2400v3.Gui.Windows
             this.btnOutServiceZone.IsEnabled = false;
             // For zone and group commands the detector address is 0. The two flags select service
             // or test, then the target state, matching the detector-level SetState calls above.
-            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SelectZone, true, false, mValue.Zone, 0), TimeOutCallBack);
+            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SET_STATE_ZONE, true, false, mValue.Zone, 0), TimeOutCallBack);
             AskValue();
         }
 
         private void btnInTestZone_Click(object sender, RoutedEventArgs e)
         {
             this.btnInTestZone.IsEnabled = false;
-            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SelectZone, false, true, mValue.Zone, 0), TimeOutCallBack);
+            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SET_STATE_ZONE, false, true, mValue.Zone, 0), TimeOutCallBack);
             AskValue();
         }
 
         private void btnInServiceZone_Click(object sender, RoutedEventArgs e)
         {
             this.btnInServiceZone.IsEnabled = false;
-            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SelectZone, true, true, mValue.Zone, 0), TimeOutCallBack);
+            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SET_STATE_ZONE, true, true, mValue.Zone, 0), TimeOutCallBack);
             AskValue();
         }
 
         private void btnOutTestZone_Click(object sender, RoutedEventArgs e)
         {
             this.btnOutTestZone.IsEnabled = false;
-            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SelectZone, false, false, mValue.Zone, 0), TimeOutCallBack);
+            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SET_STATE_ZONE, false, false, mValue.Zone, 0), TimeOutCallBack);
             AskValue();
         }
 
@@ -444,28 +444,28 @@ namespace MD2400v3.Gui.Windows
             // Group is read with .Value. This is reached only when the constructor found the
             // detector in the configuration and set the group, since otherwise these buttons are
             // hidden.
-            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SelectGroup, true, false, mValue.Group.Value, 0), TimeOutCallBack);
+            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SET_STATE_GROUP, true, false, mValue.Group.Value, 0), TimeOutCallBack);
             AskValue();
         }
 
         private void btnInTestGroup_Click(object sender, RoutedEventArgs e)
         {
             this.btnInTestGroup.IsEnabled = false;
-            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SelectGroup, false, true, mValue.Group.Value, 0), TimeOutCallBack);
+            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SET_STATE_GROUP, false, true, mValue.Group.Value, 0), TimeOutCallBack);
             AskValue();
         }
 
         private void btnInServiceGroup_Click(object sender, RoutedEventArgs e)
         {
             this.btnInServiceGroup.IsEnabled = false;
-            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SelectGroup, true, true, mValue.Group.Value, 0), TimeOutCallBack);
+            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SET_STATE_GROUP, true, true, mValue.Group.Value, 0), TimeOutCallBack);
             AskValue();
         }
 
         private void btnOutTestGroup_Click(object sender, RoutedEventArgs e)
         {
             this.btnOutTestGroup.IsEnabled = false;
-            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SelectGroup, false, false, mValue.Group.Value, 0), TimeOutCallBack);
+            PcConfig.Instance.Serial.Send(PcConfigV3.SetState(PcConfig.Instance.CentralSelected, SetStateSelectionV3.SET_STATE_GROUP, false, false, mValue.Group.Value, 0), TimeOutCallBack);
             AskValue();
         }
 

@@ -133,12 +133,12 @@ public partial class WindowDetectorTest : WindowBase
         {
             #region Service
 
-            case (byte)Groups.SERVICE:
+            case (byte)ProtocolGroup.GROUP_PC_CONFIG:
                 switch (packet.Code)
                 {
                     #region *** DetectortestStartStopV3
 
-                    case (byte)ServiceResponses.DETECTORTEST_START_STOP:
+                    case (byte)PcConfigV3Code.CODE_DET_TEST_STATUS:
                         if (mStarted) break;
                         mStarted = true;
                         SetDetectorTestGui();
@@ -149,7 +149,7 @@ public partial class WindowDetectorTest : WindowBase
 
                     #region *** DetectortestAnalogValuesV3
 
-                    case (byte)ServiceResponses.DETECTORTEST_ANALOG_VALUES:
+                    case (byte)PcConfigV3Code.CODE_ALARM_DET_TEST:
                         PcConfig.Instance.Serial.Send(PcConfigV3.Ack(packet.Source, packet.Destination, packet.Code));
                         // A reading for one detector: zone in byte 0, address from bytes 1 and 2,
                         // analog value in byte 3, level in byte 4 and an optional stop-alarm flag
@@ -230,7 +230,7 @@ public partial class WindowDetectorTest : WindowBase
                     #endregion
                     #region *** DetectortestMessageV3
 
-                    case (byte)ServiceResponses.DETECTORTEST_MESSAGE:
+                    case (byte)PcConfigV3Code.CODE_DET_TEST_MESSAGE:
                         {
                             PcConfig.Instance.Serial.Send(PcConfigV3.Ack(packet.Source, packet.Destination, packet.Code));
                             bool run = Convert.ToBoolean(packet.Body[0]);
@@ -276,7 +276,7 @@ public partial class WindowDetectorTest : WindowBase
                     #endregion
                     #region *** AllDetectorsTestResultsV3
 
-                    case (byte)ServiceResponses.ALL_DETECTORS_TEST_RESULTS:
+                    case (byte)PcConfigV3Code.CODE_ALL_DET_TEST_RESULTS:
                         {
                             // Per-zone status reply: byte 0 is the zone, bytes 1-2 hold the
                             // detector count, then there are three bytes per detector (a two-byte
@@ -298,7 +298,7 @@ public partial class WindowDetectorTest : WindowBase
                     #endregion
                     #region *** Reply: AskDetector*
 
-                    case (byte)ServiceResponses.REPLY_ASK_DETECTOR:
+                    case (byte)PcConfigV3Code.CODE_AN_VAL:
                         {
                             int block = 0;
                             PcConfig.Instance.Serial.Send(PcConfigV3.Ack(packet.Source, packet.Destination, packet.Code));
@@ -496,7 +496,7 @@ public partial class WindowDetectorTest : WindowBase
                 // The reply codes are replaced so that only REPLY_ASK_DETECTOR counts as the
                 // answer. That packet is what moves the queue forward through AskNextAnalog.
                 packet.ReplyCodes.Clear();
-                packet.ReplyCodes.Add((byte)ServiceResponses.REPLY_ASK_DETECTOR);
+                packet.ReplyCodes.Add((byte)PcConfigV3Code.CODE_AN_VAL);
                 mAskAnalog.Enqueue(packet);
             }
         }
@@ -583,8 +583,8 @@ public partial class WindowDetectorTest : WindowBase
             List<DetectorTestResult> tested = [.. mResultTested];
             List<DetectorTestResult> notTested = [.. mResultNotTested];
 
-            bool showTested = selection == SelectionDetectorTest.ALL || selection == SelectionDetectorTest.TESTED;
-            bool showNotTested = selection == SelectionDetectorTest.ALL || selection == SelectionDetectorTest.UNTESTED;
+            bool showTested = selection == SelectionDetectorTest.COMPLETE || selection == SelectionDetectorTest.TESTED;
+            bool showNotTested = selection == SelectionDetectorTest.COMPLETE || selection == SelectionDetectorTest.UNTESTED;
             // Sequence numbers are only printed when sorting by zone/address, because with
             // SEQUENCE sorting the order itself already shows the sequence. In SEQUENCE mode the
             // untested list keeps its current order.

@@ -168,7 +168,7 @@ namespace MD2400v3.Gui.Windows
                 switch (line.Module)
                 {
                     // Los valores cambiantes solo en los relés
-                    case ControlModuleV3.RELAY:
+                    case ControlModuleV3.CONTROL_MODULE_RELAIS_16:
 
                         // Relay positions are 1-based for display; each value is read at index i -
                         // 1, and so is its timer value.
@@ -216,22 +216,22 @@ namespace MD2400v3.Gui.Windows
                             ControlRelayValueV3 val = line.Values[i - 1];
                             switch (val)
                             {
-                                case ControlRelayValueV3.OFF:
+                                case ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU:
                                     imgRelay.Source = Singleton<PcConfig>.Instance.GetIcon("relay_off.ico");
                                     ok = true;
                                     break;
 
-                                case ControlRelayValueV3.ON:
+                                case ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE:
                                     imgRelay.Source = Singleton<PcConfig>.Instance.GetIcon("relay_on.ico");
                                     ok = true;
                                     break;
 
-                                case ControlRelayValueV3.PULSE:
+                                case ControlRelayValueV3.CONTROL_RELAY_PULSE:
                                     imgRelay.Source = Singleton<PcConfig>.Instance.GetIcon("pulse.ico");
                                     ok = true;
                                     break;
 
-                                case ControlRelayValueV3.MINUTETIMER_OFF:
+                                case ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_OFF:
                                     imgRelay.Source = Singleton<PcConfig>.Instance.GetIcon("timer_off.ico");
                                     // Minute timers store seconds and show whole minutes; integer
                                     // division turns 150 into "2m".
@@ -239,19 +239,19 @@ namespace MD2400v3.Gui.Windows
                                     ok = true;
                                     break;
 
-                                case ControlRelayValueV3.SECONDTIMER_OFF:
+                                case ControlRelayValueV3.CONTROL_RELAY_TIMER_SEC_OFF:
                                     imgRelay.Source = Singleton<PcConfig>.Instance.GetIcon("timer_off.ico");
                                     tbRelayText.Text = string.Format("{0}s", line.TimerValues[i - 1] );
                                     ok = true;
                                     break;
 
-                                case ControlRelayValueV3.MINUTETIMER_ON:
+                                case ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_ON:
                                     imgRelay.Source = Singleton<PcConfig>.Instance.GetIcon("timer_on.ico");
                                     tbRelayText.Text = string.Format("{0}m", line.TimerValues[i - 1] / 60);
                                     ok = true;
                                     break;
 
-                                case ControlRelayValueV3.SECONDTIMER_ON:
+                                case ControlRelayValueV3.CONTROL_RELAY_TIMER_SEC_ON:
                                     imgRelay.Source = Singleton<PcConfig>.Instance.GetIcon("timer_on.ico");
                                     tbRelayText.Text = string.Format("{0}s", line.TimerValues[i - 1]);
                                     ok = true;
@@ -266,7 +266,7 @@ namespace MD2400v3.Gui.Windows
                         break;
 
                     // Las sirenas y el indicador de evacuación
-                    case ControlModuleV3.SOUNDER:
+                    case ControlModuleV3.Intern1:
                     case ControlModuleV3.EVACUATION:
                         // Las sirenas son un caso aparte
                         System.Windows.Controls.Image imgSounder = new System.Windows.Controls.Image();
@@ -282,12 +282,12 @@ namespace MD2400v3.Gui.Windows
                         // Identificamos cuál quisimos activar el pasado show
                         switch (line.Values[0])
                         {
-                            case ControlRelayValueV3.OFF:
+                            case ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU:
                                 imgSounder.Source = Singleton<PcConfig>.Instance.GetIcon("sounder_on.ico");
                                 tbSounder.Text = Singleton<PcConfig>.Instance.GetString("continuous");
                                 break;
 
-                            case ControlRelayValueV3.ON:
+                            case ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE:
                                 imgSounder.Source = Singleton<PcConfig>.Instance.GetIcon("sounder_pulse.ico");
                                 tbSounder.Text = Singleton<PcConfig>.Instance.GetString("pulse");
                                 break;

@@ -101,10 +101,10 @@ namespace MD2400v3.Gui.Windows
 
             switch (packet.Group)
             {
-                case (byte)PacketGroup.TEST:
+                case (byte)ProtocolGroup.GROUP_PC_CONFIG:
                     switch ((byte)packet.Code)
                     {
-                        case (byte)PacketCodes.LOGO_SECTION:
+                        case (byte)PcConfigV3Code.CODE_PC_LCD_LOGO:
                             // The acknowledgement goes out before the status is handled, whatever
                             // the status is.
                             Singleton<PcConfig>.Instance.Serial.Send(PcConfigV3.Ack(packet.Source, 0, packet.Code));
@@ -113,11 +113,11 @@ namespace MD2400v3.Gui.Windows
                             {
                                 // Ready while an upload is running means the device has finished,
                                 // so the controls are unlocked.
-                                case LcdLogoStatus.Ready:
+                                case LcdLogoStatus.STOP:
                                     if (mStarted)
                                         SetStarted(false);
                                     break;
-                                case LcdLogoStatus.Wait:
+                                case LcdLogoStatus.NEXT:
                                     if (mStarted)
                                     {
                                         // Body bytes 2 to 6 are merged in 4-bit steps into the
@@ -134,7 +134,7 @@ namespace MD2400v3.Gui.Windows
                                         // The progress maximum is the queued byte count, so adding
                                         // s per request tracks bytes sent.
                                         pbProgress.Value += s;
-                                        Singleton<PcConfig>.Instance.Serial.Send(PcConfigV3.LcdLogo(Singleton<PcConfig>.Instance.CentralSelected, LcdLogoStatus.Send, packet.Body[1], parts.Count, parts), 0x3c, 1, Retry, TimeOutCallBack);
+                                        Singleton<PcConfig>.Instance.Serial.Send(PcConfigV3.LcdLogo(Singleton<PcConfig>.Instance.CentralSelected, LcdLogoStatus.DATA, packet.Body[1], parts.Count, parts), 0x3c, 1, Retry, TimeOutCallBack);
                                     }
                                     break;
                             }
@@ -200,14 +200,14 @@ namespace MD2400v3.Gui.Windows
                         image.GammaCorrect(gamma);
                         // The frame fits inside the 600x350 preview area; at 50% the box is
                         // 300x175, and aspect ratio is kept.
-                        image.Resize(new MagickGeometry() { Width = (int)(600 * scaling), Height = (int)(350 * scaling) });
+                        image.Resize(new MagickGeometry() { Width = (uint)(600 * scaling), Height = (uint)(350 * scaling) });
                         // Quantizing first limits the image to the free palette slots before it is
                         // mapped.
-                        image.Quantize(new QuantizeSettings() { Colors = OtherColors, ColorSpace = ColorSpace.RGB, DitherMethod = DitherMethod.No });
+                        image.Quantize(new QuantizeSettings() { Colors = (uint)OtherColors, ColorSpace = ColorSpace.RGB, DitherMethod = DitherMethod.No });
                         image.Trim();
                         // Mapping forces every pixel onto the fixed LCD colours plus either the
                         // image's own colormap or an even spread.
-                        image.Map(GetColorPallet(image, colors));
+                        image.Remap(GetColorPallet(image, colors));
 
                         MemoryStream ms = new MemoryStream();
 
@@ -301,7 +301,7 @@ namespace MD2400v3.Gui.Windows
                 pbProgress.Value = 0;
                 pbProgress.Maximum = mDataSend.Count;
 
-                Singleton<PcConfig>.Instance.Serial.Send(PcConfigV3.LcdLogo(Singleton<PcConfig>.Instance.CentralSelected, LcdLogoStatus.Init, (byte)mLCD.Address, mDataSend.Count, new List<byte>()), TimeOutCallBack);
+                Singleton<PcConfig>.Instance.Serial.Send(PcConfigV3.LcdLogo(Singleton<PcConfig>.Instance.CentralSelected, LcdLogoStatus.START, (byte)mLCD.Address, mDataSend.Count, new List<byte>()), TimeOutCallBack);
             }
 
             // Heartbeat traffic is paused during an upload; closing the window turns it back on.

@@ -161,19 +161,19 @@ namespace MD2400v3.Gui.Windows
         {
             switch (mode)
             {
-                case TechnicianModeV3.OFF:
+                case TechnicianModeV3.TECHNICIAN_MODE_OFF:
                     lblTechnicianMode.Content = string.Empty;
                     break;
 
-                case TechnicianModeV3.LOCAL:
+                case TechnicianModeV3.TECHNICIAN_MODE_LOCAL:
                     lblTechnicianMode.Content = $"{PcConfig.Instance.GetString("technician_mode")} : {PcConfig.Instance.GetString("local")} [{count}]";
                     break;
 
-                case TechnicianModeV3.GLOBAL:
+                case TechnicianModeV3.TECHNICIAN_MODE_TOKEN:
                     lblTechnicianMode.Content = $"{PcConfig.Instance.GetString("technician_mode")} : {PcConfig.Instance.GetString("global")} [{count}]";
                     break;
 
-                case TechnicianModeV3.SPRINKLER:
+                case TechnicianModeV3.TECHNICIAN_MODE_SPRINKLER:
                     lblTechnicianMode.Content = $"{PcConfig.Instance.GetString("technician_mode")} : {PcConfig.Instance.GetString("sprinkler")} [{count}]";
                     break;
             }
@@ -182,16 +182,16 @@ namespace MD2400v3.Gui.Windows
         {
             if (PcConfig.Instance.Developer)
             {
-                if (e.State == SerialProtocolEventArgs.SerialProtocolState.RX || e.State == SerialProtocolEventArgs.SerialProtocolState.TX)
+                if (e.State == SerialProtocolEventArgs.SerialProtocolState.PACKET_RECEIVED || e.State == SerialProtocolEventArgs.SerialProtocolState.PACKET_SEND)
                 {
                     // Developer builds trace every sent and received frame as comma-separated hex
                     // bytes.
-                    Trace.WriteLine($"{DateTime.Now.ToString()} : {(e.State == SerialProtocolEventArgs.SerialProtocolState.RX ? "Rx" : "Tx")} [{BitConverter.ToString(e.Packet.ToArray()).Replace("-", ", ")}]");
+                    Trace.WriteLine($"{DateTime.Now.ToString()} : {(e.State == SerialProtocolEventArgs.SerialProtocolState.PACKET_RECEIVED ? "Rx" : "Tx")} [{BitConverter.ToString(e.Packet.ToArray()).Replace("-", ", ")}]");
                 }
             }
             switch (e.State)
             {
-                case SerialProtocolEventArgs.SerialProtocolState.RX:
+                case SerialProtocolEventArgs.SerialProtocolState.PACKET_RECEIVED:
                     IoPacket ioPacket = new IoPacket(e.Packet);
                     switch (ioPacket.Group)
                     {
@@ -257,7 +257,7 @@ namespace MD2400v3.Gui.Windows
                     }
                     break;
 
-                case SerialProtocolEventArgs.SerialProtocolState.PORT_ERROR:
+                case SerialProtocolEventArgs.SerialProtocolState.SERIAL_EXCEPTION:
                     if (PcConfig.Instance.Developer)
                     {
                         Trace.WriteLine($"Serial Exception");

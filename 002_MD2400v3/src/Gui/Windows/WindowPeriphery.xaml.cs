@@ -248,7 +248,7 @@ namespace MD2400v3.Gui.Windows
                 {
                     item.Version = 0;
                     item.Scanned = false;
-                    item.Status = PcAskPeripheryStateV3.Unknown;
+                    item.Status = PcAskPeripheryStateV3.NONE;
                     //
                     mAskItems.Enqueue(PcConfigV3.AskPeriphery(Singleton<PcConfig>.Instance.CentralSelected, item.ProtocolGroup, item.ProtocolAddress, false));
                 }

@@ -2,6 +2,7 @@ using MisaVia;
 using MD2400v3.Data;
 using MD2400v3.Data.Gui;
 using MD2400v3.Data.Parameters;
+using MD2400v3.Utilities;
 using MD2400v3.Gui.UserControls;
 using System;
 using System.Collections.Generic;
@@ -45,9 +46,9 @@ namespace MD2400v3.Gui.Windows
             // the first ReloadContent, which GetContent depends on.
             cbDetectorTypesSelection.ItemsSource = new System.Collections.Generic.List<NameValue<GroupingDetectorTypes>>
             {
-                new NameValue<GroupingDetectorTypes>(GroupingDetectorTypes.CENTRAL, "central", enabled: true, select: true),
-                new NameValue<GroupingDetectorTypes>(GroupingDetectorTypes.ZONE, "zone", enabled: true, select: true),
-                new NameValue<GroupingDetectorTypes>(GroupingDetectorTypes.GROUP, "group", enabled: true, select: true)
+                new NameValue<GroupingDetectorTypes>(GroupingDetectorTypes.CENTRAL, "central", true, true),
+                new NameValue<GroupingDetectorTypes>(GroupingDetectorTypes.ZONE, "zone", true, true),
+                new NameValue<GroupingDetectorTypes>(GroupingDetectorTypes.GROUP, "group", true, true)
             };
             cbDetectorTypesSelection.DisplayMemberPath = "Name";
             cbDetectorTypesSelection.SelectedIndex = 0;
@@ -421,7 +422,7 @@ namespace MD2400v3.Gui.Windows
                         // Relay modules show one tile per relay value, numbered from 1. Only
                         // values that match a known state are kept, so values outside the listed
                         // cases are left out.
-                        if (line.Module == MisaVia.Protocol.ControlModuleV3.RELAY_HIGH_PROTECT)
+                        if (line.Module == MisaVia.Protocol.ControlModuleV3.CONTROL_MODULE_RELAIS_16)
                         {
                             for (int i = 1; i <= line.Values.Count; i++)
                             {
@@ -464,38 +465,38 @@ namespace MD2400v3.Gui.Windows
 
                                 switch (line.Values[i - 1])
                                 {
-                                    case MisaVia.Protocol.ControlRelayValueV3.OFF:
+                                    case MisaVia.Protocol.ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU:
                                         image.Source = PcConfig.Instance.GetIcon("relay_off.ico");
                                         add = true;
                                         break;
-                                    case MisaVia.Protocol.ControlRelayValueV3.ON:
+                                    case MisaVia.Protocol.ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE:
                                         image.Source = PcConfig.Instance.GetIcon("relay_on.ico");
                                         add = true;
                                         break;
-                                    case MisaVia.Protocol.ControlRelayValueV3.PULSE:
+                                    case MisaVia.Protocol.ControlRelayValueV3.CONTROL_RELAY_PULSE:
                                         image.Source = PcConfig.Instance.GetIcon("pulse.ico");
                                         add = true;
                                         break;
-                                    case MisaVia.Protocol.ControlRelayValueV3.TIMER_OFF_SEC:
+                                    case MisaVia.Protocol.ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_OFF:
                                         image.Source = PcConfig.Instance.GetIcon("timer_off.ico");
                                         // The TimerValues entry is shown divided by 60 as whole
                                         // minutes, so 150 is displayed as 2m.
                                         timer.Text = string.Format("{0}m", line.TimerValues[i - 1] / 60);
                                         add = true;
                                         break;
-                                    case MisaVia.Protocol.ControlRelayValueV3.TIMER_OFF_HOUR:
+                                    case MisaVia.Protocol.ControlRelayValueV3.CONTROL_RELAY_TIMER_SEC_OFF:
                                         image.Source = PcConfig.Instance.GetIcon("timer_off.ico");
                                         // The TimerValues entry is shown as stored, with an "s"
                                         // suffix.
                                         timer.Text = string.Format("{0}s", line.TimerValues[i - 1]);
                                         add = true;
                                         break;
-                                    case MisaVia.Protocol.ControlRelayValueV3.TIMER_ON_SEC:
+                                    case MisaVia.Protocol.ControlRelayValueV3.CONTROL_RELAY_TIMER_MIN_ON:
                                         image.Source = PcConfig.Instance.GetIcon("timer_on.ico");
                                         timer.Text = string.Format("{0}m", line.TimerValues[i - 1] / 60);
                                         add = true;
                                         break;
-                                    case MisaVia.Protocol.ControlRelayValueV3.TIMER_ON_HOUR:
+                                    case MisaVia.Protocol.ControlRelayValueV3.CONTROL_RELAY_TIMER_SEC_ON:
                                         image.Source = PcConfig.Instance.GetIcon("timer_on.ico");
                                         timer.Text = string.Format("{0}s", line.TimerValues[i - 1]);
                                         add = true;
@@ -508,7 +509,7 @@ namespace MD2400v3.Gui.Windows
                                 }
                             }
                         }
-                        else if (line.Module == MisaVia.Protocol.ControlModuleV3.SOUNDER || line.Module == MisaVia.Protocol.ControlModuleV3.SOUNDER_BEACON)
+                        else if (line.Module == MisaVia.Protocol.ControlModuleV3.Intern1 || line.Module == MisaVia.Protocol.ControlModuleV3.Intern2)
                         {
                             System.Windows.Controls.Image image = new System.Windows.Controls.Image();
                             image.Width = 15;
@@ -524,11 +525,11 @@ namespace MD2400v3.Gui.Windows
                             // ON as pulse. Any other value leaves the icon and text empty.
                             switch (line.Values[0])
                             {
-                                case MisaVia.Protocol.ControlRelayValueV3.OFF:
+                                case MisaVia.Protocol.ControlRelayValueV3.CONTROL_RELAY_OFF_SIRENE_CONTINU:
                                     image.Source = PcConfig.Instance.GetIcon("sounder_on.ico");
                                     value.Text = PcConfig.Instance.GetString("continuous");
                                     break;
-                                case MisaVia.Protocol.ControlRelayValueV3.ON:
+                                case MisaVia.Protocol.ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE:
                                     image.Source = PcConfig.Instance.GetIcon("sounder_pulse.ico");
                                     value.Text = PcConfig.Instance.GetString("pulse");
                                     break;
@@ -666,7 +667,7 @@ namespace MD2400v3.Gui.Windows
             {
                 // The output section appears only when there is something to list: either stored
                 // action values, or detectors with a common relay or sounder module.
-                if (PcConfig.Instance.Parameters.Blob.ActionValues.Count > 0 || PcConfig.Instance.Parameters.Detectors.Exists(d => d.Type.ControlModulesV3.Contains(MisaVia.Protocol.ControlModuleV3.RELAY_COMMON) || d.Type.ControlModulesV3.Contains(MisaVia.Protocol.ControlModuleV3.SOUNDER)))
+                if (PcConfig.Instance.Parameters.Blob.ActionValues.Count > 0 || PcConfig.Instance.Parameters.Detectors.Exists(d => d.Type.ControlModulesV3.Contains(MisaVia.Protocol.ControlModuleV3.RELAY_COMMON) || d.Type.ControlModulesV3.Contains(MisaVia.Protocol.ControlModuleV3.Intern1)))
                 {
                     content.Add(new System.Windows.Controls.TextBlock { Text = PcConfig.Instance.GetString("output"), TextDecorations = System.Windows.TextDecorations.Underline, FontWeight = System.Windows.FontWeights.DemiBold, Height = 25 });
                     System.Windows.Controls.StackPanel headerOutput = new System.Windows.Controls.StackPanel();
@@ -678,7 +679,7 @@ namespace MD2400v3.Gui.Windows
                     content.Add(new System.Windows.Controls.Separator { Height = 1 });
 
                     // Add relays
-                    List<ActionValue> _actionValueRelay = PcConfig.Instance.Parameters.Blob.ActionValues.FindAll(av => av.Central == PcConfig.Instance.Parameters.Token.CentralNumber && av.Module == MisaVia.Protocol.ControlModuleV3.RELAY_HIGH_PROTECT);
+                    List<ActionValue> _actionValueRelay = PcConfig.Instance.Parameters.Blob.ActionValues.FindAll(av => av.Central == PcConfig.Instance.Parameters.Token.CentralNumber && av.Module == MisaVia.Protocol.ControlModuleV3.CONTROL_MODULE_RELAIS_16);
                     // Relays of this central are ordered by module address and then by relay
                     // number.
                     _actionValueRelay.Sort(delegate (ActionValue x, ActionValue y) { int a = x.Address.CompareTo(y.Address); if (a == 0) { return x.Relay.CompareTo(y.Relay); } return a; });
@@ -702,11 +703,11 @@ namespace MD2400v3.Gui.Windows
                     {
                         _actionValueSounder.Add(new ActionValue(PcConfig.Instance.Parameters.Token.CentralNumber, sd.Zone, sd.Address, MisaVia.Protocol.ControlModuleV3.RELAY_COMMON, 0, 0, sd.Name));
                     }
-                    foreach (Detector sd in PcConfig.Instance.Parameters.Detectors.FindAll(d => d.Type.ControlModulesV3.Contains(MisaVia.Protocol.ControlModuleV3.SOUNDER)))
+                    foreach (Detector sd in PcConfig.Instance.Parameters.Detectors.FindAll(d => d.Type.ControlModulesV3.Contains(MisaVia.Protocol.ControlModuleV3.Intern1)))
                     {
-                        _actionValueSounder.Add(new ActionValue(PcConfig.Instance.Parameters.Token.CentralNumber, sd.Zone, sd.Address, MisaVia.Protocol.ControlModuleV3.SOUNDER, 0, 0, sd.Name));
+                        _actionValueSounder.Add(new ActionValue(PcConfig.Instance.Parameters.Token.CentralNumber, sd.Zone, sd.Address, MisaVia.Protocol.ControlModuleV3.Intern1, 0, 0, sd.Name));
                     }
-                    _actionValueSounder.AddRange(PcConfig.Instance.Parameters.Blob.ActionValues.FindAll(av => av.Central == PcConfig.Instance.Parameters.Token.CentralNumber && av.Module != MisaVia.Protocol.ControlModuleV3.RELAY_HIGH_PROTECT));
+                    _actionValueSounder.AddRange(PcConfig.Instance.Parameters.Blob.ActionValues.FindAll(av => av.Central == PcConfig.Instance.Parameters.Token.CentralNumber && av.Module != MisaVia.Protocol.ControlModuleV3.CONTROL_MODULE_RELAIS_16));
                     // The sort is List.Sort, which is not stable, so entries with the same zone
                     // and address may appear in any order.
                     _actionValueSounder.Sort(delegate (ActionValue x, ActionValue y) { int a = x.Zone.CompareTo(y.Zone); if (a == 0) { return x.Address.CompareTo(y.Address); } return a; });

@@ -22,9 +22,9 @@ namespace MD2400v3.Gui.Windows
             InitializeComponent();
             mLanguages = new List<NameValue<LanguageV3>>
             {
-                new NameValue<LanguageV3>(LanguageV3.Dutch, "Nederlands", false, true),
-                new NameValue<LanguageV3>(LanguageV3.French, "Français", false, true),
-                new NameValue<LanguageV3>(LanguageV3.English, "English", false, true)
+                new NameValue<LanguageV3>(LanguageV3.DUTCH, "Nederlands", false, true),
+                new NameValue<LanguageV3>(LanguageV3.FRENCH, "Français", false, true),
+                new NameValue<LanguageV3>(LanguageV3.ENGLISH, "English", false, true)
             };
 
             cbLanguage.DisplayMemberPath = "Name";

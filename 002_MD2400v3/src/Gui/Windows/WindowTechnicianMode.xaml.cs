@@ -18,10 +18,10 @@ namespace MD2400v3.Gui.Windows
 
             List<NameValue<TechnicianModeV3>> elements = new List<NameValue<TechnicianModeV3>>();
 
-            elements.Add(new NameValue<TechnicianModeV3>(TechnicianModeV3.OUT_OF_SERVICE_MODE, "out", true, true));
-            elements.Add(new NameValue<TechnicianModeV3>(TechnicianModeV3.LOCAL_SERVICE_MODE, "local", true, true));
-            elements.Add(new NameValue<TechnicianModeV3>(TechnicianModeV3.SPRINKLER_RESET_SERVICE_MODE, "sprinkler", true, true));
-            elements.Add(new NameValue<TechnicianModeV3>(TechnicianModeV3.GLOBAL_SERVICE_MODE, "global", true, true));
+            elements.Add(new NameValue<TechnicianModeV3>(TechnicianModeV3.TECHNICIAN_MODE_OFF, "out", true, true));
+            elements.Add(new NameValue<TechnicianModeV3>(TechnicianModeV3.TECHNICIAN_MODE_LOCAL, "local", true, true));
+            elements.Add(new NameValue<TechnicianModeV3>(TechnicianModeV3.TECHNICIAN_MODE_SPRINKLER, "sprinkler", true, true));
+            elements.Add(new NameValue<TechnicianModeV3>(TechnicianModeV3.TECHNICIAN_MODE_TOKEN, "global", true, true));
 
             cbTechnician.DisplayMemberPath = "Name";
             cbTechnician.ItemsSource = elements;

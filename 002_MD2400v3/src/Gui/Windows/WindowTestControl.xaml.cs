@@ -91,7 +91,7 @@ namespace MD2400v3.Gui.Windows
 
 		protected override void TechnicianChanged(object sender, TechnicianModeV3 mode, int count)
 		{
-			if (mode == TechnicianModeV3.Disabled)
+			if (mode == TechnicianModeV3.TECHNICIAN_MODE_OFF)
 			{
 				// Leaving technician mode force-stops every running line before the controls are
 				// disabled.
@@ -152,7 +152,7 @@ namespace MD2400v3.Gui.Windows
 			}
 			// The warning shows, outside Client3 mode, when any listed line belongs to a central
 			// other than the token's central.
-			tbWarningToken.Visibility = (Singleton<PcConfig>.Instance.TechnicianMode != TechnicianModeV3.Client3) && mLines.Any(dl => dl.Line.Central != mParameter.Token.CentralNumber) ? Visibility.Visible : Visibility.Hidden;
+			tbWarningToken.Visibility = (Singleton<PcConfig>.Instance.TechnicianMode != TechnicianModeV3.TECHNICIAN_MODE_TOKEN) && mLines.Any(dl => dl.Line.Central != mParameter.Token.CentralNumber) ? Visibility.Visible : Visibility.Hidden;
 		}
 
 		private void CallBackStart()

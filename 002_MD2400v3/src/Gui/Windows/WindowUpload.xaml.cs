@@ -141,20 +141,20 @@ namespace MD2400v3.Gui.Windows
                     switch ((PcConfigV3Code)packet.Code)
                     {
                         // Parameters transmission
-                        case PcConfigV3Code.ParameterData:
+                        case PcConfigV3Code.CODE_PAR_DATA:
                             // Only replies tagged Transfer advance the progress. Other parameter
                             // replies are ignored here.
-                            if (packet.Body[0] == (byte)PcConfigV3ParameterType.Transfer)
+                            if (packet.Body[0] == (byte)PcConfigParameterV3.TRANSFER)
                             {
                                 ProgressValue++;
                             }
                             break;
 
                         // Transmission end
-                        case PcConfigV3Code.TransmissionEnd:
-                            switch ((PcConfigV3TransmissionType)packet.Body[0])
+                        case PcConfigV3Code.CODE_PAR_PROGRAM_STATUS:
+                            switch ((PcConfigParameterV3)packet.Body[0])
                             {
-                                case PcConfigV3TransmissionType.Zone:
+                                case PcConfigParameterV3.ZONE:
                                     // A three-byte Zone body carries no subtype, so a match is
                                     // found by type and address alone. A four-byte body also
                                     // compares the subtype in byte 3. Any other length is ignored
@@ -182,7 +182,7 @@ namespace MD2400v3.Gui.Windows
                                     }
                                     break;
 
-                                case PcConfigV3TransmissionType.Periphery:
+                                case PcConfigParameterV3.PERIPHERY:
                                     if (packet.Body.Count == 4)
                                     {
                                         periphery = mPeriphery.FirstOrDefault(d => d.Type == packet.Body[0] && d.Address == packet.Body[1] && d.SubType == packet.Body[3]);
@@ -219,7 +219,7 @@ namespace MD2400v3.Gui.Windows
 
                 // Response from the query about periphery data
                 case PcConfigV3Origin.Periphery:
-                    if (packet.Code == (byte)PeripheryV3Code.PcAskPeripheryState)
+                    if (packet.Code == (byte)PcConfigV3Code.CODE_PERIPH)
                     {
                         var type = packet.Body[0];
                         var address = packet.Body[1];
@@ -251,14 +251,14 @@ namespace MD2400v3.Gui.Windows
 
             // Initial code
             PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, count,
-                                                                   (byte)PcConfigV3ParameterType.Init, new List<byte>()), 3, 3, TimeOutCallBack, RetryCallBack);
+                                                                   (byte)PcConfigParameterV3.START_UPLOAD, new List<byte>()), 3, 3, TimeOutCallBack, RetryCallBack);
             // count is the sequence number of each packet and always increases by one per packet.
             // Its final value becomes the progress maximum.
             count++;
 
             // General parameters
             PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, count,
-                                                                   (byte)PcConfigV3ParameterType.General, PcConfig.Instance.Parameters.General.Packet()),
+                                                                   (byte)PcConfigParameterV3.GENERAL, PcConfig.Instance.Parameters.General.Packet()),
                                                                    3, 3, TimeOutCallBack, RetryCallBack);
             count++;
 
@@ -267,13 +267,13 @@ namespace MD2400v3.Gui.Windows
             foreach (List<byte> packet in packets)
             {
                 PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, count,
-                                                                       (byte)PcConfigV3ParameterType.Periphery, packet), 3, 3, TimeOutCallBack, RetryCallBack);
+                                                                       (byte)PcConfigParameterV3.PERIPHERY, packet), 3, 3, TimeOutCallBack, RetryCallBack);
                 count++;
             }
 
             // Zone
             PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, count,
-                                                                   (byte)PcConfigV3ParameterType.Zone, PcConfig.Instance.Parameters.PacketZone()),
+                                                                   (byte)PcConfigParameterV3.ZONE, PcConfig.Instance.Parameters.PacketZone()),
                                                                    3, 3, TimeOutCallBack, RetryCallBack);
             count++;
 
@@ -282,19 +282,19 @@ namespace MD2400v3.Gui.Windows
             foreach (List<byte> packet in packets)
             {
                 PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, count,
-                                                                       (byte)PcConfigV3ParameterType.Group, packet), 3, 3, TimeOutCallBack, RetryCallBack);
+                                                                       (byte)PcConfigParameterV3.GROUP, packet), 3, 3, TimeOutCallBack, RetryCallBack);
                 count++;
             }
 
             // Level
             PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, count,
-                                                                   (byte)PcConfigV3ParameterType.Level, PcConfig.Instance.Parameters.PacketDetectorLevel()),
+                                                                   (byte)PcConfigParameterV3.DETECTOR_LEVEL, PcConfig.Instance.Parameters.PacketDetectorLevel()),
                                                                    3, 3, TimeOutCallBack, RetryCallBack);
             count++;
 
             // Token
             PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, count,
-                                                                   (byte)PcConfigV3ParameterType.Token, PcConfig.Instance.Parameters.Token.Packet()),
+                                                                   (byte)PcConfigParameterV3.TOKEN, PcConfig.Instance.Parameters.Token.Packet()),
                                                                    3, 3, TimeOutCallBack, RetryCallBack);
             count++;
 
@@ -303,7 +303,7 @@ namespace MD2400v3.Gui.Windows
             foreach (List<byte> packet in packets)
             {
                 PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, count,
-                                                                       (byte)PcConfigV3ParameterType.EspaInfo, packet), 3, 3, TimeOutCallBack, RetryCallBack);
+                                                                       (byte)PcConfigParameterV3.ESPA_MESSAGES, packet), 3, 3, TimeOutCallBack, RetryCallBack);
                 count++;
             }
 
@@ -312,7 +312,7 @@ namespace MD2400v3.Gui.Windows
             foreach (List<byte> packet in packets)
             {
                 PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, count,
-                                                                       (byte)PcConfigV3ParameterType.ControlLine, packet), 3, 3, TimeOutCallBack, RetryCallBack);
+                                                                       (byte)PcConfigParameterV3.CONTROL_LINE, packet), 3, 3, TimeOutCallBack, RetryCallBack);
                 count++;
             }
 
@@ -321,7 +321,7 @@ namespace MD2400v3.Gui.Windows
             foreach (List<byte> packet in packets)
             {
                 PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, count,
-                                                                       (byte)PcConfigV3ParameterType.Detector, packet), 3, 3, TimeOutCallBack, RetryCallBack);
+                                                                       (byte)PcConfigParameterV3.DETECTOR, packet), 3, 3, TimeOutCallBack, RetryCallBack);
                 count++;
             }
 
@@ -330,7 +330,7 @@ namespace MD2400v3.Gui.Windows
             foreach (List<byte> packet in packets)
             {
                 PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, count,
-                                                                       (byte)PcConfigV3ParameterType.DetectorNVM, packet), 3, 3, TimeOutCallBack, RetryCallBack);
+                                                                       (byte)PcConfigParameterV3.DETECTOR_NVM, packet), 3, 3, TimeOutCallBack, RetryCallBack);
                 count++;
             }
 
@@ -359,13 +359,13 @@ namespace MD2400v3.Gui.Windows
                     blob.Clear();
                 }
                 PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, count,
-                                                                       (byte)PcConfigV3ParameterType.Blob, blobSend), 3, 3, TimeOutCallBack, RetryCallBack);
+                                                                       (byte)PcConfigParameterV3.BLOB, blobSend), 3, 3, TimeOutCallBack, RetryCallBack);
                 count++;
             }
 
             // Final code
             PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, count,
-                                                                  (byte)PcConfigV3ParameterType.End, new List<byte>()), 3, 3, TimeOutCallBack, RetryCallBack);
+                                                                  (byte)PcConfigParameterV3.STOP, new List<byte>()), 3, 3, TimeOutCallBack, RetryCallBack);
             count++;
 
 
@@ -479,7 +479,7 @@ namespace MD2400v3.Gui.Windows
                 else
                 {
                     PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, 0,
-                                                                           (byte)PcConfigV3ParameterType.Init, new List<byte>()), TimeOutCallBack);
+                                                                           (byte)PcConfigParameterV3.START_UPLOAD, new List<byte>()), TimeOutCallBack);
 
                     send.Clear();
                     // The partial body is the difference length followed by the difference bytes,
@@ -487,10 +487,10 @@ namespace MD2400v3.Gui.Windows
                     send.AddRange(Utils.SplitValue(blob.Count));
                     send.AddRange(blob);
                     PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, 1,
-                                                                           (byte)PcConfigV3ParameterType.Partial, send), TimeOutCallBack);
+                                                                           (byte)PcConfigParameterV3.PARTIAL, send), TimeOutCallBack);
 
                     PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, (byte)PcConfigV3TransmissionType.Begin, 2,
-                                                                           (byte)PcConfigV3ParameterType.End, new List<byte>()), TimeOutCallBack);
+                                                                           (byte)PcConfigParameterV3.STOP, new List<byte>()), TimeOutCallBack);
 
                     // Three packets are sent: Init, Partial and End.
                     ProgressMaximum = 3;

@@ -156,10 +156,10 @@ namespace MD2400v3.Gui.Windows
 					{
 						// Zones 1 to 16 are checked; one line at address 126 is added per zone
 						// that has a group-capable sounder set to group 126.
-						if (this.mParameter.Detectors.Exists(d => d.Type.Image == DetectorTypeIcon.SIRENE && d.Zone == i && d.Type.SireneGroup && d.SireneGroup == 126))
+						if (this.mParameter.Detectors.Exists(d => d.Type.Image == DetectorTypeIcon.SOUNDER && d.Zone == i && d.Type.SireneGroup && d.SireneGroup == 126))
 						{
 							ControlLine line = new ControlLine(1, this.mParameter.Token.CentralNumber);
-							line.Module = ControlModuleV3.SIRENE;
+							line.Module = ControlModuleV3.CONTROL_MODULE_SIRENE_FLASH;
 							line.Zone = i;
 							line.Address = 126;
 							line.UpdateValues(ControlModuleV3.S126, true);
@@ -217,7 +217,7 @@ namespace MD2400v3.Gui.Windows
 						{
 							// Takes the second entry of the alarm messages numbered above 1; fewer
 							// than two entries throws here.
-							item.EspaMessageNumber = this.mParameter.GetEspaMessages(em => em.Type == EspaMessageType.ALARM && em.Number > 1, true)[1].Value;
+							item.EspaMessageNumber = this.mParameter.GetEspaMessages(em => em.Type == MD2400v3.Data.EspaMessageType.ALARM && em.Number > 1, true)[1].Value;
 						}
 					}
 

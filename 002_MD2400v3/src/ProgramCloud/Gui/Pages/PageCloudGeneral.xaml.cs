@@ -39,9 +39,9 @@ namespace MD2400v3.ProgramCloud.Gui.Pages
 
             var speed = new List<NameValue<EthernetSpeed>>
             {
-                new NameValue<EthernetSpeed>(EthernetSpeed._10mbps, "10 Mbps", false, true),
-                new NameValue<EthernetSpeed>(EthernetSpeed._100mbps, "100 Mbps", false, true),
-                new NameValue<EthernetSpeed>(EthernetSpeed._1000mbps, "1000 Mbps", false, true)
+                new NameValue<EthernetSpeed>(EthernetSpeed.SPEED_10MB, "10 Mbps", false, true),
+                new NameValue<EthernetSpeed>(EthernetSpeed.SPEED_100MB, "100 Mbps", false, true),
+                new NameValue<EthernetSpeed>(EthernetSpeed.SPEED_1000MB, "1000 Mbps", false, true)
             };
 
 

@@ -100,15 +100,15 @@ namespace MD2400v3.ProgramCloud.Gui.Windows
         {
             if (Singleton<PcConfig>.Instance.Developer)
             {
-                if (e.State== SerialProtocolEventArgs.SerialProtocolState.PacketReceive || e.State== SerialProtocolEventArgs.SerialProtocolState.PacketSend)
+                if (e.State== SerialProtocolEventArgs.SerialProtocolState.PACKET_RECEIVED || e.State== SerialProtocolEventArgs.SerialProtocolState.PACKET_SEND)
                 {
-                    Trace.WriteLine($"{DateTime.Now.ToString()} : Cloud {(e.State == SerialProtocolEventArgs.SerialProtocolState.PacketReceive ? "Rx" : "Tx")} [{BitConverter.ToString(e.Packet.ToArray()).Replace("-", ", ") }]");
+                    Trace.WriteLine($"{DateTime.Now.ToString()} : Cloud {(e.State == SerialProtocolEventArgs.SerialProtocolState.PACKET_RECEIVED ? "Rx" : "Tx")} [{BitConverter.ToString(e.Packet.ToArray()).Replace("-", ", ") }]");
                 }
             }
 
             switch (e.State)
             {
-                case SerialProtocolEventArgs.SerialProtocolState.PacketReceive:
+                case SerialProtocolEventArgs.SerialProtocolState.PACKET_RECEIVED:
                     {
                         // Only packets whose Source is 0x01 are handled; everything else is
                         // dropped silently.
@@ -141,7 +141,7 @@ namespace MD2400v3.ProgramCloud.Gui.Windows
                         }
                         break;
                     }
-                case SerialProtocolEventArgs.SerialProtocolState.PortError:
+                case SerialProtocolEventArgs.SerialProtocolState.SERIAL_EXCEPTION:
                     if (Singleton<PcConfig>.Instance.Developer)
                     {
                         Trace.WriteLine("Serial Exception");

@@ -96,12 +96,12 @@ namespace MD2400v3.ProgramRenbelia.Gui.Windows
             // In developer mode each received or sent packet is traced as comma-separated hex
             // bytes, e.g. "0x55 0x31" becomes "55, 31".
             if (Singleton<PcConfig>.Instance.Developer)
-                if (e.State == SerialProtocolEventArgs.SerialProtocolState.Rx || e.State == SerialProtocolEventArgs.SerialProtocolState.Tx)
-                    System.Diagnostics.Trace.WriteLine($"{DateTime.Now.ToString()} : RENBELIA {(e.State == SerialProtocolEventArgs.SerialProtocolState.Rx ? "Rx" : "Tx")} [{BitConverter.ToString(e.Packet.ToArray()).Replace("-", ", ")}]");
+                if (e.State == SerialProtocolEventArgs.SerialProtocolState.PACKET_RECEIVED || e.State == SerialProtocolEventArgs.SerialProtocolState.PACKET_SEND)
+                    System.Diagnostics.Trace.WriteLine($"{DateTime.Now.ToString()} : RENBELIA {(e.State == SerialProtocolEventArgs.SerialProtocolState.PACKET_RECEIVED ? "Rx" : "Tx")} [{BitConverter.ToString(e.Packet.ToArray()).Replace("-", ", ")}]");
 
             switch (e.State)
             {
-                case SerialProtocolEventArgs.SerialProtocolState.Rx:
+                case SerialProtocolEventArgs.SerialProtocolState.PACKET_RECEIVED:
                     MisaVia.Protocol.IoPacket packet = new MisaVia.Protocol.IoPacket(e.Packet);
                     switch (packet.Group)
                     {
@@ -137,7 +137,7 @@ namespace MD2400v3.ProgramRenbelia.Gui.Windows
                             break;
                     }
                     break;
-                case SerialProtocolEventArgs.SerialProtocolState.PortError:
+                case SerialProtocolEventArgs.SerialProtocolState.SERIAL_EXCEPTION:
                     if (Singleton<PcConfig>.Instance.Developer)
                     {
                         System.Diagnostics.Trace.WriteLine("Serial Exception");

@@ -127,17 +127,16 @@ namespace MD2400v3.ProgramUI.Gui.Windows
         {
             if (Singleton<PcConfig>.Instance.Developer)
             {
-                if (e.State == SerialProtocolEventArgs.SerialProtocolState.Acknowledged || e.State == SerialProtocolEventArgs.SerialProtocolState.Received)
+                if (e.State == SerialProtocolEventArgs.SerialProtocolState.PACKET_RECEIVED || e.State == SerialProtocolEventArgs.SerialProtocolState.PACKET_SEND)
                 {
-                    // The direction label is inverted relative to the state name: Acknowledged is
-                    // logged as "Rx" and Received as "Tx".
-                    Trace.WriteLine(string.Format("{0} : UI {1} [{2}]", DateTime.Now.ToString(), e.State == SerialProtocolEventArgs.SerialProtocolState.Acknowledged ? "Rx" : "Tx", BitConverter.ToString(e.Packet.ToArray()).Replace("-", ", ")));
+                    // Received packets are logged as "Rx", sent ones as "Tx".
+                    Trace.WriteLine(string.Format("{0} : UI {1} [{2}]", DateTime.Now.ToString(), e.State == SerialProtocolEventArgs.SerialProtocolState.PACKET_RECEIVED ? "Rx" : "Tx", BitConverter.ToString(e.Packet.ToArray()).Replace("-", ", ")));
                 }
             }
 
             switch (e.State)
             {
-                case SerialProtocolEventArgs.SerialProtocolState.Acknowledged:
+                case SerialProtocolEventArgs.SerialProtocolState.PACKET_RECEIVED:
                     EamPacket packet = new EamPacket(e.Packet);
                     // Only packets with source 0x00 are interpreted; anything else is ignored.
                     if (packet.Source == 0x00)
@@ -165,7 +164,7 @@ namespace MD2400v3.ProgramUI.Gui.Windows
                     }
                     break;
 
-                case SerialProtocolEventArgs.SerialProtocolState.Error:
+                case SerialProtocolEventArgs.SerialProtocolState.SERIAL_EXCEPTION:
                     if (Singleton<PcConfig>.Instance.Developer)
                     {
                         Trace.WriteLine("Serial Exception");

@@ -513,63 +513,63 @@ namespace MD2400v3.ProgramVirtualPanel.Gui.Windows
         /// </summary>
         private void btnZoneOutService_Click(object sender, RoutedEventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.Zone, true, false, (int)this.cbZone.SelectedItem, 0));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.SET_STATE_ZONE, true, false, (int)this.cbZone.SelectedItem, 0));
         }
 
         private void btnZoneInService_Click(object sender, RoutedEventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.Zone, true, true, (int)this.cbZone.SelectedItem, 0));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.SET_STATE_ZONE, true, true, (int)this.cbZone.SelectedItem, 0));
         }
 
         private void btnDetectorOutService_Click(object sender, RoutedEventArgs e)
         {
             // Detector commands send the selected zone together with the detector number.
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.Detector, true, false, (int)this.cbZone.SelectedItem, (int)this.cbDetector.SelectedItem));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.SET_STATE_DETECTOR, true, false, (int)this.cbZone.SelectedItem, (int)this.cbDetector.SelectedItem));
         }
 
         private void btnDetectorInService_Click(object sender, RoutedEventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.Detector, true, true, (int)this.cbZone.SelectedItem, (int)this.cbDetector.SelectedItem));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.SET_STATE_DETECTOR, true, true, (int)this.cbZone.SelectedItem, (int)this.cbDetector.SelectedItem));
         }
 
         private void btnGroupOutService_Click(object sender, RoutedEventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.Group, true, false, (int)this.cbGroup.SelectedItem, 0));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.SET_STATE_GROUP, true, false, (int)this.cbGroup.SelectedItem, 0));
         }
 
         private void btnGroupInService_Click(object sender, RoutedEventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.Group, true, true, (int)this.cbGroup.SelectedItem, 0));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.SET_STATE_GROUP, true, true, (int)this.cbGroup.SelectedItem, 0));
         }
 
         private void btnZoneInTest_Click(object sender, RoutedEventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.Zone, false, true, (int)this.cbZone.SelectedItem, 0));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.SET_STATE_ZONE, false, true, (int)this.cbZone.SelectedItem, 0));
         }
 
         private void btnZoneOutTest_Click(object sender, RoutedEventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.Zone, false, false, (int)this.cbZone.SelectedItem, 0));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.SET_STATE_ZONE, false, false, (int)this.cbZone.SelectedItem, 0));
         }
 
         private void btnDetectorInTest_Click(object sender, RoutedEventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.Detector, false, true, (int)this.cbZone.SelectedItem, (int)this.cbDetector.SelectedItem));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.SET_STATE_DETECTOR, false, true, (int)this.cbZone.SelectedItem, (int)this.cbDetector.SelectedItem));
         }
 
         private void btnDetectorOutTest_Click(object sender, RoutedEventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.Detector, false, false, (int)this.cbZone.SelectedItem, (int)this.cbDetector.SelectedItem));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.SET_STATE_DETECTOR, false, false, (int)this.cbZone.SelectedItem, (int)this.cbDetector.SelectedItem));
         }
 
         private void btnGroupInTest_Click(object sender, RoutedEventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.Group, false, true, (int)this.cbGroup.SelectedItem, 0));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.SET_STATE_GROUP, false, true, (int)this.cbGroup.SelectedItem, 0));
         }
 
         private void btnGroupOutTest_Click(object sender, RoutedEventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.Group, false, false, (int)this.cbGroup.SelectedItem, 0));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.SetState(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdSetState.SET_STATE_GROUP, false, false, (int)this.cbGroup.SelectedItem, 0));
         }
 
         /// <summary>
@@ -578,32 +578,32 @@ namespace MD2400v3.ProgramVirtualPanel.Gui.Windows
         /// </summary>
         private void ucSilenceIn_Clicked(object sender, EventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.Key(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdKey.SilenceIn));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.Key(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdKey.KEY_SILENCE_IN_CONTROL));
         }
 
         private void ucSilenceOut_Clicked(object sender, EventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.Key(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdKey.SilenceOut));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.Key(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdKey.KEY_SILENCE_OUT_CONTROL));
         }
 
         private void ucReset_Clicked(object sender, EventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.Key(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdKey.Reset));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.Key(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdKey.KEY_RESET));
         }
 
         private void ucEvacDelayed_Clicked(object sender, EventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.Key(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdKey.EvacDelayed));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.Key(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdKey.KEY_EVAC_DELAYED));
         }
 
         private void ucSireneStartStop_Clicked(object sender, EventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.Key(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdKey.Sirene));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.Key(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdKey.KEY_SIRENE_START_STOP));
         }
 
         private void ucSireneOutService_Clicked(object sender, EventArgs e)
         {
-            Singleton<PcConfig>.Instance.Serial.Send(Lcd.Key(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdKey.SireneOutService));
+            Singleton<PcConfig>.Instance.Serial.Send(Lcd.Key(Singleton<VirtualPanel>.Instance.ConnectedCentral, 0x3F, LcdKey.KEY_SIRENE_OUT_SERVICE));
         }
 
         #endregion Private Methods
