@@ -21,16 +21,12 @@ namespace MD2400v3.Data.Parameters
     {
         #region Variables
         /// <summary>
-        /// Records per ParameterData packet, as Constants gives them.
+        /// A group record: number, name, flags, control, delay, wait time, alarm units and
+        /// suppressed peripheries.
         /// </summary>
         private const int GROUP_SIZE = 119;
         private const int GROUP_ALARM_UNITS = 8;
         private const int GROUP_SUPPRESSED = 32;
-
-        private bool mDirty;
-
-        [field: NonSerialized]
-        public event Delegates.VoidGeneric<bool> DirtyChanged;
         #endregion
 
         #region Getter/Setter
@@ -51,20 +47,9 @@ namespace MD2400v3.Data.Parameters
         public List<ControlLine> ControlLines { get; private set; }
 
         /// <summary>
-        /// Changed since the last save, upload or download; a change raises DirtyChanged.
+        /// Changed since the last save, upload or download.
         /// </summary>
-        public bool Dirty
-        {
-            get => mDirty;
-            set
-            {
-                if (mDirty != value)
-                {
-                    mDirty = value;
-                    DirtyChanged?.Invoke(this, value);
-                }
-            }
-        }
+        public bool Dirty { get; set; }
 
         /// <summary>
         /// The set was received from (or last sent to) the panel, so a partial upload can follow.
@@ -139,10 +124,10 @@ namespace MD2400v3.Data.Parameters
         {
             ControlLines.RemoveAll(l => IsFactoryLine(l, central));
             ControlLine line = new ControlLine(1, central);
-            line.Module = ControlModuleV3.GeneralControlModule;
+            line.Module = ControlModuleV3.CONTROL_MODULE_RELAIS_10;
             line.Address = 1;
             line.Flags = Utils.SetBit(0, (int)ControlFlagValueV3.FLAG_EVAC_SIRENES, true);
-            line.Values[0] = ControlRelayValueV3.On;
+            line.Values[0] = ControlRelayValueV3.CONTROL_RELAY_ON_SIRENE_PULSE;
             ControlLines.Insert(0, line);
             Blob.SetControlName(1, Singleton<PcConfig>.Instance.GetString("evacuation"));
         }
@@ -154,13 +139,13 @@ namespace MD2400v3.Data.Parameters
         public List<Tuple<ControlLine, List<int>, List<int>>> GetSpecialControlLines()
         {
             return ControlLines.FindAll(l => IsFactoryLine(l, Token.CentralNumber))
-                               .Select(l => Tuple.Create(l, new List<int>() { (int)ControlFlagValueV3.FLAG_EVAC_SIRENES }, new List<int>() { 16 }))
+                               .Select(l => Tuple.Create(l, new List<int>() { (int)ControlFlagValueV3.FLAG_EVAC_SIRENES }, new List<int>() { 1 }))
                                .ToList();
         }
 
         private static bool IsFactoryLine(ControlLine line, int central)
         {
-            return line.Control == 1 && line.Module == ControlModuleV3.GeneralControlModule && line.Address == 1 && line.Central == central;
+            return line.Control == 1 && line.Module == ControlModuleV3.CONTROL_MODULE_RELAIS_10 && line.Address == 1 && line.Central == central;
         }
 
         /// <summary>
@@ -199,12 +184,12 @@ namespace MD2400v3.Data.Parameters
 
         #region Detectors
         /// <summary>
-        /// Adds found detectors (a scan): one already at the address is replaced but keeps its
-        /// settings, and scans follow the type's default.
+        /// Adds found detectors (a scan): one already at the address is replaced, and scans follow
+        /// the type's default.
         /// </summary>
         public bool AddDetectors(Zone zone, List<Detector> detectors)
         {
-            return AddDetectors(zone, detectors, true, true, true);
+            return AddDetectors(zone, detectors, true, false, true);
         }
 
         /// <summary>
@@ -252,7 +237,7 @@ namespace MD2400v3.Data.Parameters
         /// </summary>
         public bool RemoveDetectors(List<Detector> detectors)
         {
-            int removed = Detectors.RemoveAll(d => detectors.Contains(d));
+            int removed = Detectors.RemoveAll(d => detectors.Exists(r => ReferenceEquals(r, d)));
             foreach (Detector detector in Detectors.FindAll(d => detectors.Exists(r => r.Zone == d.DetectordependantZone && r.Address == d.DetectordependantDetector)))
             {
                 detector.DetectordependantZone = 0;
@@ -461,10 +446,10 @@ namespace MD2400v3.Data.Parameters
         public List<ModuleGui> GetModules()
         {
             int central = Token.CentralNumber;
-            var modules = new List<ModuleGui>() { new ModuleGui(ControlModuleV3.GeneralControlModule, central, 0, 1) };
+            var modules = new List<ModuleGui>() { new ModuleGui(ControlModuleV3.CONTROL_MODULE_RELAIS_10, central, 0, 1) };
             foreach (Relay relay in General.Periphery.OfType<Relay>())
             {
-                modules.Add(new ModuleGui(ControlModuleV3.RELAY_CARD, central, 0, relay.Address));
+                modules.Add(new ModuleGui(ControlModuleV3.CONTROL_MODULE_RELAIS_16, central, 0, relay.Address));
             }
             foreach (Detector detector in Detectors)
             {
@@ -472,7 +457,7 @@ namespace MD2400v3.Data.Parameters
             }
             foreach (var sirene in Detectors.FindAll(d => d.SireneGroup != 0).Select(d => Tuple.Create(d.Zone, d.SireneGroup)).Distinct())
             {
-                modules.Add(new ModuleGui(ControlModuleV3.SIRENE_GROUP, central, sirene.Item1, sirene.Item2));
+                modules.Add(new ModuleGui(ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP, central, sirene.Item1, sirene.Item2));
             }
             modules.Add(new ModuleGui(ControlModuleV3.CyclicTest, central, 0, 0));
             modules.Add(new ModuleGui(ControlModuleV3.EngineResetTest, central, 0, 0));
@@ -489,11 +474,14 @@ namespace MD2400v3.Data.Parameters
             string name;
             switch (module)
             {
-                case ControlModuleV3.RELAY_CARD:
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_16:
                     name = string.Format("{0} {1}", Singleton<PcConfig>.Instance.GetString("relay_card"), address);
                     break;
-                case ControlModuleV3.SIRENE_GROUP:
+                case ControlModuleV3.CONTROL_MODULE_SIRENE_GROUP:
                     name = string.Format("{0} {1}.{2}", Singleton<PcConfig>.Instance.GetString("sirene_group"), zone, address);
+                    break;
+                case ControlModuleV3.CONTROL_MODULE_RELAIS_10:
+                    name = string.Format("{0} {1}", Singleton<PcConfig>.Instance.GetString("control_general"), address);
                     break;
                 default:
                     Detector detector = central == Token.CentralNumber ? Detectors.Find(d => d.Zone == zone && d.Address == address) : null;

@@ -2,6 +2,7 @@ using MisaVia;
 using MD2400v3.Data;
 using MD2400v3.Data.Gui;
 using MD2400v3.Data.Parameters;
+using MD2400v3.Gui.UserControls;
 using MD2400v3.Gui.Windows;
 using MD2400v3.ProgramCloud.Gui.Windows;
 using MD2400v3.ProgramRenbelia.Gui.Windows;
@@ -98,7 +99,7 @@ namespace MD2400v3.Gui.Pages
             SetTile(ucCloud, "cloud_config", PcConfig.Instance.GetImage("connect.png"));
             SetTile(ucRenbelia, "renbelia", PcConfig.Instance.GetIcon("sounder_on.ico"));
             ucLicenseInfo.Source = PcConfig.Instance.GetIcon("help.ico");
-            ttLicenseInfo.Text = PcConfig.Instance.GetString("license_info");
+            ucLicenseInfo.ToolTip = PcConfig.Instance.GetString("license_info");
         }
 
         private void SetTile(UserControlHomeIcon tile, string key, System.Windows.Media.ImageSource source)
@@ -220,7 +221,7 @@ namespace MD2400v3.Gui.Pages
             {
                 return;
             }
-            List<SendMessage> messages = PcConfig.Instance.Parameters.CheckErrorBehaviour(false, PcConfig.Instance.ConnectedVersion, PcConfig.Instance.Legacy, 0);
+            List<SendMessage> messages = PcConfig.Instance.Parameters.CheckErrorBehaviour(false, PcConfig.Instance.ConnectedVersion, true, PcConfig.Instance.ConnectedNumber);
             if (messages.Exists(m => m.Error))
             {
                 ShowDialog(new WindowSendMessages(messages.FindAll(m => m.Error), LoadMessage, true, PcConfig.Instance.GetString("parameters_send_error")));

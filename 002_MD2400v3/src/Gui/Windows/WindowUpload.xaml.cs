@@ -71,7 +71,8 @@ namespace MD2400v3.Gui.Windows
             // periodic traffic gets mixed into the numbered upload sequence.
             PcConfig.Instance.HeartBeat = false;
             PcConfig.Instance.Serial.ClearBuffer();
-            FillPacketsFull();
+            if (!CheckPartial())
+                FillPacketsFull();
 
             Closing += WindowUpload_Closing;
         }
