@@ -160,8 +160,9 @@ namespace MD2400v3
             Detectors = typeof(DetectorType).Assembly.GetTypes()
                 .Where(t => t.IsSubclassOf(typeof(DetectorType)) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
                 .Select(t => (DetectorType)Activator.CreateInstance(t)).OrderBy(d => d.TypeCode).ToList();
-            string[] behaviours = { "standard", "double_detection", "evacuation_2_detectors_group", "evacuation", "sprinkler", "technical_message", "alarm_tracker", "alarm_group_out_service", "alarm_group_temp_out_service", "alarm_detector_dependent_out_service", "mutual_dependent", "switch_evac_delayed", "button_silence", "button_reset", "evacuation_2_detectors_central_start", "evacuation_2_detectors_central_not_start", "transmission" };
-            Behaviour = behaviours.Select((k, i) => new NameValue<Protocol.DetectorBehaviourV3>((Protocol.DetectorBehaviourV3)i, $"behaviour_{k}", true, true)).ToList();
+            // One entry per DetectorBehaviourV3 member, keyed behaviour_<member> without the common prefix.
+            Behaviour = Enum.GetValues(typeof(Protocol.DetectorBehaviourV3)).Cast<Protocol.DetectorBehaviourV3>()
+                .Select(b => new NameValue<Protocol.DetectorBehaviourV3>(b, "behaviour_" + b.ToString().Replace("DETECTOR_BEHAVIOUR_", "").ToLowerInvariant(), true, true)).ToList();
             // One flag per ControlFlagValueV3 bit (0x00-0x17); the bit number is the index.
             ControlFlagGroup G = ControlFlagGroup.GENERAL, D = ControlFlagGroup.DETECTOR, R = ControlFlagGroup.GROUP, V = ControlFlagGroup.VARIA;
             var flags = new (string, ControlFlagGroup, bool)[] { ("general_alarm", G, false), ("general_error", G, false), ("power_supply_error", G, false), ("token_error", G, false), ("reset_pulse", G, false), ("service_test", G, false),
