@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using MisaVia;
+using MisaVia.Detector;
 using MisaVia.Internal;
 using MisaVia.Protocol;
 using Xunit;
@@ -97,6 +99,29 @@ namespace MD2400v3.Tests
             Assert.False(serial.Open("/dev/no-such-port-md2400", 115200));
             Assert.True(WaitFor(() => error != null));
             Assert.Equal(SerialProtocolEventArgs.SerialProtocolState.SERIAL_EXCEPTION, error.State);
+        }
+
+        [Fact]
+        public void CatalogueGivesTypeClassAndNameByCulture()
+        {
+            PcConfig.Instance.Init();
+            DetectorType type = Assert.Single(PcConfig.Instance.GetDetectorType(0x1400));
+            Assert.IsType<S90Optical>(type);
+            Assert.IsType<Other>(Assert.Single(PcConfig.Instance.GetDetectorType(0x7FFF)));
+
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                foreach (var (lcid, name) in new[] { (1033, "[S90] Optical"), (1036, "[S90] Optique"), (1043, "[S90] Optisch") })
+                {
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo(lcid);
+                    Assert.Equal(name, type.Name);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
