@@ -75,9 +75,9 @@ namespace MD2400v3.Gui.Pages
             var behaviours = Singleton<PcConfig>.Instance.Behaviour;
             if (!Singleton<PcConfig>.Instance.Admin) //if not admin remove behaviour 13
             {
-                // This edits the shared list from PcConfig, not a copy. For non-admins, ALARM_2 is
+                // This edits the shared list from PcConfig, not a copy. For non-admins, BUTTON_RESET is
                 // also gone for every other user of that list. lbDetectors_SelectionChanged looks
-                // behaviours up in the same list, so a detector already set to ALARM_2 shows no
+                // behaviours up in the same list, so a detector already set to BUTTON_RESET shows no
                 // behaviour.
                 behaviours.RemoveAll(v => v.Value == DetectorBehaviourV3.DETECTOR_BEHAVIOUR_BUTTON_RESET);
             }
