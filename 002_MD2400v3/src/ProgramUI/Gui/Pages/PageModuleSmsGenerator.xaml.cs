@@ -70,16 +70,6 @@ namespace MD2400v3.ProgramUI.Gui.Pages
             dgContacts.Columns[6].Header = Singleton<PcConfig>.Instance.GetString("cyclic_text");
         }
 
-        private bool Validate(TextBox tb, bool validation, string errorMessage)
-        {
-            ToolTip tt = new ToolTip();
-            tt.Content = errorMessage;
-            tb.Template = FindResource(validation ? "TextBoxTemplate" : "TextBoxTemplateError") as ControlTemplate;
-            tb.ToolTip = validation ? null : tt;
-            SetValidation(tb, validation);
-            return validation;
-        }
-
         private void tbPinCode_TextChanged(object sender, TextChangedEventArgs e)
         {
             if (Validate(tbPinCode, ValidationUtilities.ValidatePinCode(tbPinCode.Text), Singleton<PcConfig>.Instance.GetString("invalid_pin_code")))

@@ -56,16 +56,6 @@ namespace MD2400v3.ProgramUI.Gui.Pages
             lblEnableFault.Content = Singleton<PcConfig>.Instance.GetString("enable_fault");
         }
 
-        private bool Validate(TextBox tb, bool validation, string errorMessage)
-        {
-            ToolTip tt = new ToolTip();
-            tt.Content = errorMessage;
-            tb.Template = FindResource(validation ? "TextBoxTemplate" : "TextBoxTemplateError") as ControlTemplate;
-            tb.ToolTip = validation ? null : tt;
-            SetValidation(tb, validation);
-            return validation;
-        }
-
         private void tbServer_TextChanged(object sender, TextChangedEventArgs e)
         {
             if (Validate(tbServer, ValidationUtilities.ValidateIp(tbServer.Text), Singleton<PcConfig>.Instance.GetString("invalid_ip")))

@@ -67,16 +67,10 @@ namespace MD2400v3.ProgramUI.Gui.Pages
 
         private void tbPort_TextChanged(object sender, TextChangedEventArgs e)
         {
-            bool validation = ValidationUtilities.ValidatePortTcp(tbPort.Text);
-            ToolTip tt = new ToolTip();
-            tt.Content = Singleton<PcConfig>.Instance.GetString("invalid_port");
-            tbPort.Template = FindResource(validation ? "TextBoxTemplate" : "TextBoxTemplateError") as ControlTemplate;
-            tbPort.ToolTip = validation ? null : tt;
-            if (validation)
+            if (Validate(tbPort, ValidationUtilities.ValidatePortTcp(tbPort.Text), Singleton<PcConfig>.Instance.GetString("invalid_port")))
             {
                 mModule.Port = int.Parse(tbPort.Text);
             }
-            SetValidation(tbPort, validation);
         }
 
         private void cbTimeOut_Checked(object sender, RoutedEventArgs e)

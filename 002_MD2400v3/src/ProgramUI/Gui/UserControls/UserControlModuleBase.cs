@@ -4,6 +4,7 @@ using MisaVia;
 using MisaVia.Protocol;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Controls;
 
 namespace MD2400v3.ProgramUI.Gui.UserControls
 {
@@ -26,6 +27,24 @@ namespace MD2400v3.ProgramUI.Gui.UserControls
         protected virtual void PacketReceived(object sender, SerialProtocolEventArgs e) { }
 
         protected virtual void ModuleConnected(object sender, bool e) { }
+
+        #endregion
+
+        #region Functions
+
+        /// <summary>
+        /// Shows a text box valid or in error (template and tooltip) and records it for the page's
+        /// validation; returns the validation.
+        /// </summary>
+        protected bool Validate(TextBox tb, bool validation, string errorMessage)
+        {
+            ToolTip tt = new ToolTip();
+            tt.Content = errorMessage;
+            tb.Template = FindResource(validation ? "TextBoxTemplate" : "TextBoxTemplateError") as ControlTemplate;
+            tb.ToolTip = validation ? null : tt;
+            SetValidation(tb, validation);
+            return validation;
+        }
 
         #endregion
 
