@@ -242,15 +242,15 @@ namespace MD2400v3
 
         /// <summary>
         /// Takes a new configuration (download, wizard, file): sets its dirty flag and file name.
-        /// Unless keepDownload, ParametersDownload becomes a copy of it when it came from the
-        /// panel, else none.
+        /// Unless keepDownload, ParametersDownload becomes a copy of it when it was just received
+        /// from the panel (a download names no file), else none: an opened file is uploaded whole.
         /// </summary>
         public void SetParameters(Parameters parameters, string fileName, bool dirty, bool keepDownload)
         {
             Parameters = parameters;
             Parameters.Dirty = dirty;
             if (!keepDownload)
-                ParametersDownload = parameters.FromCentral ? ObjectUtilities.CloneObject(parameters) : null;
+                ParametersDownload = parameters.FromCentral && string.IsNullOrEmpty(fileName) ? ObjectUtilities.CloneObject(parameters) : null;
             mParameterFile = fileName;
             FileChanged?.Invoke(this, fileName);
             DirtyChanged?.Invoke(this, dirty);
@@ -288,11 +288,12 @@ namespace MD2400v3
 
         /// <summary>
         /// Catalogue types of a scanned code: same ApolloFullCode, or with full false the same
-        /// ApolloCode in any protocol. An unknown code gives an Other type of that code.
+        /// ApolloCode in any protocol. An unknown code gives an Other type of that code. Each type
+        /// is a copy of the catalogue's, so its NVM belongs to the caller.
         /// </summary>
         public List<DetectorType> GetDetectorType(int code, bool full = true)
         {
-            List<DetectorType> types = Detectors.FindAll(d => full ? d.ApolloFullCode == (code & 0xFFFF) : d.ApolloCode == (code & 0x1FFF));
+            List<DetectorType> types = Detectors.FindAll(d => full ? d.ApolloFullCode == (code & 0xFFFF) : d.ApolloCode == (code & 0x1FFF)).Select(d => ObjectUtilities.CloneObject(d)).ToList();
             if (types.Count == 0)
                 types.Add(new Other(code));
             return types;
@@ -327,7 +328,7 @@ namespace MD2400v3
         /// </summary>
         public string GetDefaultFileName(string folder, string name, bool serialNumber, string extension)
         {
-            string file = $"{DateTime.Now:yyyyMMdd_HHmm} {name}{(serialNumber ? $" {Parameters.General.SerialNumber}" : string.Empty)}{(string.IsNullOrEmpty(extension) ? string.Empty : $".{extension}")}";
+            string file = $"{DateTime.Now:yyyyMMdd_HHmm} {name}{(serialNumber && !string.IsNullOrEmpty(Parameters.General.SerialNumber) ? $" {Parameters.General.SerialNumber}" : string.Empty)}{(string.IsNullOrEmpty(extension) ? string.Empty : $".{extension}")}";
             return Path.Combine(folder, string.Concat(file.Split(Path.GetInvalidFileNameChars())));
         }
 

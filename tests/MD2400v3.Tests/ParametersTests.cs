@@ -35,6 +35,8 @@ namespace MD2400v3.Tests
             p.General.CentralName = "Central";
             p.General.Backbeep = true;
             p.Token.Enabled = true;
+            // PageParameterToken sets the type, then the number.
+            p.Token.TokenNew = true;
             p.Token.CentralNumber = 3;
             p.Zones.Add(new Zone(2, "Hall", true, false, false, true, 3));
             Relay relay = new Relay(2);
@@ -137,6 +139,7 @@ namespace MD2400v3.Tests
 
             AssertSame(sent, received);
             Assert.Equal(5, received.Detectors.Single(d => d.Address == 5).Type.NVM.Mode);
+            Assert.Equal(new object[] { true, true, 3 }, new object[] { received.Token.Enabled, received.Token.TokenNew, received.Token.CentralNumber });
         }
 
         [Fact]
@@ -159,7 +162,7 @@ namespace MD2400v3.Tests
         /// <summary>
         /// A V2 file: header with its version, then sections opened by 0xEE and their tag.
         /// </summary>
-        private static string WriteV2File(string version)
+        private static string WriteV2File(string version, byte[] groups = null, byte[] controls = null)
         {
             var file = new List<byte>(Encoding.ASCII.GetBytes("\"MD24 V " + version));
             Action<byte, byte[]> section = (tag, data) => { file.Add(0xEE); file.Add(tag); file.AddRange(data); };
@@ -172,11 +175,8 @@ namespace MD2400v3.Tests
             zone[0] = 1;
             Encoding.ASCII.GetBytes("HALL").CopyTo(zone, 1);
             section(90, zone);
-            byte[] group = new byte[39];
-            group[0] = 1;
-            Encoding.ASCII.GetBytes("GROUP ONE").CopyTo(group, 1);
-            section(71, group);
-            section(69, new byte[0]);
+            section(71, groups ?? Group(1, "GROUP ONE", 0, 0));
+            section(69, controls ?? new byte[0]);
             // Level key 1: rest 10, prealarm 45, alarm 55 and 100, short 128, as high/low nibbles.
             byte[] level = new byte[32];
             level[0] = 1;
@@ -190,6 +190,31 @@ namespace MD2400v3.Tests
             string path = Path.GetTempFileName();
             File.WriteAllBytes(path, file.ToArray());
             return path;
+        }
+
+        /// <summary>
+        /// A V2 group record: number, name, switching control, flashing control.
+        /// </summary>
+        private static byte[] Group(byte number, string name, byte switching, byte flashing)
+        {
+            byte[] group = new byte[39];
+            group[0] = number;
+            Encoding.ASCII.GetBytes(name).CopyTo(group, 1);
+            group[34] = switching;
+            group[36] = flashing;
+            return group;
+        }
+
+        /// <summary>
+        /// A V2 control record with one output unit (type 3) at address 1 in its first slot.
+        /// </summary>
+        private static byte[] Control(byte number)
+        {
+            byte[] control = new byte[149];
+            control[0] = number;
+            control[23] = 3;
+            control[24] = 1;
+            return control;
         }
 
         [Fact]
@@ -211,6 +236,22 @@ namespace MD2400v3.Tests
             Detector detector = p.Detectors.Single();
             Assert.Equal(new object[] { 1, 3, "Hall det", 1, level.Number, typeof(XpOptical) }, new object[] { detector.Zone, detector.Address, detector.Name, detector.Group, detector.Level, detector.Type.GetType() });
             Assert.Equal("Hello", p.Blob.Notes);
+        }
+
+        [Fact]
+        public void V2ImportKeepsMergedControlLinesAndAlarmUnitsPerGroup()
+        {
+            string path = WriteV2File("2.05", Group(1, "SIRENS", 2, 3).Concat(Group(2, "OTHER", 2, 0)).ToArray(), Control(2).Concat(Control(3)).ToArray());
+            var chunks = new List<List<byte>>();
+            Assert.True(FileUtilities.GetChunksV2File(path, chunks, new List<string>()));
+            File.Delete(path);
+
+            Parameters p = new Parameters();
+            Assert.True(p.ParseOldFile(chunks, new List<string>()));
+            // The group's sirens (control 2) and flash (control 3) stand on one merged control.
+            Assert.Equal(2, p.ControlLines.Count(l => l.Control == p.Groups[0].Control));
+            p.Groups[0].AlarmUnits.Add(5);
+            Assert.Empty(p.Groups[1].AlarmUnits);
         }
 
         [Fact]
@@ -242,6 +283,15 @@ namespace MD2400v3.Tests
             Assert.Empty(p.CheckErrorBehaviour(true, 3.0, false, 0).Where(m => !m.Error));
         }
 
+        /// <summary>
+        /// The sections of a partial upload, zone first, as WindowUpload.CheckPartial collects them.
+        /// </summary>
+        private static List<List<byte>> PartialSections()
+        {
+            return new[] { ParameterUtils.PartialZone(), ParameterUtils.PartialGeneral(), ParameterUtils.PartialPeriphery(), ParameterUtils.PartialGroup(), ParameterUtils.PartialLevel(), ParameterUtils.PartialToken(),
+                ParameterUtils.PartialEspaMessages(), ParameterUtils.PartialControlLine(), ParameterUtils.PartialDetector(), ParameterUtils.PartialDetectorNVM(), ParameterUtils.PartialBlob() }.Select(s => s.ToList()).ToList();
+        }
+
         [Fact]
         public void PartialUploadGivesOnlyTheChangedSection()
         {
@@ -250,12 +300,39 @@ namespace MD2400v3.Tests
             PcConfig.Instance.SetParameters(p, string.Empty, false, false);
             p.Zones[1].Name = "Changed";
 
-            List<byte> zone = ParameterUtils.PartialZone().ToList();
-            Assert.Equal((byte)PcConfigParameterV3.ZONE, zone[0]);
-            Assert.Equal(p.PacketZone(), zone.Skip(3));
-            var others = new[] { ParameterUtils.PartialGeneral(), ParameterUtils.PartialPeriphery(), ParameterUtils.PartialGroup(), ParameterUtils.PartialLevel(), ParameterUtils.PartialToken(),
-                ParameterUtils.PartialEspaMessages(), ParameterUtils.PartialControlLine(), ParameterUtils.PartialDetector(), ParameterUtils.PartialDetectorNVM(), ParameterUtils.PartialBlob() };
-            Assert.All(others, section => Assert.Empty(section));
+            List<List<byte>> sections = PartialSections();
+            Assert.Equal((byte)PcConfigParameterV3.ZONE, sections[0][0]);
+            Assert.Equal(p.PacketZone(), sections[0].Skip(3));
+            Assert.All(sections.Skip(1), section => Assert.Empty(section));
+        }
+
+        [Fact]
+        public void UploadAfterOpeningAProjectFileSendsEverySection()
+        {
+            Parameters downloaded = Sample();
+            downloaded.FromCentral = true;
+            // As WindowDownload, then PageHome's save and open.
+            PcConfig.Instance.SetParameters(downloaded, string.Empty, true, false);
+            Assert.All(PartialSections(), section => Assert.Empty(section));
+            string path = Path.GetTempFileName();
+            Assert.True(FileUtilities.SaveObjectToFile(path, PcConfig.Instance.Parameters));
+            Assert.True(FileUtilities.GetObjectFromFile(path, out Parameters opened));
+            File.Delete(path);
+            PcConfig.Instance.SetParameters(opened, path, false, false);
+
+            Assert.All(PartialSections(), section => Assert.NotEmpty(section));
+        }
+
+        [Fact]
+        public void ScannedDetectorsDoNotShareTheirTypeSettings()
+        {
+            int code = new SoteriaOptical().ApolloFullCode;
+            DetectorType first = PcConfig.Instance.GetDetectorType(code)[0];
+            DetectorType second = PcConfig.Instance.GetDetectorType(code)[0];
+            DetectorType catalogue = PcConfig.Instance.Detectors.Single(d => d.GetType() == first.GetType());
+            int mode = catalogue.NVM.Mode;
+            first.NVM.Mode = mode + 1;
+            Assert.Equal(new[] { mode, mode }, new[] { second.NVM.Mode, catalogue.NVM.Mode });
         }
     }
 }

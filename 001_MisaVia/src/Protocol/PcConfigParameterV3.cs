@@ -23,7 +23,6 @@ namespace MisaVia.Protocol
         DETECTOR_NVM = 15,
         CLEAR = 16,
         BLOB = 17,
-        PARTIAL = 18,
-        TRANSFER = 19
+        PARTIAL = 18
     }
 }

@@ -150,7 +150,8 @@ namespace MD2400v3.Data.Parameters
 
         /// <summary>
         /// Folds two V2 controls into one: the result has the lines of both and a joined name. A
-        /// pair merged before gives the same control again.
+        /// pair merged before gives the same control again. Control 1 is never the result: the
+        /// V2 import reserves it for the merged silence and general controls.
         /// </summary>
         public int MergeControlsV2(List<Tuple<int, int, int>> merged, int control1, int control2, List<string> warnings)
         {
@@ -163,7 +164,7 @@ namespace MD2400v3.Data.Parameters
             if (found != null)
                 return found.Item3;
 
-            int control = Enumerable.Range(1, Constants.CENTRAL_MAX_CONTROL_LINES)
+            int control = Enumerable.Range(2, Constants.CENTRAL_MAX_CONTROL_LINES - 1)
                                     .First(c => !ControlLines.Exists(l => l.Control == c) && !Blob.ControlNames.Exists(n => n.Control == c) && !merged.Exists(m => m.Item3 == c));
             foreach (ControlLine l in ControlLines.FindAll(l => l.Control == control1 || l.Control == control2))
             {

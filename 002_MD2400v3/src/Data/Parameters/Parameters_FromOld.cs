@@ -465,8 +465,8 @@ namespace MD2400v3.Data.Parameters
                         i = i + 27;
                     }
                     // The delay, wait time and alarm unit list are never read from the file. Every
-                    // group gets the same zero values and shares the same alarm unit list.
-                    Groups.Add(new Group(groupnr, groupname, silencing, Control, delaytime, EvsWaitTime, alarmunits, new List<Periphery>()));
+                    // group gets the same zero values and its own empty alarm unit list.
+                    Groups.Add(new Group(groupnr, groupname, silencing, Control, delaytime, EvsWaitTime, new List<int>(alarmunits), new List<Periphery>()));
                 }
 
                 int leveldelaytime = 0;

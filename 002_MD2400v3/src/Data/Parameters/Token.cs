@@ -46,11 +46,8 @@ namespace MD2400v3.Data.Parameters
             get => (options >> 1) & 0x1F;
             set
             {
-                var enabled = Utils.CheckBit(options, 0);
-                // The shift rebuilds options from the number alone, so bit 0 is read first and
-                // written back afterwards.
-                options = (value << 1);
-                options = Utils.SetBit(options, 0, enabled);
+                // Only bits 1 to 5 change, so Enabled (bit 0) and TokenNew (bit 6) keep their values.
+                options = (options & ~0x3E) | (value << 1);
             }
         }
         #endregion
@@ -169,7 +166,7 @@ namespace MD2400v3.Data.Parameters
         }
 
         /// <summary>
-        /// Setting CentralNumber to 0 rewrites the whole option value to 0. New configuration
+        /// Enabled and CentralNumber go to 0. New configuration
         /// objects replace the old ones, so references taken earlier no longer follow this token.
         /// </summary>
         public void Reset()

@@ -30,7 +30,7 @@ namespace MD2400v3.Gui.Windows
             set
             {
                 // Once the value reaches the maximum, further increments are ignored, so extra
-                // Transfer replies cannot push the value past the end. While both are zero, as in
+                // acknowledgements cannot push the value past the end. While both are zero, as in
                 // the constructor, the value cannot change.
                 if (mProgressValue != mProgressMaximum)
                 {
@@ -91,8 +91,8 @@ namespace MD2400v3.Gui.Windows
             }
             else
             {
-                // mFinished is set only by EnableGui, which runs on a timeout or on a
-                // TransmissionEnd that is neither Zone nor Periphery. If every packet is confirmed
+                // mFinished is set by EnableGui, which runs on a timeout or on a TransmissionEnd
+                // that is neither Zone nor Periphery, and when nothing changed. If every packet is confirmed
                 // but the final report has not arrived, the user must confirm before closing.
                 if (!mFinished)
                 {
@@ -142,10 +142,10 @@ namespace MD2400v3.Gui.Windows
                     switch ((PcConfigV3Code)packet.Code)
                     {
                         // Parameters transmission
-                        case PcConfigV3Code.CODE_PAR_DATA:
-                            // Only replies tagged Transfer advance the progress. Other parameter
-                            // replies are ignored here.
-                            if (packet.Body[0] == (byte)PcConfigParameterV3.TRANSFER)
+                        case PcConfigV3Code.CODE_ACK:
+                            // Only the acknowledgement of a ParameterData packet advances the
+                            // progress. Other acknowledgements are ignored here.
+                            if (packet.Body[0] == (byte)PcConfigV3Code.CODE_PAR_DATA)
                             {
                                 ProgressValue++;
                             }
@@ -474,6 +474,7 @@ namespace MD2400v3.Gui.Windows
                 if (blob.Count == 0)
                 {
                     btnOk.IsEnabled = true;
+                    mFinished = true;
                     lblParameterInfo.Content = PcConfig.Instance.GetString("parameters_upload_not_changed");
                     lblParameterInfo.Foreground = new SolidColorBrush(System.Windows.Media.Colors.Red);
                 }
