@@ -90,6 +90,27 @@ namespace MD2400v3.Tests
         }
 
         [Fact]
+        public void RetriedFrameGoesOutScrambledOnceEachTime()
+        {
+            List<List<byte>> sent = new List<List<byte>>();
+            bool timedOut = false;
+            PacketManager manager = new PacketManager(d => { lock (sent) sent.Add(new List<byte>(d)); });
+            manager.TimeOutCallBack += (s, callback, data) => timedOut = true;
+            // The XOR scrambler WindowMain installs; the window cannot load under Mono.
+            Action<List<byte>> scramble = d => { for (int i = 6; i < d.Count - 2; i++) d[i] ^= 0x5A; };
+
+            SendValue value = PcConfigV3.TestControlLine(1, true, new List<byte> { 1, 2, 3 }, 0);
+            List<byte> plain = new List<byte>(value.Data);
+            List<byte> scrambled = new List<byte>(plain);
+            scramble(scrambled);
+            manager.AddPacket(value, 0, 3, null, null, scramble);
+            Assert.True(WaitFor(() => timedOut));
+            lock (sent)
+                Assert.Equal(new[] { scrambled, scrambled, scrambled }, sent);
+            Assert.Equal(plain, value.Data);
+        }
+
+        [Fact]
         public void OpeningMissingPortFailsAndRaisesPortError()
         {
             SerialProtocol serial = new SerialProtocol(new SynchronizationContext(), (p, v) => true);

@@ -117,14 +117,15 @@ namespace MisaVia.Internal
                                     }
                                 }
 
-                                // Transforms Data in place before each send, so a retried packet
-                                // is transformed again each time.
+                                // Transforms a copy of Data before each send, so every attempt
+                                // carries the frame transformed once.
+                                List<byte> data = new List<byte>(packet.SendValue.Data);
                                 if (packet.EncryptionFunction != null)
                                 {
-                                    packet.EncryptionFunction(packet.SendValue.Data);
+                                    packet.EncryptionFunction(data);
                                 }
 
-                                send(packet.SendValue.Data);
+                                send(data);
 
                                 packet.Count++;
                                 packet.DateFired = DateTime.Now;
