@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
+using MD2400v3.Data.Gui;
+using MD2400v3.Data.Parameters;
 using MisaVia;
 using MisaVia.Detector;
 using MisaVia.Internal;
@@ -143,6 +145,19 @@ namespace MD2400v3.Tests
             {
                 Thread.CurrentThread.CurrentCulture = culture;
             }
+        }
+
+        [Fact]
+        public void ModuleListGivesUnitsUnderTheKindsTheMenusLookFor()
+        {
+            PcConfig.Instance.Init();
+            Parameters parameters = new Parameters();
+            parameters.Detectors.Add(new Detector(1, 1) { Type = new XpOutputUnit() });
+            parameters.Detectors.Add(new Detector(1, 2) { Type = new XpIoUnit() });
+            parameters.Detectors.Add(new Detector(1, 3) { Type = new XpLoopPowBeacon() });
+
+            List<ModuleGui> modules = parameters.GetModules().FindAll(m => m.Zone == 1);
+            Assert.Equal(new[] { (ControlModuleV3.CONTROL_MODULE_OUTPUT, 1), (ControlModuleV3.CONTROL_MODULE_IO, 2), (ControlModuleV3.CONTROL_MODULE_LOOP_POWERED_BEACON, 3) }, modules.Select(m => (m.Module, m.Address)));
         }
 
         [Fact]

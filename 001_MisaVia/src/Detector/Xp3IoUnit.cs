@@ -52,8 +52,8 @@ namespace MisaVia.Detector
             this.Led = false;
             this.Wireless = false;
 
-            // Only the V3 list gets a module, Intern3. ControlModules stays empty.
-            this.ControlModulesV3.Add(ControlModuleV3.Intern3);
+            // Only the V3 list gets a module, TRIPLE_CHANNEL_IO. ControlModules stays empty.
+            this.ControlModulesV3.Add(ControlModuleV3.CONTROL_MODULE_TRIPLE_CHANNEL_IO);
         }
         #endregion
     }

@@ -4,7 +4,7 @@ using MisaVia.Protocol;
 namespace MisaVia.Detector
 {
     /// <summary>
-    /// I/O unit, a module driven by the CDI_DIO control option in both control lists.
+    /// I/O unit, a module driven by the CDI_DIO control option (CONTROL_MODULE_IO in the V3 list).
     /// </summary>
     [Serializable]
     public class XpIoUnit : DetectorType
@@ -48,7 +48,7 @@ namespace MisaVia.Detector
             // The same option goes into ControlModules and ControlModulesV3 so both lists offer
             // it.
             this.ControlModules.Add(ControlModule.CDI_DIO);
-            this.ControlModulesV3.Add(ControlModuleV3.CDI_DIO);
+            this.ControlModulesV3.Add(ControlModuleV3.CONTROL_MODULE_IO);
         }
     }
 }

@@ -48,7 +48,7 @@ namespace MisaVia.Detector
             // Kept in step with the V3 list on the next line; adding to one without the other
             // gives the two lists different options.
             this.ControlModules.Add(ControlModule.SNDR_C);
-            this.ControlModulesV3.Add(ControlModuleV3.SNDR_C);
+            this.ControlModulesV3.Add(ControlModuleV3.CONTROL_MODULE_LOOP_POWERED_BEACON);
         }
     }
 }

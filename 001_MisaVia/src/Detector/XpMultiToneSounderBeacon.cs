@@ -50,8 +50,7 @@ namespace MisaVia.Detector
             this.SireneGroup = true;
             this.ControlModules.Add(ControlModule.SNDR_MW);
             this.ControlModules.Add(ControlModule.SNDR_R);
-            this.ControlModulesV3.Add(ControlModuleV3.SNDR_MW);
-            this.ControlModulesV3.Add(ControlModuleV3.SNDR_R);
+            this.ControlModulesV3.Add(ControlModuleV3.CONTROL_MODULE_SIRENE_FLASH);
         }
     }
 }

@@ -46,7 +46,7 @@ namespace MisaVia.Detector
             this.Led = false;
             // Output option added to both control lists so either protocol variant offers it.
             this.ControlModules.Add(ControlModule.CDO_DIO);
-            this.ControlModulesV3.Add(ControlModuleV3.CDO_DIO);
+            this.ControlModulesV3.Add(ControlModuleV3.CONTROL_MODULE_OUTPUT);
         }
     }
 }

@@ -46,7 +46,7 @@ namespace MisaVia.Detector
             this.Led = false;
             this.Wireless = false;
             this.ControlModules.Add(ControlModule.CDO_3Z);
-            this.ControlModulesV3.Add(ControlModuleV3.CDO_3Z);
+            this.ControlModulesV3.Add(ControlModuleV3.CONTROL_MODULE_QUAD_CHANNEL_IO);
         }
     }
 }
