@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
+using MD2400v3.Data.Gui;
+using MD2400v3.Data.Parameters;
 using MisaVia;
 using MisaVia.Detector;
 using MisaVia.Internal;
@@ -90,6 +92,27 @@ namespace MD2400v3.Tests
         }
 
         [Fact]
+        public void RetriedFrameGoesOutScrambledOnceEachTime()
+        {
+            List<List<byte>> sent = new List<List<byte>>();
+            bool timedOut = false;
+            PacketManager manager = new PacketManager(d => { lock (sent) sent.Add(new List<byte>(d)); });
+            manager.TimeOutCallBack += (s, callback, data) => timedOut = true;
+            // The XOR scrambler WindowMain installs; the window cannot load under Mono.
+            Action<List<byte>> scramble = d => { for (int i = 6; i < d.Count - 2; i++) d[i] ^= 0x5A; };
+
+            SendValue value = PcConfigV3.TestControlLine(1, true, new List<byte> { 1, 2, 3 }, 0);
+            List<byte> plain = new List<byte>(value.Data);
+            List<byte> scrambled = new List<byte>(plain);
+            scramble(scrambled);
+            manager.AddPacket(value, 0, 3, null, null, scramble);
+            Assert.True(WaitFor(() => timedOut));
+            lock (sent)
+                Assert.Equal(new[] { scrambled, scrambled, scrambled }, sent);
+            Assert.Equal(plain, value.Data);
+        }
+
+        [Fact]
         public void OpeningMissingPortFailsAndRaisesPortError()
         {
             SerialProtocol serial = new SerialProtocol(new SynchronizationContext(), (p, v) => true);
@@ -122,6 +145,19 @@ namespace MD2400v3.Tests
             {
                 Thread.CurrentThread.CurrentCulture = culture;
             }
+        }
+
+        [Fact]
+        public void ModuleListGivesUnitsUnderTheKindsTheMenusLookFor()
+        {
+            PcConfig.Instance.Init();
+            Parameters parameters = new Parameters();
+            parameters.Detectors.Add(new Detector(1, 1) { Type = new XpOutputUnit() });
+            parameters.Detectors.Add(new Detector(1, 2) { Type = new XpIoUnit() });
+            parameters.Detectors.Add(new Detector(1, 3) { Type = new XpLoopPowBeacon() });
+
+            List<ModuleGui> modules = parameters.GetModules().FindAll(m => m.Zone == 1);
+            Assert.Equal(new[] { (ControlModuleV3.CONTROL_MODULE_OUTPUT, 1), (ControlModuleV3.CONTROL_MODULE_IO, 2), (ControlModuleV3.CONTROL_MODULE_LOOP_POWERED_BEACON, 3) }, modules.Select(m => (m.Module, m.Address)));
         }
 
         [Fact]
