@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using MD2400v3.ProgramCloud.Data.Parameters;
+using MD2400v3.ProgramUI;
 using MD2400v3.ProgramRenbelia.Data.Parameters;
 using MisaVia.Protocol;
 using Xunit;
@@ -39,6 +40,19 @@ namespace MD2400v3.Tests
             IoPacket sent = new IoPacket(send.Data);
             Assert.Equal(new object[] { (byte)0x55, (byte)5, (byte)0x2A }, new object[] { sent.Group, sent.Destination, sent.Code });
             Assert.Equal(new List<byte> { 6, 45, 12 }, sent.Body);
+        }
+
+        [Fact]
+        public void UIModuleAcknowledgementAnswersEachRequest()
+        {
+            // Heartbeat, upload header, upload block and logbook count, each with the acknowledgement
+            // subcode its window handles (WindowUIMain, WindowUIUpload, WindowUILogbook).
+            foreach (var (request, handled) in new[] { (EamConfig.AskOk(1, new List<byte>()), 0x03), (EamConfig.SetParams(2, 1), 0x09), (EamConfig.Params(3, new List<byte> { 5 }), 0x08), (EamConfig.AskLogItem(4), 0x2E) })
+            {
+                Assert.Equal(handled, new EamPacket(request.Data).Code);
+                List<byte> ack = Packets.CreateEamPacketUnlimited(9, 0, 0, 0, 0, (byte)EamCode.CODE_EAM_ACK, (byte)handled, 0, 0, 0, 0, 0, new List<byte> { 0, 3 });
+                Assert.True(UIConfig.Instance.CheckPacket(ack, request));
+            }
         }
     }
 }

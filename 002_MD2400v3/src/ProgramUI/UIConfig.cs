@@ -117,7 +117,7 @@ namespace MD2400v3.ProgramUI
         /// <summary>
         /// Accepts a reply only if its code is one the sent request lists and its source is 0.
         /// </summary>
-        private bool CheckPacket(List<byte> packet, MisaVia.Protocol.SendValue buffervalue)
+        internal bool CheckPacket(List<byte> packet, MisaVia.Protocol.SendValue buffervalue)
         {
             var success = false;
             var buf = new MisaVia.Protocol.EamPacket(packet);
