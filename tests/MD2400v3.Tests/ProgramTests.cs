@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.IO;
+using MD2400v3.ProgramCloud;
 using MD2400v3.ProgramCloud.Data.Parameters;
 using MD2400v3.ProgramUI;
+using MD2400v3.Utilities;
 using MD2400v3.ProgramRenbelia.Data.Parameters;
 using MisaVia.Protocol;
 using Xunit;
@@ -53,6 +56,17 @@ namespace MD2400v3.Tests
                 List<byte> ack = Packets.CreateEamPacketUnlimited(9, 0, 0, 0, 0, (byte)EamCode.CODE_EAM_ACK, (byte)handled, 0, 0, 0, 0, 0, new List<byte> { 0, 3 });
                 Assert.True(UIConfig.Instance.CheckPacket(ack, request));
             }
+        }
+
+        [Fact]
+        public void CloudParametersOpenedFromFileKeepTheirName()
+        {
+            string path = Path.GetTempFileName();
+            FileUtilities.SaveObjectToFile(path, new ParametersCloud());
+            Assert.True(FileUtilities.GetObjectFromFile(path, out ParametersCloud opened));
+            CloudConfig.Instance.SetParameters(opened, true, path);
+            File.Delete(path);
+            Assert.Equal(path, CloudConfig.Instance.Parameters.FileName);
         }
     }
 }

@@ -81,12 +81,15 @@ namespace MD2400v3.ProgramCloud
             return returnvalue;
         }
         /// <summary>
-        /// setFileName and fileName are not used here. ParameterPresent is raised with true every
-        /// time, even when the same parameters are set again.
+        /// With setFileName the parameters take fileName, so Save writes back to that file.
+        /// ParameterPresent is raised with true every time, even when the same parameters are set
+        /// again.
         /// </summary>
         public void SetParameters(ParametersCloud parameters, bool setFileName = false, string fileName = "")
         {
             this.Parameters = parameters;
+            if (setFileName)
+                this.Parameters.FileName = fileName;
             ParameterPresent(this, true);
         }
         #endregion
