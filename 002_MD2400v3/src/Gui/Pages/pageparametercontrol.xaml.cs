@@ -576,6 +576,17 @@ namespace MD2400v3.Gui.Pages
             LoadControl(mControl);
         }
 
+        /// <summary>
+        /// Joins the line editor of each row to MoveLine. Loaded comes again each time the row is
+        /// shown, so the handler is taken off before it is added.
+        /// </summary>
+        private void ControlLine_Loaded(object sender, RoutedEventArgs e)
+        {
+            UserControlControlLine line = (sender as Border).Child as UserControlControlLine;
+            line.MoveLine -= MoveLine;
+            line.MoveLine += MoveLine;
+        }
+
         #endregion
 
         private void lbLines_SelectionChanged(object sender, SelectionChangedEventArgs e)
