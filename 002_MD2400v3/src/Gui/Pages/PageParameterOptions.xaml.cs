@@ -2,6 +2,7 @@ using MisaVia;
 using MD2400v3.Data.Gui;
 using MD2400v3.Data.Parameters;
 using MD2400v3.Gui.UserControls;
+using MD2400v3.Gui.Windows;
 using MD2400v3.Utilities;
 using System;
 using System.Linq;
@@ -412,21 +413,43 @@ namespace MD2400v3.Gui.Pages
             // in TextBox_TextChanged.
             mParameter.General.Users.Add(new User("<name>", "123456", Level.Normal));
             mParameter.Dirty = true;
+            // Users is not observed by the list, so the list is refreshed by hand after each
+            // change.
+            lbUsers.Items.Refresh();
         }
 
         private void btnRemove_Click(object sender, RoutedEventArgs e)
         {
-
+            mParameter.General.Users.Remove(lbUsers.SelectedItem as User);
+            mParameter.Dirty = true;
+            lbUsers.Items.Refresh();
         }
 
+        /// <summary>
+        /// Renames the selected user; the panel keeps 20 characters of a user name.
+        /// </summary>
         private void btnModify_Click(object sender, RoutedEventArgs e)
         {
+            User user = lbUsers.SelectedItem as User;
+            WindowRename w = new WindowRename("modify_user", user.Name, ValidationUtilities.ValidateTextEmptyNoSpecial, 20);
+            w.WindowStartupLocation = WindowStartupLocation.CenterOwner;
 
+            if (w.ShowDialog() == true && user.Name != w.NameValue.TrimEnd())
+            {
+                user.Name = w.NameValue.TrimEnd();
+                mParameter.Dirty = true;
+                lbUsers.Items.Refresh();
+            }
         }
 
+        /// <summary>
+        /// Modify and Remove work on the selected user, so they are enabled only while one is
+        /// selected.
+        /// </summary>
         private void lbUsers_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-
+            btnModify.IsEnabled = lbUsers.SelectedItem != null;
+            btnRemove.IsEnabled = lbUsers.SelectedItem != null;
         }
 
         /// <summary>
