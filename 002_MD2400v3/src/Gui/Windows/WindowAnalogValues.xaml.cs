@@ -479,13 +479,7 @@ namespace MD2400v3.Gui.Windows
         {
             try
             {
-                SaveFileDialog saveFileDialog = new SaveFileDialog();
-                saveFileDialog.DefaultExt = ".csv";
-                saveFileDialog.AddExtension = true;
-                saveFileDialog.Filter = "CSV (.csv)|*.csv";
-
-                if (Singleton<PcConfig>.Instance.StandardFileFormat)
-                    saveFileDialog.FileName = Singleton<PcConfig>.Instance.GetDefaultFileName(string.Empty, string.Format("{0} {1}", Singleton<PcConfig>.Instance.GetString("history"), Singleton<PcConfig>.Instance.Parameters.General.CentralName), false, string.Empty);
+                SaveFileDialog saveFileDialog = CsvSaveDialog(string.Format("{0} {1}", Singleton<PcConfig>.Instance.GetString("history"), Singleton<PcConfig>.Instance.Parameters.General.CentralName));
 
                 if (saveFileDialog.ShowDialog() == true)
                 {
@@ -587,13 +581,7 @@ namespace MD2400v3.Gui.Windows
             {
                 try
                 {
-                    SaveFileDialog saveFileDialog = new SaveFileDialog();
-                    saveFileDialog.DefaultExt = ".csv";
-                    saveFileDialog.AddExtension = true;
-                    saveFileDialog.Filter = "CSV (.csv)|*.csv";
-
-                    if (Singleton<PcConfig>.Instance.StandardFileFormat)
-                        saveFileDialog.FileName = Singleton<PcConfig>.Instance.GetDefaultFileName(string.Empty, string.Format("{0} : {1}", Singleton<PcConfig>.Instance.GetString("observation"), Singleton<PcConfig>.Instance.Parameters.General.CentralName), false, string.Empty);
+                    SaveFileDialog saveFileDialog = CsvSaveDialog(string.Format("{0} : {1}", Singleton<PcConfig>.Instance.GetString("observation"), Singleton<PcConfig>.Instance.Parameters.General.CentralName));
 
                     if (saveFileDialog.ShowDialog() == true)
                     {

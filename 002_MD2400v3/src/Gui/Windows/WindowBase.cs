@@ -170,6 +170,22 @@ namespace MD2400v3.Gui.Windows
                 w.Close();
             }
         }
+        /// <summary>
+        /// Save dialog for a CSV export. With the standard file format on, it proposes a file name
+        /// made of the date and the given name.
+        /// </summary>
+        protected SaveFileDialog CsvSaveDialog(string name)
+        {
+            SaveFileDialog saveFileDialog = new SaveFileDialog();
+            saveFileDialog.DefaultExt = ".csv";
+            saveFileDialog.AddExtension = true;
+            saveFileDialog.Filter = "CSV (.csv)|*.csv";
+
+            if (Singleton<PcConfig>.Instance.StandardFileFormat)
+                saveFileDialog.FileName = Singleton<PcConfig>.Instance.GetDefaultFileName(string.Empty, name, false, string.Empty);
+
+            return saveFileDialog;
+        }
         private void TimeoutCallBack(List<byte> data)
         {
 

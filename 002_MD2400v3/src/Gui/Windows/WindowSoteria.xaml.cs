@@ -3,10 +3,12 @@ using MisaVia.Protocol;
 using MD2400v3.Data;
 using MD2400v3.Data.Gui;
 using MD2400v3.Data.Parameters;
+using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
@@ -29,9 +31,9 @@ namespace MD2400v3.Gui.Windows
             mValues = new ObservableCollection<DetectorSoteria>();
             mAskItems = new Queue<SendValue>();
 
-            // Only zones whose periphery version is 3.0 or higher are offered. With none, nothing
-            // is selected and the list stays empty.
-            foreach (Zone zone in Singleton<PcConfig>.Instance.Parameters.Zones.FindAll(z => z.AskPeriphery.Version >= 3.0))
+            // Only zones whose periphery version is 3.0 or higher are offered; a zone never asked
+            // for its version is left out. With none, nothing is selected and the list stays empty.
+            foreach (Zone zone in Singleton<PcConfig>.Instance.Parameters.Zones.FindAll(z => z.AskPeriphery?.Version >= 3.0))
                 cbZoneFilter.Items.Add(zone);
 
             cbZoneFilter.DisplayMemberPath = "NumberName";
@@ -234,9 +236,34 @@ namespace MD2400v3.Gui.Windows
             }
         }
 
+        /// <summary>
+        /// Writes the listed detectors with their drift values to a CSV file, one line each; a
+        /// detector without a valid reply gets an empty drift column.
+        /// </summary>
         private void btnExport_Click(object sender, RoutedEventArgs e)
         {
+            try
+            {
+                SaveFileDialog saveFileDialog = CsvSaveDialog(string.Format("{0} {1}", Singleton<PcConfig>.Instance.GetString("drift"), Singleton<PcConfig>.Instance.Parameters.General.CentralName));
 
+                if (saveFileDialog.ShowDialog() == true)
+                {
+                    using (System.IO.StreamWriter outputFile = new System.IO.StreamWriter(saveFileDialog.OpenFile(), Encoding.UTF8))
+                    {
+                        outputFile.WriteLine(string.Format("{0};{1};{2};{3};", Singleton<PcConfig>.Instance.GetString("zone"),
+                                                                               Singleton<PcConfig>.Instance.GetString("detector"),
+                                                                               Singleton<PcConfig>.Instance.GetString("name"),
+                                                                               Singleton<PcConfig>.Instance.GetString("drift")));
+
+                        foreach (DetectorSoteria ds in mValues)
+                            outputFile.WriteLine(string.Format("{0};{1};{2};{3};", ds.Detector.Zone, ds.Detector.Address, ds.Detector.Name, ds.DriftValue));
+                    }
+                }
+            }
+            catch (Exception err)
+            {
+                MessageBox.Show(err.Message, Singleton<PcConfig>.Instance.GetString("error"), MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         private void cbZoneFilter_SelectionChanged(object sender, SelectionChangedEventArgs e)
