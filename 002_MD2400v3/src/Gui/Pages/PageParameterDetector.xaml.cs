@@ -72,13 +72,12 @@ namespace MD2400v3.Gui.Pages
             this.lblAddressValue.ContextMenu = this.mAddressSelection;
 
             this.cbType.ItemsSource = Singleton<PcConfig>.Instance.Detectors;
-            var behaviours = Singleton<PcConfig>.Instance.Behaviour;
+            var behaviours = Singleton<PcConfig>.Instance.Behaviour.ToList();
             if (!Singleton<PcConfig>.Instance.Admin) //if not admin remove behaviour 13
             {
-                // This edits the shared list from PcConfig, not a copy. For non-admins, BUTTON_RESET is
-                // also gone for every other user of that list. lbDetectors_SelectionChanged looks
-                // behaviours up in the same list, so a detector already set to BUTTON_RESET shows no
-                // behaviour.
+                // The page works on its own copy, so the shared list in PcConfig keeps BUTTON_RESET
+                // for the other pages. A detector already set to BUTTON_RESET shows no behaviour
+                // here for non-admins.
                 behaviours.RemoveAll(v => v.Value == DetectorBehaviourV3.DETECTOR_BEHAVIOUR_BUTTON_RESET);
             }
             this.cbBehaviour.ItemsSource = behaviours;
