@@ -19,7 +19,7 @@ namespace MisaVia
                 des.Key = Encoding.ASCII.GetBytes(key.PadLeft(8, 'X').Substring(0, 8));
             des.IV = Encoding.ASCII.GetBytes(cpu);
 
-            byte[] inputByteArray = Encoding.ASCII.GetBytes(s);
+            byte[] inputByteArray = Encoding.UTF8.GetBytes(s);
             ICryptoTransform encryptor = des.CreateEncryptor();
             MemoryStream ms = new MemoryStream();
             CryptoStream cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write);
