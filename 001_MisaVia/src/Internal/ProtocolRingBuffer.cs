@@ -33,6 +33,7 @@ namespace MisaVia.Internal
         {
             this.Clear();
             this.reading = false;
+            this.embedded = false;
             this.counter = 0;
         }
 
