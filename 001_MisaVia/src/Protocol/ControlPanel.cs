@@ -582,12 +582,11 @@ namespace MisaVia.Protocol
 
         public static SendValue AskCentralName(byte destination, byte source)
         {
-            // The reply list holds 0x50, which is this request's own command code, and not 0x51,
-            // the CentralName command.
+            // The reply list holds 0x51, the CentralName command.
             return new SendValue(Packets.CreateIoPacket(0x11, destination, source, 0x50, 0x00, new List<byte>()),
                 new List<byte>
                     {
-                        0x50
+                        0x51
                     }
                 );
         }
