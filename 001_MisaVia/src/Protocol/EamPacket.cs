@@ -29,8 +29,8 @@ namespace MisaVia.Protocol
         public byte Stop { get; private set; }
         /// <summary>
         /// Bytes 0..20 are a fixed header, and the two 16-bit header values each come from a byte
-        /// pair merged by MergeValue. The body runs from index 21 up to the first byte equal to
-        /// 210, and the CRC and stop bytes are the two bytes after it.
+        /// pair merged by MergeValue. The body runs from index 21 up to the last byte equal to
+        /// 210 that still has two bytes after it, and the CRC and stop bytes are those two bytes.
         /// </summary>
         public EamPacket(List<byte> data)
         {
@@ -53,15 +53,15 @@ namespace MisaVia.Protocol
             HeaderShort = data[16];
             HeaderLong = Utils.MergeValue(data[17], data[18]);
             HeaderLong2 = Utils.MergeValue(data[19], data[20]);
-            // IndexOf finds the first 210 anywhere in the list, including inside the header. A 210
-            // before index 21 or inside the body therefore cuts the body short. If there is no
-            // 210, IndexOf returns -1 and GetRange throws. A list shorter than 21 bytes throws at
-            // the header reads.
-            Body = data.GetRange(21, data.IndexOf(210)-21);
-            Crc = data[data.IndexOf(210) + 1];
+            // The end marker is the last 210 that leaves room for the CRC and stop bytes, so a 210
+            // in the header or body does not end the body. If there is no such 210 at or after
+            // index 21, GetRange throws. A list shorter than 21 bytes throws at the header reads.
+            int end = data.LastIndexOf(210, data.Count - 3);
+            Body = data.GetRange(21, end - 21);
+            Crc = data[end + 1];
             // The list must hold at least two bytes after the 210 marker, or this read throws
             // ArgumentOutOfRangeException.
-            Stop = data[data.IndexOf(210) + 2];
+            Stop = data[end + 2];
         }
 
         /// <summary>
