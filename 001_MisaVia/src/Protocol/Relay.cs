@@ -119,7 +119,7 @@ namespace MisaVia.Protocol
         public static SendValue Silence(byte destination, byte source)
         {
             // The destination argument is not used here; the packet always goes to address 0.
-            return new SendValue(Packets.CreateIoPacket(20, (byte)0, source, 51, 0, new List<byte>()), new List<byte>()
+            return new SendValue(Packets.CreateIoPacket(20, (byte)0, source, 50, 0, new List<byte>()), new List<byte>()
             {
                 16
             });
@@ -127,7 +127,7 @@ namespace MisaVia.Protocol
 
         public static SendValue Reset(byte source)
         {
-            // Reset is built with code 51, the same code Silence uses, but it awaits no reply.
+            // Reset is built with code 51 and awaits no reply.
             return new SendValue(Packets.CreateIoPacket(20, (byte)0, source, 51, 0, new List<byte>()), new List<byte>());
         }
 
