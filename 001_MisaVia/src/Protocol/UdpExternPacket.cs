@@ -44,7 +44,7 @@ namespace MisaVia.Protocol
             stringBuilder.AppendLine(string.Format("Status omschrijving : {0}", Encoding.ASCII.GetString(mData.ToArray(), 41, 32)));
             stringBuilder.AppendLine(string.Format("Detector naam : {0}", Encoding.ASCII.GetString(mData.ToArray(), 73, 50)));
             stringBuilder.AppendLine(string.Format("Net naam : {0}", Encoding.ASCII.GetString(mData.ToArray(), 123, 32)));
-            stringBuilder.Append(string.Format("Groep naam : {0}", Encoding.ASCII.GetString(mData.ToArray(), 145, 32)));
+            stringBuilder.Append(string.Format("Groep naam : {0}", Encoding.ASCII.GetString(mData.ToArray(), 155, 32)));
             break;
           case 0x12:
             stringBuilder.AppendLine(string.Format("Centrale naam : {0}", Encoding.ASCII.GetString(mData.ToArray(), 21, 20)));
