@@ -98,7 +98,7 @@ namespace MisaVia
             try
             {
                 ResetPort();
-                buffer.Clear();
+                lock (buffer) buffer.Clear();
                 dataBlock.Clear();
                 port = new SerialPort();
                 port.DataBits = databits;
@@ -128,7 +128,7 @@ namespace MisaVia
         public void Stop()
         {
             ResetPort();
-            buffer.Clear();
+            lock (buffer) buffer.Clear();
             dataBlock.Clear();
         }
 
@@ -169,9 +169,14 @@ namespace MisaVia
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             byte b = 0;
-            while (buffer.Count > 0)
+            while (true)
             {
-                b = buffer.Dequeue();
+                lock (buffer)
+                {
+                    if (buffer.Count == 0)
+                        break;
+                    b = buffer.Dequeue();
+                }
                 if (dataReading && dataReadEnd)
                 {
                     if (PacketReceived != null && context != null)
@@ -250,8 +255,17 @@ namespace MisaVia
 
         private void port_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            for (int i = port.BytesToRead; i > 0; i--)
-                buffer.Enqueue((byte)port.ReadByte());
+            SerialPort sp = (SerialPort)sender;
+            try
+            {
+                for (int i = sp.BytesToRead; i > 0; i--)
+                {
+                    byte v = (byte)sp.ReadByte();
+                    lock (buffer) buffer.Enqueue(v);
+                }
+            }
+            catch (InvalidOperationException) { }
+            catch (IOException) { }
         }
 
         private void port_Disposed(object sender, EventArgs e)
