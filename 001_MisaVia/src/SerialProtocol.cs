@@ -176,7 +176,7 @@ namespace MisaVia
             }
             catch (IOException e)
             {
-                if (PortError != null)
+                if (PortError != null && context != null)
                     context.Post(o =>
                     {
                         PortError(this, o as SerialProtocolEventArgs);
@@ -184,7 +184,7 @@ namespace MisaVia
             }
             catch (Exception e)
             {
-                if (PortError != null)
+                if (PortError != null && context != null)
                     context.Post(o =>
                     {
                         PortError(this, o as SerialProtocolEventArgs);
@@ -290,7 +290,7 @@ namespace MisaVia
 
         private void port_Disposed(object sender, EventArgs e)
         {
-            if (PortError != null)
+            if (PortError != null && context != null)
                 context.Post(o =>
                 {
                     PortError(this, o as SerialProtocolEventArgs);
@@ -299,7 +299,7 @@ namespace MisaVia
 
         private void port_ErrorReceived(object sender, SerialErrorReceivedEventArgs e)
         {
-            if (PortError != null)
+            if (PortError != null && context != null)
                 context.Post(o =>
                 {
                     PortError(this, o as SerialProtocolEventArgs);
