@@ -552,7 +552,7 @@ namespace MD2400v3.Gui.Pages
         /// </summary>
         private void cbEvacuationReaction_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (mParameter.General.EvacuationReaction != (int)cbEvacuationReaction.SelectedItem)
+            if (cbEvacuationReaction.SelectedIndex != -1 && mParameter.General.EvacuationReaction != (int)cbEvacuationReaction.SelectedItem)
             {
                 mParameter.General.EvacuationReaction = (int)cbEvacuationReaction.SelectedItem;
                 mParameter.Dirty = true;
