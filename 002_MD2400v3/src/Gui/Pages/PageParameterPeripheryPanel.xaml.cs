@@ -341,6 +341,7 @@ namespace MD2400v3.Gui.Pages
       var groups = this.lbEvacuationGroups.SelectedItems.Cast<Group>().ToList();
       // Matches on group number, so every stored copy of a selected number is removed.
       mPanel.EvacuationGroups.RemoveAll(g => groups.Exists(gr => gr.Number == g));
+      mParameter.Dirty = true;
 
       GroupsChanged();
     }
@@ -359,6 +360,7 @@ namespace MD2400v3.Gui.Pages
       }
       // Keeps the stored numbers ascending, which is also the order the assigned list shows.
       mPanel.EvacuationGroups.Sort((x, y) => x.CompareTo(y));
+      mParameter.Dirty = true;
 
       GroupsChanged();
     }
