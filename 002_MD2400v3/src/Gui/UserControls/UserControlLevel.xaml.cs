@@ -113,7 +113,7 @@ namespace MD2400v3.Gui.UserControls
 
                 Canvas.SetLeft(tbZero, OFFSET_LEFT + WidthValues + OFFSET_LEGEND + LEGEND_WIDTH + AREA_WIDTH + 5);
                 // The fixed zero box sits one slot below threshold number 1 in the same column.
-                Canvas.SetTop(tbZero, Height / MaximumValue * MaxCustomValue - SPACE_BETWEEN_VALUES / 1 - CORRECTION_TOP);
+                Canvas.SetTop(tbZero, Height / MaximumValue * MaxCustomValue - CORRECTION_TOP);
             }
 
             // Ticks cover only 0 to MaxCustomValue-1, and every tenth tick except zero is 5 units
