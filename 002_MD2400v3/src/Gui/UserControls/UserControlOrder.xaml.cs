@@ -129,7 +129,8 @@ namespace MD2400v3.Gui.UserControls
                 int sourceIndex = lbOrder.Items.IndexOf(source);
                 int targetIndex = lbOrder.Items.IndexOf(target);
 
-                Move(source, sourceIndex, targetIndex);
+                if (source != null && sourceIndex >= 0)
+                    Move(source, sourceIndex, targetIndex);
             }
         }
 
