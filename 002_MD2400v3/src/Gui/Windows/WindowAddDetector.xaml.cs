@@ -284,16 +284,11 @@ namespace MD2400v3.Gui.Windows
                             int detectorModify = (int)(b.Tag as int?);
                             if (range.Contains(detectorModify))
                             {
-                                bool contains = mSelectionDetectors.Exists(t => ((int)(t.Tag as int?)) == detectorModify);
-                                // Every tile in the range is set to the opposite of the anchor
-                                // tile's current state. The anchor is already toggled, so its test
-                                // is inverted here and it keeps that state. E.g. anchor 5
+                                bool anchorSelected = mSelectionDetectors.Exists(t => ((int)(t.Tag as int?)) == mShiftFirst.Item2);
+                                // Every tile in the range takes the anchor tile's current state.
+                                // The anchor is already toggled and keeps that state. E.g. anchor 5
                                 // selected, shift-click 8: tiles 5 to 8 all end selected.
-                                if(detectorModify == mShiftFirst.Item2)
-                                {
-                                    contains = !contains;
-                                }
-                                ManageSelectionDirect(b, !contains);
+                                ManageSelectionDirect(b, anchorSelected);
                             }
                         }
                     }
