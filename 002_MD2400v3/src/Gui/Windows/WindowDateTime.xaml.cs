@@ -35,7 +35,7 @@ namespace MD2400v3.Gui.Windows
         /// </summary>
         protected override void CentralConnected(object sender, bool e)
         {
-            btnApplyManual.IsEnabled = e;
+            btnApplyManual.IsEnabled = e && dtManual.SelectedDate.HasValue;
             btnApplyPC.IsEnabled = e;
         }
         protected override void LanguageChanged(object sender)
@@ -101,7 +101,7 @@ namespace MD2400v3.Gui.Windows
         }
         private void TimeOutCallBack(List<byte> data)
         {
-            btnApplyManual.IsEnabled = true;
+            btnApplyManual.IsEnabled = dtManual.SelectedDate.HasValue;
             btnApplyPC.IsEnabled = true;
             MessageBox.Show(Singleton<PcConfig>.Instance.GetString("error_action"), Singleton<PcConfig>.Instance.GetString("error"), MessageBoxButton.OK, MessageBoxImage.Error);
         }
