@@ -123,10 +123,9 @@ namespace MD2400v3.Gui.Windows
 		{
 			foreach (var tb in mTextBoxes)
 			{
-				// Only boxes still on the normal template are applied; the test uses the untrimmed
-				// text, so a box holding only spaces passes it and its name becomes empty after
-				// TrimEnd.
-				if (tb.Template.Equals(FindResource("TextBoxTemplate") as ControlTemplate) && !string.IsNullOrEmpty(tb.Text))
+				// Only boxes still on the normal template are applied; the test uses the trimmed
+				// text, so a box holding only spaces is skipped and its name is kept.
+				if (tb.Template.Equals(FindResource("TextBoxTemplate") as ControlTemplate) && !string.IsNullOrEmpty(tb.Text.TrimEnd()))
 				{
 					(tb.Tag as Detector).Name = tb.Text.TrimEnd();
 					// Dirty is set only when at least one name is applied.
