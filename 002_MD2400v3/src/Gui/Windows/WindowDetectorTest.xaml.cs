@@ -677,11 +677,11 @@ public partial class WindowDetectorTest : WindowBase
                 bool break_out = false;
                 StackPanel page = new();
                 // Items are placed on a page while the total height stays under 890. An item that
-                // does not fit starts a new page. An item taller than 890 on its own can never
-                // fit, so the loop would never end.
+                // does not fit starts a new page. An item taller than 890 on its own is placed
+                // alone on an empty page.
                 while (!break_out && items.Count > 0)
                 {
-                    if (items[0].Height + height < 890.0)
+                    if (items[0].Height + height < 890.0 || page.Children.Count == 0)
                     {
                         height += items[0].Height;
                         page.Children.Add(items[0]);
