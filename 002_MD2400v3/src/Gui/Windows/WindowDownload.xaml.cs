@@ -254,11 +254,11 @@ namespace MD2400v3.Gui.Windows
                         break;
                         // This reply gives a periphery's state and version, with bytes 3 and 4
                         // read as major and minor. For example, 2 and 5 become 2.5. Note that this
-                        // stops the watchdog, and it is not restarted.
+                        // restarts the watchdog like any other accepted packet.
                         case 0x3E:
                             if (!this.btnOk.IsEnabled && bodyLength >= 5)
                             {
-                                this.mTimer.Stop();
+                                this.RestartTimer();
                                 byte central = tempIo.Body[0];
                                 byte periphery = tempIo.Body[1];
                                 PcAskPeripheryStateV3 status = (PcAskPeripheryStateV3)tempIo.Body[2];
