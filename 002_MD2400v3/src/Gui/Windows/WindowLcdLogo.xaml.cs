@@ -298,6 +298,10 @@ namespace MD2400v3.Gui.Windows
         {
             if (on)
             {
+                LcdLogo logo = cbLogo.SelectedItem as LcdLogo;
+                if (logo != null)
+                    ProcessLogo(logo);
+
                 pbProgress.Value = 0;
                 pbProgress.Maximum = mDataSend.Count;
 
