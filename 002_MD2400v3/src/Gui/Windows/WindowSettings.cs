@@ -89,7 +89,10 @@ namespace MD2400v3.Gui.Windows
                 Singleton<PcConfig>.Instance.Serial.Stop();
             }
 
-            Singleton<PcConfig>.Instance.Scaling = (cbScaling.SelectedItem as NameValue<int>).Value;
+            if (cbScaling.SelectedItem != null)
+            {
+                Singleton<PcConfig>.Instance.Scaling = (cbScaling.SelectedItem as NameValue<int>).Value;
+            }
             Singleton<PcConfig>.Instance.StandardFileFormat = cbStandardFile.IsChecked == true;
             Singleton<PcConfig>.Instance.ExportJson = cbExportJson.IsChecked == true;
             Singleton<PcConfig>.Instance.Legacy = cbLegacy.IsChecked == true;
