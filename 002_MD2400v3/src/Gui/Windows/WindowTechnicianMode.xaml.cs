@@ -26,7 +26,7 @@ namespace MD2400v3.Gui.Windows
             cbTechnician.DisplayMemberPath = "Name";
             cbTechnician.ItemsSource = elements;
             // Preselects the panel's current mode. If it matches none of the four entries, nothing
-            // is selected and Apply would fail on the null cast.
+            // is selected and Apply sends nothing until an entry is chosen.
             cbTechnician.SelectedItem = elements.Find(tm => tm.Value == Singleton<PcConfig>.Instance.TechnicianMode);
         }
 
@@ -48,7 +48,10 @@ namespace MD2400v3.Gui.Windows
         {
             // The mode is sent first, then the panel ID is requested so the stored state
             // refreshes. The window closes without waiting for either reply.
-            Singleton<PcConfig>.Instance.Serial.Send(PcConfigV3.SetTechnicianMode(Singleton<PcConfig>.Instance.CentralSelected, (cbTechnician.SelectedItem as NameValue<TechnicianModeV3>).Value));
+            NameValue<TechnicianModeV3> selected = cbTechnician.SelectedItem as NameValue<TechnicianModeV3>;
+            if (selected == null)
+                return;
+            Singleton<PcConfig>.Instance.Serial.Send(PcConfigV3.SetTechnicianMode(Singleton<PcConfig>.Instance.CentralSelected, selected.Value));
             Singleton<PcConfig>.Instance.Serial.Send(PcConfigV3.AskCentralId(Singleton<PcConfig>.Instance.CentralSelected, 0x03, 0x03));
 
             Close();
