@@ -80,8 +80,8 @@ namespace MD2400v3.Gui.Windows
         private void WindowUpload_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // A value below the maximum means the panel has not yet confirmed every packet.
-            // Closing then is refused outright instead of asking.
-            if (ProgressValue < ProgressMaximum)
+            // Closing then is refused outright instead of asking, unless the upload has ended.
+            if (ProgressValue < ProgressMaximum && !mFinished)
             {
                 System.Windows.MessageBox.Show(PcConfig.Instance.GetString("error_interrupt_send"),
                                                PcConfig.Instance.GetString("error"),
