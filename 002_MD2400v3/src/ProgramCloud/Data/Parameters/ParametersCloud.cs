@@ -191,9 +191,9 @@ namespace MD2400v3.ProgramCloud.Data.Parameters
             General.Add("dns1", Dns1);
             General.Add("dns2", Dns2);
             General.Add("speed", ((byte)Speed).ToString());
-            // Unlike the other booleans this one is not lowercased and goes out as "True" or
-            // "False".
-            General.Add("ping", Ping.ToString());
+            // Like the other booleans this one is lowercased and goes out as "true" or
+            // "false".
+            General.Add("ping", Ping.ToString().ToLower());
             TempSettings.Add("general", General);
 
             // Null strings such as Gateway or Dns1 serialize as JSON null. MacAddress, AccessId,
