@@ -43,14 +43,18 @@ namespace MD2400v3.ProgramUI.Gui.Windows
             mAnimation.RepeatBehavior = RepeatBehavior.Forever;
             imageRotation.BeginAnimation(System.Windows.Media.RotateTransform.AngleProperty, mAnimation);
 
-            // The request goes out only after the animation starts; a missing reply calls
+            Closing += WindowUIDownload_Closing;
+            ContentRendered += WindowUIDownload_ContentRendered;
+        }
+
+        private void WindowUIDownload_ContentRendered(object sender, EventArgs e)
+        {
+            // The request goes out only after the window has loaded; a missing reply calls
             // TimeOutReceiveParameter, while the 10 second timer started next covers silence
             // between blocks.
             Singleton<UIConfig>.Instance.Serial.Send(EamConfig.AskParams(Singleton<UIConfig>.Instance.Packet()), TimeOutReceiveParameter);
 
             mTimer.Start();
-
-            Closing += WindowUIDownload_Closing;
         }
 
         private void WindowUIDownload_Closing(object sender, System.ComponentModel.CancelEventArgs e)
