@@ -139,16 +139,23 @@ namespace MD2400v3.ProgramUI.Gui.Windows
                         // typed in must match the sender's form exactly.
                         if (string.Equals(endPoint.Address.ToString(), mServer))
                         {
-                            // Each accepted packet is acknowledged before it is shown. The packet
-                            // must hold at least 16 bytes, since the ack reads recv[15]; a shorter
-                            // one throws and ends up in the error box.
-                            SendAck(message.ToList<byte>());
-                            // The callback runs on a worker thread, and the bound
-                            // ObservableCollection may only be changed on the UI thread.
-                            Dispatcher.Invoke(() =>
+                            try
                             {
-                                mList.Insert(0, new UdpExternPacket(message));
-                            });
+                                // Each accepted packet is acknowledged before it is shown. The packet
+                                // must hold at least 16 bytes, since the ack reads recv[15]; a shorter
+                                // one throws and ends up in the error box.
+                                SendAck(message.ToList<byte>());
+                                // The callback runs on a worker thread, and the bound
+                                // ObservableCollection may only be changed on the UI thread.
+                                Dispatcher.Invoke(() =>
+                                {
+                                    mList.Insert(0, new UdpExternPacket(message));
+                                });
+                            }
+                            catch (Exception ex)
+                            {
+                                MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                            }
                         }
 
                         // BeginReceive delivers only one datagram, so each callback has to start
