@@ -55,11 +55,15 @@ namespace MD2400v3.ProgramUI.Gui.Windows
             // increments it, so it can reach Maximum one reply early.
             pbUpload.Maximum = parameterList.Count;
 
-            // Sending starts at once; each acknowledgement triggers the next send, so only one
-            // packet is ever in flight.
-            SendParametersNext();
-
             Closing += WindowUpload_Closing;
+            ContentRendered += WindowUIUpload_ContentRendered;
+        }
+
+        private void WindowUIUpload_ContentRendered(object sender, EventArgs e)
+        {
+            // Sending starts once the window has loaded; each acknowledgement triggers the next
+            // send, so only one packet is ever in flight.
+            SendParametersNext();
         }
 
         private void WindowUpload_Closing(object sender, CancelEventArgs e)
@@ -90,6 +94,10 @@ namespace MD2400v3.ProgramUI.Gui.Windows
                         // Either acknowledgement subcode moves on to the next queued packet.
                         case 8:
                         case 9:
+                            if (btnOk.IsEnabled)
+                            {
+                                break;
+                            }
                             pbUpload.Value++;
                             SendParametersNext();
                             break;
