@@ -61,10 +61,16 @@ namespace MD2400v3.Gui.Windows
             // Old bytes are cleared before the request is sent, so a stale reply is not taken as
             // part of this download.
             PcConfig.Instance.Serial.ClearBuffer();
-            PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, 0x00, 0x00, 0x02, new List<byte>()));
-            this.mTimer.Start();
 
             this.Closing += this.WindowDownload_Closing;
+            this.ContentRendered += this.WindowDownload_ContentRendered;
+        }
+
+        private void WindowDownload_ContentRendered(object sender, EventArgs e)
+        {
+            // The request goes out only after the window has loaded and listens for the reply.
+            PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, 0x00, 0x00, 0x02, new List<byte>()));
+            this.mTimer.Start();
         }
         
         /// <summary>

@@ -32,10 +32,14 @@ namespace MD2400v3.ProgramCloud.Gui.Windows
             // Set after filling the queue so the bar maximum equals the number of sends.
             pbUpload.Maximum = mParametersUpload.Count;
 
-            // Sending starts from the constructor, before the window is shown.
-            SendParametersNext();
-
             Closing += WindowUpload_Closing;
+            ContentRendered += WindowCloudUpload_ContentRendered;
+        }
+
+        private void WindowCloudUpload_ContentRendered(object sender, EventArgs e)
+        {
+            // Sending starts once the window has loaded and listens for the acknowledgement.
+            SendParametersNext();
         }
 
         private void WindowUpload_Closing(object sender, CancelEventArgs e)
