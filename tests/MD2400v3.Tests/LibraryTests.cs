@@ -175,6 +175,9 @@ namespace MD2400v3.Tests
             Assert.Equal(300, padded.HeaderLong);
             Assert.Equal(5000, padded.HeaderLong2);
             Assert.Equal(6, padded.Central);
+            // A body byte equal to the 210 end marker stays in the body.
+            List<byte> markerValue = new List<byte> { 210, 7 };
+            Assert.Equal(markerValue, new EamPacket(Packets.CreateEamPacket(4, 1, 2, 3, 0, 0x22, 1, 2, 6, 8, 300, 5000, markerValue)).Body);
 
             IoPacket io = new IoPacket(Lcd.SetState(4, 0x3F, LcdSetState.SET_STATE_ZONE, true, false, 200, 0).Data);
             Assert.Equal((byte)ProtocolGroup.GROUP_LCD_PANEL, io.Group);

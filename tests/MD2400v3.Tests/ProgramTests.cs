@@ -22,6 +22,7 @@ namespace MD2400v3.Tests
 
             // The frame as the cloud module answers WindowCloudMain's request, carrying the settings body.
             List<byte> frame = Packets.CreateEamPacketUnlimited(1, 0x00, Terminal.Cloud, 0, 0, CommandType.Parameter, 0, 0, 0, 0, 0, 0, sent.Packet());
+            Assert.Contains("\"ping\":\"true\"", System.Text.Encoding.ASCII.GetString(sent.Packet().ToArray()));
             EamPacket packet = new EamPacket(frame);
             Assert.Equal(Terminal.Cloud, packet.Source);
             Assert.Equal(CommandType.Parameter, packet.Code);
