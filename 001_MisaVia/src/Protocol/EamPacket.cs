@@ -56,7 +56,7 @@ namespace MisaVia.Protocol
             // The end marker is the last 210 that leaves room for the CRC and stop bytes, so a 210
             // in the header or body does not end the body. If there is no such 210 at or after
             // index 21, GetRange throws. A list shorter than 21 bytes throws at the header reads.
-            int end = data.LastIndexOf(210, data.Count - 3);
+            int end = data.LastIndexOf(ProtocolConstants.PROTOCOL_EAM_EOD, data.Count - 3);
             Body = data.GetRange(21, end - 21);
             Crc = data[end + 1];
             // The list must hold at least two bytes after the 210 marker, or this read throws

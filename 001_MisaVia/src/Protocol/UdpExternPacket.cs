@@ -62,7 +62,7 @@ namespace MisaVia.Protocol
             StringBuilder builder = new StringBuilder();
             while (!flag)
             {
-              if (mData[index] == 210) flag = true;
+              if (mData[index] == ProtocolConstants.PROTOCOL_EAM_EOD) flag = true;
               else
               {
                 builder.AppendFormat("{0} ", mData[index]);
