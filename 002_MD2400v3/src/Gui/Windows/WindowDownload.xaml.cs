@@ -61,10 +61,16 @@ namespace MD2400v3.Gui.Windows
             // Old bytes are cleared before the request is sent, so a stale reply is not taken as
             // part of this download.
             PcConfig.Instance.Serial.ClearBuffer();
-            PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, 0x00, 0x00, 0x02, new List<byte>()));
-            this.mTimer.Start();
 
             this.Closing += this.WindowDownload_Closing;
+            this.ContentRendered += this.WindowDownload_ContentRendered;
+        }
+
+        private void WindowDownload_ContentRendered(object sender, EventArgs e)
+        {
+            // The request goes out only after the window has loaded and listens for the reply.
+            PcConfig.Instance.Serial.Send(PcConfigV3.ParameterData(PcConfig.Instance.CentralSelected, 0x00, 0x00, 0x02, new List<byte>()));
+            this.mTimer.Start();
         }
         
         /// <summary>
@@ -254,11 +260,11 @@ namespace MD2400v3.Gui.Windows
                         break;
                         // This reply gives a periphery's state and version, with bytes 3 and 4
                         // read as major and minor. For example, 2 and 5 become 2.5. Note that this
-                        // stops the watchdog, and it is not restarted.
+                        // restarts the watchdog like any other accepted packet.
                         case 0x3E:
                             if (!this.btnOk.IsEnabled && bodyLength >= 5)
                             {
-                                this.mTimer.Stop();
+                                this.RestartTimer();
                                 byte central = tempIo.Body[0];
                                 byte periphery = tempIo.Body[1];
                                 PcAskPeripheryStateV3 status = (PcAskPeripheryStateV3)tempIo.Body[2];
