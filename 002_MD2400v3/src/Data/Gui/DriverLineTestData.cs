@@ -70,9 +70,6 @@ namespace MD2400v3.Data.Gui
                 {
                     mExecuteLine = value;
 
-                    Singleton<PcConfig>.Instance.Serial.Send(PcConfigV3.TestControlLine(
-                        Singleton<PcConfig>.Instance.CentralSelected, value, Line.Packet(0), 0));
-
                     // Relays whose value is NotUsed keep their flag as it was.
                     for (var count = 0; count < mRelayExecute.Count; count++)
                         if (Line.Values[count] != ControlRelayValueV3.CONTROL_RELAY_NOT_SET)
@@ -86,6 +83,9 @@ namespace MD2400v3.Data.Gui
 
                             mRelayExecute[count] = value;
                         }
+
+                    Singleton<PcConfig>.Instance.Serial.Send(PcConfigV3.TestControlLine(
+                        Singleton<PcConfig>.Instance.CentralSelected, value, Line.Packet(0), 0));
                 }
 
                 OnPropertyChanged();
