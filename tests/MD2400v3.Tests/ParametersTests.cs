@@ -152,6 +152,9 @@ namespace MD2400v3.Tests
                 Assert.True(FileUtilities.SaveObjectToFile(path, saved));
                 Assert.True(FileUtilities.GetObjectFromFile(path, out Parameters opened));
                 AssertSame(saved, opened);
+                // A file holding any other kind of object is not read back.
+                Assert.True(FileUtilities.SaveObjectToFile(path, new Version(1, 0)));
+                Assert.False(FileUtilities.GetObjectFromFile(path, out object other));
             }
             finally
             {

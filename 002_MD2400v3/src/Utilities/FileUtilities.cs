@@ -8,6 +8,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Text.Json;
@@ -26,6 +27,7 @@ namespace MD2400v3.Utilities
                 using (Stream stream = File.Open(path, FileMode.Open))
                 {
                     BinaryFormatter bin = new BinaryFormatter();
+                    bin.Binder = new ProjectFileBinder();
 
                     o = (T)bin.Deserialize(stream);
                     stream.Close();
@@ -292,6 +294,40 @@ namespace MD2400v3.Utilities
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Lets a file name only the program's and its library's data types, plain values, and lists,
+        /// nullables and arrays of them, so a file from elsewhere cannot have the formatter build
+        /// any other type.
+        /// </summary>
+        private sealed class ProjectFileBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type == null || !Allowed(type))
+                {
+                    throw new SerializationException(typeName);
+                }
+
+                return type;
+            }
+
+            private static bool Allowed(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return Allowed(type.GetElementType());
+                }
+                if (type.IsGenericType && !type.IsGenericTypeDefinition)
+                {
+                    return Allowed(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(Allowed);
+                }
+
+                return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(DateTime) || type == typeof(List<>) || type == typeof(Nullable<>)
+                    || ((type.Assembly == typeof(FileUtilities).Assembly || type.Assembly == typeof(Singleton<>).Assembly) && !typeof(Delegate).IsAssignableFrom(type));
+            }
         }
     }
 }
